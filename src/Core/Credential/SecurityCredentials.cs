@@ -1,0 +1,24 @@
+namespace BrariVan.Core.Credential
+{
+    /// <summary>Who is calling: the signed-in technician.</summary>
+    public class SecurityCredentials
+    {
+        public SecurityCredentials(int technicianId, string loginName, string fullName)
+        {
+            TechnicianId = technicianId;
+            LoginName = loginName;
+            FullName = fullName;
+        }
+
+        public int TechnicianId { get; private set; }
+
+        public string LoginName { get; private set; }
+
+        public string FullName { get; private set; }
+
+        public override string ToString()
+        {
+            return LoginName;
+        }
+    }
+}

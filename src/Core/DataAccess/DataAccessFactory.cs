@@ -1,0 +1,10 @@
+namespace BrariVan.Core.DataAccess
+{
+    public static class DataAccessFactory
+    {
+        public static DataAccess GetInstance()
+        {
+            return new DataAccess();
+        }
+    }
+}
