@@ -23,10 +23,8 @@ using BrariVan.Framework.ErrorHandling;
 using BrariVan.Framework.Component;
 using System.Resources;
 using BrariVan.Core.Localization;
-using BrariVan.Utility.Common.Resources;
 using BrariVan.Core.BOM;
 using BrariVan.Core.Credential;
-using BrariVan.Utility.Common.Exceptions;
 using BrariVan.Business.SoftwareLicensing;
 
 namespace BrariVan.Business.Inventory.InventoryImpl

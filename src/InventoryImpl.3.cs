@@ -8,7 +8,6 @@ namespace BrariVan.Business.Inventory.InventoryImpl
     using System.Security.Cryptography;
 
     using BrariVan.Business.Administration;
-    using BrariVan.Business.Caching;
     using BrariVan.Business.SoftwareLicensing;
 
     using BrariVan.Core.BOM;
@@ -16,16 +15,12 @@ namespace BrariVan.Business.Inventory.InventoryImpl
     using BrariVan.Core.BOM.Configuration;
     using BrariVan.Core.BOM.Inventory;
     using BrariVan.Core.BOM.SoftwareLicensing;
-    using BrariVan.Core.ComponentIntegration;
     using BrariVan.Core.Configuration;
-    using BrariVan.Core.CredentialService;
     using BrariVan.Core.DAO;
     using BrariVan.Core.DAO.Common;
     using BrariVan.Core.DAO.Inventory;
     using BrariVan.Core.DataAccess;
     using BrariVan.Core.Localization;
-    using BrariVan.Core.ModelLocks;
-    using BrariVan.Core.MSM;
     using BrariVan.Core.Security;
     using BrariVan.Core.ServiceManagement;
     using BrariVan.Core.Search;

@@ -4,13 +4,8 @@ using System.Data;
 
 using BrariVan.Framework.Component;
 using BrariVan.Business.Inventory;
-using BrariVan.Business.Inventory.Converters;
-using BrariVan.Business.Inventory.Exporters;
-using BrariVan.Business.Inventory.QueryDefinitions;
-using BrariVan.Business.Inventory.XmlRepresentation;
 using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Inventory;
-using BrariVan.Core.BOM.Security;
 using BrariVan.Core.Configuration;
 using BrariVan.Core.DataAccess;
 using BrariVan.Core.DAO.Inventory;
@@ -23,12 +18,8 @@ using BrariVan.Core.FileStorage;
 
 using BrariVan.Utility.Common;
 using BrariVan.Utility.Common.Logging;
-using BrariVan.Utility.CodeGeneration;
 using BrariVan.Core.SystemLog;
-using BrariVan.Core.ConfigSectionAccess;
 using BrariVan.Core.SystemHealth;
-using BrariVan.Business.Cache.Query.Devices;
-using BrariVan.Business.Cache.Query;
 using BrariVan.Business.Cache;
 
 

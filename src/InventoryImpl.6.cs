@@ -24,7 +24,6 @@ using BrariVan.Core.ServiceManagement;
 using BrariVan.Core.SystemLog;
 using BrariVan.Framework.Component;
 using BrariVan.Framework.ErrorHandling;
-using BrariVan.Utility.CodeGeneration;
 using BrariVan.Utility.Common;
 using BrariVan.Utility.Common.Logging;
 using BrariVan.Utility.Encryption;
@@ -455,7 +454,7 @@ ORDER BY w.GroupId, apd.DisplayOrderSequence", audit.Asset.Id, audit.Id);
 
         private int GetLicensedBarCodeDevicesCount()
         {
-            License license;
+            Core.Licensing.License license;
             // The licensing facade is disposed before the quantity is read; only the license
             // object is used after that.
             using (Core.Licensing.Licensing licensingFacade = LicensingFactory.GetInstance(GetComponentCredentials()))

@@ -15,7 +15,6 @@ using BrariVan.Framework.Component;
 using BrariVan.Framework.ErrorHandling;
 using BrariVan.Utility.Common;
 using BrariVan.Utility.Common.Logging;
-using BrariVan.Utility.CodeGeneration;
 using System.Collections.Generic;
 
 namespace BrariVan.Business.Inventory.InventoryImpl
@@ -268,7 +267,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         {
             var count = 0;
 
-            using (var license = LicensingFactory.GetInstance(base.GetComponentCredentials()))
+            using (var license = LicensingFactory.GetInstance(GetComponentCredentials()))
             {
                 var licenseObj = license.GetLicense();
 

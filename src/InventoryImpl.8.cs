@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 
 using BrariVan.Framework.ErrorHandling;
-using BrariVan.Framework.Configuration;
 using BrariVan.Framework.Component;
 using BrariVan.Core.Configuration;
 using BrariVan.Core.Credential;
@@ -18,10 +17,8 @@ using BrariVan.Core.DAO.Common;
 
 using BrariVan.Utility.Common;
 
-using BrariVan.Core.BOM.Opm;
 using BrariVan.Core.BOM.SoftwareLicensing;
 using BrariVan.Core.BOM.Configuration;
-using BrariVan.Core.DAO.Opm;
 using BrariVan.Core.DAO.SoftwareLicensing;
 using BrariVan.Core.DAO.Barcode;
 using BrariVan.Core.DAO.Configuration;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.OleDb;
 
-using BrariVan.Business.Audit;
 using BrariVan.Business.Inventory;
 using BrariVan.Core.BOM;
 using BrariVan.Core.Credential;
@@ -12,15 +11,12 @@ using BrariVan.Core.Security;
 using BrariVan.Framework.Component;
 using BrariVan.Framework.ErrorHandling;
 using BrariVan.Utility.Encryption;
-using SearchObject = BrariVan.Core.Search.SearchObject;
 using BrariVan.Business.Administration;
 using BrariVan.Core.FileStorage;
 using BrariVan.Core.Licensing;
-using BrariVan.Business.Administration.FileStorage;
 
 using System.Data.SqlClient;
 using BrariVan.Business.SoftwareLicensing;
-using BrariVan.Framework.ErrorHandling.Langauge;
 using BrariVan.Core.Configuration;
 using System.Transactions;
 

@@ -20,7 +20,6 @@ using BrariVan.Core.FileStorage;
 using BrariVan.Core.SystemLog;
 using BrariVan.Framework.Component;
 using BrariVan.Framework.ErrorHandling;
-using BrariVan.Utility.CodeGeneration;
 using BrariVan.Utility.Common;
 using BrariVan.Utility.Common.Logging;
 using BrariVan.Business.Inventory;
@@ -519,7 +518,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 			if (idsToUpdate.Count == 0)
 				return;
 
-			string sql = string.Format(ChangeAssetScheduledAuditEligibleInBatchSQL, Math.Abs(Convert.ToInt32(newScheduledAuditEligibleState)), idsToUpdate);
+			string sql = string.Format(ChangeAssetScheduledAuditEligibleInBatchSQL, Math.Abs(System.Convert.ToInt32(newScheduledAuditEligibleState)), idsToUpdate);
 			using (DataAccess daObject = DataAccessFactory.GetInstance())
 			{
 				Exception caughtEx = null;

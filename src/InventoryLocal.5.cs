@@ -6,14 +6,12 @@ using BrariVan.Core.Security;
 using BrariVan.Core.SystemLog;
 using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Inventory;
-using BrariVan.Core.BOM.Inventory.Search;
 using BrariVan.Business.Cache;
 using BrariVan.Business.SoftwareLicensing;
 using BrariVan.Business.Administration;
 using BrariVan.Framework.ErrorHandling;
 using BrariVan.Framework.Component;
 using BrariVan.Utility.Common.Logging;
-using BrariVan.Utility.CodeGeneration;
 using Stopwatch = BrariVan.Utility.Common.Stopwatch;
 
 namespace BrariVan.Business.Inventory.InventoryImpl

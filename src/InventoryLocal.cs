@@ -9,6 +9,7 @@ using BrariVan.Core.DataAccess;
 using BrariVan.Business.Inventory;
 using BrariVan.Utility.Common;
 using BrariVan.Framework.Component;
+using Logging = BrariVan.Utility.Common.Logging;
 
 namespace BrariVan.Business.Inventory.InventoryImpl
 {

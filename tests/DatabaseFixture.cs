@@ -26,9 +26,24 @@ namespace BrariVan.Business.Inventory.Tests
             }
         }
 
+        /// <summary>The seeded administrator.</summary>
+        public static readonly SecurityCredentials Administrator = new SecurityCredentials(3, "admin", "Administrator");
+
         public static DBSession Open(SecurityCredentials credentials)
         {
             return DBSession.OpenNew(credentials).Connect();
+        }
+
+        /// <summary>A new technician in the read-only group, which grants no operation.</summary>
+        public static SecurityCredentials CreateReadOnlyTechnician(string login)
+        {
+            using (DBSession session = Open(null))
+            using (NpgsqlCommand command = session.CreateCommand(
+                "INSERT INTO TECHNICIAN (LOGINNAME, FULLNAME, SECURITYGROUPID) VALUES (@login, @login, 2) RETURNING TECHNICIANID"))
+            {
+                command.Parameters.AddWithValue("login", login);
+                return new SecurityCredentials((int)command.ExecuteScalar(), login, login);
+            }
         }
     }
 

@@ -1,0 +1,241 @@
+using System;
+using System.Collections;
+using System.Data;
+using BrariVan.Core.BOM;
+using BrariVan.Core.BOM.Administration;
+using BrariVan.Core.BOM.Barcode;
+using BrariVan.Core.BOM.Common;
+using BrariVan.Core.BOM.Configuration;
+using BrariVan.Core.BOM.Inventory;
+using BrariVan.Core.BOM.SoftwareLicensing;
+using BrariVan.Core.DataAccess;
+using BrariVan.Core.Search;
+using BrariVan.Framework.Component;
+using BrariVan.Utility.Common.Logging;
+
+namespace BrariVan.Business.Inventory
+{
+    public abstract class Inventory : IDisposable
+    {
+        private static InventoryConfigurationManager _configurationManager;
+        private static readonly LoggingCategory _serviceLoggingCategory = new LoggingCategory("Inventory");
+
+        /// <summary>The Inventory settings (deployment spec, asset monitor), read once from the settings file.</summary>
+        public static InventoryConfigurationManager ConfigurationManager
+        {
+            get { return _configurationManager ?? (_configurationManager = new InventoryConfigurationManager()); }
+        }
+
+        public static LoggingCategory ServiceLoggingCategory
+        {
+            get { return _serviceLoggingCategory; }
+        }
+
+        public abstract void Dispose();
+        public abstract void OnInit(object initData);
+        public abstract void OnReinit(object initData);
+        public abstract void OnRegister();
+        public abstract void OnDispose();
+        public abstract void OnRelease();
+        public abstract AbstractInventoryObserver Observer { get; set; }
+        public abstract string Host { get; set; }
+        public abstract int Port { get; set; }
+        public abstract InstanceInformation GetInstanceInformation();
+
+        public abstract int AddAllAssetsToAuditHistoryPurgeQueue(DBSession dbSession);
+        public abstract int AddAssetsToAuditHistoryPurgeQueue(DBSession dbSession, IdCollection assetIds);
+        public abstract int AllAuditedAssetsCount(DBSession dbSession);
+        public abstract void ApplyBarCodeChanges(int technicianId);
+        public abstract int AssetsAuditedFirstTimeCount(DBSession dbSession);
+        public abstract bool BarCodeDeviceLicensesAreExceeded();
+        public abstract int BarcodedAssetsMissingCount(DBSession dbSession, string missingSinceDateTimeString);
+        public abstract int BarcodedAssetsNewCount(DBSession dbSession, string filter);
+        public abstract Asset BuildAsset(DBSession session, AssetTypeInfo assetTypeInfo);
+        public abstract Asset BuildAsset(DBSession session, AssetTypeInfo assetTypeInfo, bool useMetadataDefaultValues);
+        public abstract string BuildAssetTypeName(int assetTypeId);
+        public abstract bool CanAssetBeCopied(DBSession session, Asset asset);
+        public abstract bool CanChangeSystemAssetType(DBSession session, Asset asset);
+        public abstract bool CanHardwareBeTransferedToItem(Asset asset, AssetPropertyDefinition propertyDefinition, string value);
+        public abstract void ChangeAssetLocationInBatch(DBSession dbSession, IdCollection assetIds, LocationInfo newLocationInfo, bool acquireLockFirst, out IdCollection failedToLockIds);
+        public abstract void ChangeAssetScheduledAuditEligibleInBatch(DBSession session, IdCollection assetIds, bool newScheduledAuditEligibleState, bool acquireLockFirst, out IdCollection failedToLockIds);
+        public abstract void ChangeAssetType(DBSession dbSession, Asset lockedAsset, AssetType oldAssetType, AssetType newAssetType);
+        public abstract void ChangeAssetTypeInBatch(DBSession dbSession, IdCollection assetIds, AssetType newAssetType, out IdCollection failedToLockIds, out IdCollection assetTypesNotChangeable);
+        public abstract void ChangeAssetUserInBatch(DBSession dbSession, IdCollection assetIds, User user, bool acquireLockFirst, out IdCollection failedToLockIds);
+        public abstract bool CheckIfAssetsDeleted(DBSession dbSession, int previousCheckedVersion, out int currentCheckedVersion);
+        public abstract void CleanUpDeletedAssets(DBSession session, int deleteBatchSize, int deleteAuditsBatchSize);
+        public abstract void ClearAuditQueue(DBSession dbSession);
+        public abstract Asset Convert(DBSession session, AssetInfo info);
+        public abstract AssetType Convert(DBSession session, AssetTypeInfo info);
+        public abstract Product Convert(DBSession session, ProductInfo info);
+        public abstract ProductType Convert(DBSession session, ProductTypeInfo info);
+        public abstract IdCollection CopyAsset(DBSession session, int assetId, int numberOfCopies, bool copyItems);
+        public abstract IdCollection CopyAsset(DBSession session, Asset lockedAsset, int numberOfCopies, bool copyItems);
+        public abstract void CopyProductInformation(DBSession session, Product product, Item item);
+        public abstract DateTime CreateEmptyAudit(DBSession dbSession, Asset lockedAsset);
+        public abstract void CreateFileAttachment(byte[] fileContent, Asset asset, string attachmentName);
+        public abstract Item CreateItemFromProduct(DBSession session, Asset lockedAsset, Product product);
+        public abstract void CreateProduct(DBSession session, Product product);
+        public abstract object CreateProductType(DBSession session, ProductType o);
+        public abstract void DeleteApplicationServiceInstallation(DBSession session, ApplicationServiceInstallation o);
+        public abstract void DeleteApplicationServiceVersion(DBSession session, ApplicationServiceVersion o);
+        public abstract void DeleteAssetType(DBSession dbSession, AssetType assetType);
+        public abstract DeleteAssetsResult DeleteAssetsAndHandleAllTrackedItemsInBatch(DBSession session, IdCollection assetIds, bool transferItemsToUnassignedEquipment);
+        public abstract void DeleteAssetsInBatch(DBSession dbSession, IdCollection assetIds, bool acquireLockFirst, out IdCollection failedToLockIds, out IdCollection failedToLockSoftwareTitleAssetIds);
+        public abstract void DeleteFileAttachment(Asset asset, string attachmentName);
+        public abstract void DeleteFileAttachments(Asset asset);
+        public abstract void DeleteFileAttachments(AssetIdCollection assetIds);
+        public abstract void DeleteProduct(DBSession session, Product o);
+        public abstract void DeleteProductType(DBSession session, ProductType o);
+        public abstract int DiscoveredAssetsMissingCount(DBSession dbSession, string missingSinceDateTimeString);
+        public abstract int DiscoveredAssetsNewCount(DBSession dbSession);
+        public abstract AssetTypeCollection FindAssetTypesByName(DBSession session, string name);
+        public abstract AssetTypeCollection FindAssetTypesByNameAndParent(DBSession session, string name, object parent);
+        public abstract IdCollection FindAssetsWithSystemTypeToChangeForAssetList(DBSession session, IdCollection ids, int systemTypeId);
+        public abstract AssetComponentDefinitionCollection FindComponentsByAssetType(DBSession session, int systemAssetTypeId);
+        public abstract ItemCollection FindItemsBySerialNumber(DBSession session, string serialNumber);
+        public abstract IdCollection FindNotSystemTypeChangeableAssetsForAssetList(DBSession dbSession, IdCollection assetIds);
+        public abstract ProductTypeInfoCollection FindProductTypesByName(DBSession session, string productName);
+        public abstract ProductCollection FindProductsByName(DBSession session, string productName);
+        public abstract AssetPropertyDefinitionCollection FindPropertyDefinitions(DBSession session, int id, string description);
+        public abstract SoftwareTitleCollection FindTitlesForFile(DBSession session, int fileId);
+        public abstract SoftwareTitleCollection FindTitlesForProgram(DBSession session, int programId);
+        public abstract ApplicationServiceInstallationCollection GetAllApplicationServiceInstallations(DBSession session);
+        public abstract ApplicationServiceInstallationCollection GetAllApplicationServiceInstallations(DBSession session, int assetId);
+        public abstract ApplicationServiceVersionCollection GetAllApplicationServiceVersions(DBSession session);
+        public abstract AutoLogEntryCollection GetAllAssetAutoLogEntries(DBSession session, int assetId);
+        public abstract AssetInfoCollection GetAllAssetInfos(DBSession session);
+        public abstract AssetTypeInfoCollection GetAllAssetTypeInfos(DBSession session);
+        public abstract AssetTypeCollection GetAllAssetTypes(DBSession session);
+        public abstract AssetCollection GetAllAssetsByFileId(DBSession session, int fileId);
+        public abstract AuditTypeCollection GetAllAuditTypes(DBSession session);
+        public abstract AssetAutoLogEntryCollection GetAllAutoLogEntries(DBSession session);
+        public abstract IList GetAllComputerAssetIds(DBSession session);
+        public abstract AssetTypeInfoCollection GetAllHierarchicalAssetTypeInfos(DBSession dbSession);
+        public abstract ImageCollection GetAllImages(DBSession session);
+        public abstract ProductInfoCollection GetAllProductInfos(DBSession session);
+        public abstract ProductTypeInfoCollection GetAllProductTypeInfos(DBSession session);
+        public abstract ProductTypeCollection GetAllProductTypes(DBSession session);
+        public abstract ProductCollection GetAllProducts(DBSession session);
+        public abstract SoftwareStatusTypeCollection GetAllSoftwareStatusTypes(DBSession session);
+        public abstract SoftwareTypeCollection GetAllSoftwareTypes(DBSession session);
+        public abstract int GetAllocatedRemoteControlLicenseCount(DBSession session);
+        public abstract ApplicationServiceInstallation GetApplicationServiceInstallation(DBSession session, object id);
+        public abstract ApplicationServiceVersion GetApplicationServiceVersion(DBSession session, object id);
+        public abstract Asset GetAsset(DBSession session, object id);
+        public abstract Asset GetAsset(DBSession session, object id, bool obtainLock);
+        public abstract AssetInfo GetAssetInfo(DBSession session, object id);
+        public abstract AssetInfoCollection GetAssetInfos(DBSession session, AssetInfoIdCollection ids);
+        public abstract AssetInfoCollection GetAssetInfos(DBSession session, User user);
+        public abstract AssetPermission GetAssetPermission(DBSession session, object id);
+        public abstract AssetPermissionCollection GetAssetPermissions(DBSession session, IdCollection ids);
+        public abstract string GetAssetPreview(DBSession dbSession, int assetId, bool isComputer);
+        public abstract AssetTagLink GetAssetTagLink(DBSession session, object id);
+        public abstract AssetType GetAssetType(DBSession session, object id);
+        public abstract AssetTypeInfo GetAssetTypeInfo(DBSession session, object id);
+        public abstract IdCollection GetAssetsFromAuditHistoryPurgeQueue(DBSession dbSession);
+        public abstract AssetCollection GetAssociatedAssets(DBSession session, User user);
+        public abstract Audit GetAudit(DBSession session, object id);
+        public abstract int GetAuditCount(DBSession session, Asset asset);
+        public abstract AuditQueue GetAuditQueue(DBSession session, object id);
+        public abstract int GetAvailableRemoteControlLicenseCount(DBSession session);
+        public abstract AssetTagLink GetByCaptureLogId(DBSession session, int captureLogId);
+        public abstract AssetComponentDefinitionCollection GetComponentsBySystemAssetTypeId(DBSession dbSession, int assetTypeId);
+        public abstract AssetTypeInfoCollection GetComputerHierarchicalAssetTypeInfos(DBSession dbSession);
+        public abstract ConfigurationDataType GetDateDataType(DBSession session);
+        public abstract ConfigurationDataType GetDateTimeDataType(DBSession session);
+        public abstract string GetEncryptedAndEncodedPassword(string plainTextPassword, string encryptionKey);
+        public abstract File GetFile(DBSession session, object id);
+        public abstract byte[] GetFileAttachment(Asset asset, string attachmentName);
+        public abstract AuditedFileCollection GetFiles(DBSession session, int assetId, BrariVan.Core.BOM.Inventory.SoftwareStatusCategorization softwareStatusCategorization);
+        public abstract FileCollection GetFiles(DBSession session, IdCollection ids);
+        public abstract ConfigurationDataType GetFloatDataType(DBSession session);
+        public abstract AssetTypeInfoCollection GetHierarchicalAssetTypeInfos(DBSession dbSession, Asset asset);
+        public abstract AssetCollection GetIgnoredAssets(DBSession session);
+        public abstract ScannedDeviceCollection GetIgnoredScannedDevice(DBSession session);
+        public abstract InstalledFileCount GetInstalledFileCount(DBSession session, object id);
+        public abstract InstalledSoftware GetInstalledSoftware(DBSession session, object id);
+        public abstract InstalledSoftwareCount GetInstalledSoftwareCount(DBSession session, object id);
+        public abstract InstalledSoftwareCollection GetInstalledSoftwares(DBSession session, IdCollection ids);
+        public abstract ConfigurationDataType GetIntDataType(DBSession session);
+        public abstract DataSet GetInventorySearchResults(DBSession session, SearchHandler searchHandler);
+        public abstract Item GetItem(DBSession session, object id);
+        public abstract int GetItemCountForAssets(DBSession dbSession, IdCollection assetIds);
+        public abstract int GetLicensedAuditCount(DBSession session, Asset asset);
+        public abstract int GetLicensedFileInstallationsCount(DBSession session, int fileId);
+        public abstract int GetLicensedProgramInstallationsCount(DBSession session, int programId);
+        public abstract DataSet GetMasterItemSearchResults(DBSession session, SearchHandler searchHandler);
+        public abstract ScannedDeviceCollection GetMatchedScannedDevice(DBSession session);
+        public abstract AssetCollection GetMissingAssets(DBSession session, System.DateTime missingDate);
+        public abstract ScannedDeviceCollection GetNewScannedDevice(DBSession session);
+        public abstract Product GetProduct(DBSession session, object id);
+        public abstract Product GetProduct(DBSession session, string productDescription, string productType);
+        public abstract ProductInfo GetProductInfo(DBSession session, object id);
+        public abstract System.String GetProductNameForComponent(PropertyValue pv);
+        public abstract ProductType GetProductType(DBSession session, object id);
+        public abstract ProductType GetProductType(DBSession session, string name);
+        public abstract ProductTypeInfo GetProductTypeInfo(DBSession session, object id);
+        public abstract AssetPropertyDefinition GetPropertyDefinition(DBSession dbSession, int id, string description);
+        public abstract PropertySnapShot GetPropertySnapShot(DBSession dbSession, Audit audit);
+        public abstract PropertyValue GetPropertyValueForEdit(DBSession dbSession, Audit audit, int propertyValueId);
+        public abstract AssetTypeCollection GetRootAssetTypes(DBSession session);
+        public abstract ScannedDevice GetScannedDevice(DBSession session, object id);
+        public abstract ConfigurationDataType GetTextDataType(DBSession session);
+        public abstract int GetTotalRemoteControlLicenseCount(DBSession session);
+        public abstract int GetUnLicensedFileInstallationsCount(DBSession session, int fileId);
+        public abstract int GetUnLicensedProgramInstallationsCount(DBSession session, int programId);
+        public abstract System.Collections.Generic.IList<string> GetValidBarCodeDeviceIds();
+        public abstract ConfigurationDataType GetVarCharDataType(DBSession session);
+        public abstract void HandleUserChanged(DBSession dbSession, Asset asset, User user);
+        public abstract int LicenseAssetsForFile(DBSession dbSession, IdCollection assetIds, int fileId, bool shouldLicense, bool acquireLockFirst, out IdCollection failedToLockIds);
+        public abstract int LicenseAssetsForFile(DBSession dbSession, IdCollection assetIds, int fileId, bool shouldLicense);
+        public abstract int LicenseAssetsForProgram(DBSession dbSession, IdCollection assetIds, int programId, bool shouldLicense, bool acquireLockFirst, out IdCollection failedToLockIds);
+        public abstract int LicenseAssetsForProgram(DBSession dbSession, IdCollection assetIds, int programId, bool shouldLicense);
+        public abstract int LicenseFilesForAsset(DBSession dbSession, IdCollection fileIds, int assetId, bool shouldLicense);
+        public abstract int LicenseProgramsForAsset(DBSession dbSession, IdCollection programIds, int assetId, bool shouldLicense);
+        public abstract void LoadAllAssetComponents(DBSession dbSession);
+        public abstract bool LockAsset(DBSession session, Asset lockableObject);
+        public abstract void LockAssets(DBSession session, IdCollection assetIds, out IdCollection failedToLockIds);
+        public abstract void MatchBarCodeAssets(int techncianId);
+        public abstract void MergeScannedDevice(DBSession dbSession, int scannedDeviceID, int assetID, int assetTypeID);
+        public abstract void PersistApplicationServiceInstallation(DBSession session, ApplicationServiceInstallation o);
+        public abstract void PersistApplicationServiceVersion(DBSession session, ApplicationServiceVersion o);
+        public abstract void PersistAsset(DBSession session, Asset lockedAsset);
+        public abstract void PersistAssetType(DBSession session, AssetType o);
+        public abstract void PersistAuditedFile(DBSession session, AuditedFile o);
+        public abstract void PersistAuditedSoftware(DBSession session, AuditedSoftware o);
+        public abstract void PersistFile(DBSession session, File o);
+        public abstract void PersistImage(DBSession session, Image o);
+        public abstract void PersistInstalledSoftware(DBSession session, InstalledSoftware o);
+        public abstract void PersistItem(DBSession session, Item o);
+        public abstract void PersistProduct(DBSession session, Product product, bool cascadeToAllItems);
+        public abstract void PersistProduct(DBSession session, Product o);
+        public abstract void PersistProductType(DBSession session, ProductType o);
+        public abstract Asset PromoteHardwareToAsset(DBSession session, Asset lockedAsset, AssetPropertyDefinition propertyDefinition, string value, AssetType assetTypeOfNewAsset);
+        public abstract Asset PromoteItemToAsset(DBSession session, Item item, AssetType assetTypeOfNewAsset);
+        public abstract void PurgeAssetAuditHistory(DBSession dbSession, int id);
+        public abstract void PurgeAuditQueue(DBSession dbSession);
+        public abstract void PurgeScannedDeviceLog(DBSession dbSession);
+        public abstract void RemovedAssociatedCompanyUniqueAssetId(Asset lockedAsset);
+        public abstract void RestoreDeletedItem(Item item);
+        public abstract RetireAssetsResult RetireAssetsAndHandleAllTrackedItemsInBatch(DBSession session, IdCollection assetIds, DateTime retireDateTime, bool transferItemsToUnassignedEquipment);
+        public abstract void RetireAssetsInBatch(DBSession dbSession, IdCollection assetIds, DateTime retireDateTime, bool acquireLockFirst, out IdCollection failedToLockIds, out IdCollection failedToLockSoftwareTitleAssetIds);
+        public abstract SearchHandler SearchInventory(DBSession session, string searchTerms);
+        public abstract SearchHandler SearchMasterItems(DBSession session, string searchTerms);
+        public abstract void SoftDeleteItem(Item item);
+        public abstract void SoftDeleteItems(ItemCollection items);
+        public abstract Item TransferHardwareToItem(DBSession session, Asset lockedAsset, AssetPropertyDefinition propertyDefinition, string value);
+        public abstract Item TransferHardwareToItem(DBSession session, Asset lockedAsset, Asset lockedDestinationAsset, AssetPropertyDefinition propertyDefinition, string value);
+        public abstract void TransferItemToAsset(DBSession session, Item item, Asset lockedAsset);
+        public abstract void TransferItemToUnassigned(DBSession session, Item item);
+        public abstract void TransferItemsToUnassigned(DBSession dbSession, ItemIdCollection itemIds);
+        public abstract void TransferItemsToUnassignedInBatch(DBSession session, ItemIdCollection itemIds);
+        public abstract void TransferScannedDevicesToInventory(DBSession session, ScannedDeviceCollection scannedDevices);
+        public abstract bool TryGetPrimaryAsset(DBSession session, User user, out Asset asset);
+        public abstract bool UnlockAsset(DBSession session, Asset lockableObject);
+        public abstract void UpdateAssetAssociatedUser(DBSession session, Asset lockedAsset, UserInfo userInfo, LocationInfoCollection locationInfos, DepartmentInfoCollection departmentInfos, DepartmentNumberInfoCollection departmentNumberInfos);
+        public abstract void UpdateAssetDepartment(DBSession session, Asset lockedAsset, DepartmentInfo department, DepartmentInfoCollection departmentInfos, DepartmentNumberInfoCollection departmentNumberInfos);
+        public abstract void UpdateAssetDepartmentNumber(DBSession session, Asset lockedAsset, DepartmentNumberInfo departmentNumberInfo, DepartmentInfoCollection departmentInfos, DepartmentNumberInfoCollection departmentNumberInfos);
+        public abstract void UpdateProduct(DBSession session, Product o);
+        public abstract void UpdateProductType(DBSession session, ProductType o);
+    }
+}

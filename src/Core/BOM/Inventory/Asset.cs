@@ -1,0 +1,57 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using BrariVan.Core.BOM;
+using BrariVan.Core.BOM.Administration;
+using BrariVan.Core.BOM.Inventory;
+
+namespace BrariVan.Core.BOM.Inventory
+{
+    public class Asset
+    {
+        public int Id { get; set; }
+        public string Identifier { get; set; }
+        public AssetTypeInfo Type { get; set; }
+        public AuditCollection Audits { get; set; } = new AuditCollection();
+        public User User { get; set; }
+        public LocationInfo Location { get; set; }
+        public DepartmentInfo Department { get; set; }
+        public DepartmentNumberInfo DepartmentNumber { get; set; }
+        public NetworkInfo Network { get; set; }
+        public string Description { get; set; }
+        public string ModemNumber { get; set; }
+        public string ModemExtension { get; set; }
+        public UserDefinedFieldDictionary UserDefinedFields { get; set; } = new UserDefinedFieldDictionary();
+        public ItemCollection Items { get; set; } = new ItemCollection();
+        public ScannedDeviceCollection ScannedDevices { get; set; } = new ScannedDeviceCollection();
+        public FileAttachmentCollection FileAttachments { get; set; } = new FileAttachmentCollection();
+        public AttachmentCollection Attachments { get; set; } = new AttachmentCollection();
+        public string LockedBy { get; set; }
+        public bool WasLocked { get; set; }
+        public string CompanyAssetUniqueId { get; set; }
+        public DateTime? CompanyAssetUniqueIdScanDate { get; set; }
+        public object Clone(bool boolValue, bool boolValue2)
+        { throw new NotImplementedException(); }
+    }
+
+    public class AssetCollection : List<Asset>
+    {
+        public void ApplySort(string propertyName, ListSortDirection direction)
+        {
+            SortUtility.Sort(this, propertyName, direction);
+        }
+    }
+
+    public class AssetInfo
+    {
+    }
+
+    public class AssetInfoCollection : List<AssetInfo>
+    {
+    }
+
+    public class AssetInfoIdCollection
+    {
+    }
+}

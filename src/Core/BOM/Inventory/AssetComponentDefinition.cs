@@ -1,0 +1,29 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using BrariVan.Core.BOM;
+using BrariVan.Core.BOM.Administration;
+using BrariVan.Core.BOM.Inventory;
+
+namespace BrariVan.Core.BOM.Inventory
+{
+    public class AssetComponentDefinition
+    {
+        public int Id { get; set; }
+        public int SystemAssetTypeId { get; set; }
+        public int DisplayOrderSequence { get; set; }
+        public string Name { get; set; }
+        public string LocalizedName { get; set; }
+        public AssetPropertyDefinitionCollection AssetPropertyDefinitions { get; set; } = new AssetPropertyDefinitionCollection();
+        public AssetComponentDefinitionCollection ComponentDefinitions { get; set; } = new AssetComponentDefinitionCollection();
+    }
+
+    public class AssetComponentDefinitionCollection : List<AssetComponentDefinition>
+    {
+        public void ApplySort(string propertyName, ListSortDirection direction)
+        {
+            SortUtility.Sort(this, propertyName, direction);
+        }
+    }
+}

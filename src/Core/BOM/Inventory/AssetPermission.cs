@@ -1,0 +1,21 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using BrariVan.Core.BOM;
+using BrariVan.Core.BOM.Administration;
+using BrariVan.Core.BOM.Inventory;
+
+namespace BrariVan.Core.BOM.Inventory
+{
+    public class AssetPermission
+    {
+        public int Id { get; set; }
+        public bool CanBeDeleted { get; set; }
+        public bool CanBeModified { get; set; }
+    }
+
+    public class AssetPermissionCollection : List<AssetPermission>
+    {
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using BrariVan.Core.BOM;
+using BrariVan.Core.BOM.Administration;
+using BrariVan.Core.BOM.Inventory;
+
+namespace BrariVan.Core.BOM.Inventory
+{
+    public class AssetPropertyDefinition
+    {
+        public int Id { get; set; }
+        public int DisplayOrderSequence { get; set; }
+        public AssetComponentDefinition ComponentDefinition { get; set; }
+        public string Description { get; set; }
+        public bool IsPropertyComponentDefinitionKey { get; set; }
+    }
+
+    public class AssetPropertyDefinitionCollection : List<AssetPropertyDefinition>
+    {
+        /// <summary>The definition with that id, or null.</summary>
+        public AssetPropertyDefinition Find(int id)
+        {
+            return Find(definition => definition.Id == id);
+        }
+
+        public void ApplySort(string propertyName, ListSortDirection direction)
+        {
+            SortUtility.Sort(this, propertyName, direction);
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using BrariVan.Core.BOM;
+using BrariVan.Core.BOM.Administration;
+using BrariVan.Core.BOM.Inventory;
+
+namespace BrariVan.Core.BOM.Inventory
+{
+    public class AssetType
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string LocalizedName { get; set; }
+        public AssetType Parent { get; set; }
+        public AssetType SystemAssetType { get; set; }
+        public AssetTypeCollection AssetTypes { get; set; } = new AssetTypeCollection();
+        public bool IsSystemType { get; set; }
+    }
+
+    public class AssetTypeCollection : List<AssetType>
+    {
+        /// <summary>The type with that id in this list or below it, or null.</summary>
+        public AssetType FindAssetTypeById(int id)
+        {
+            foreach (AssetType type in this)
+            {
+                AssetType found = type.Id == id ? type : type.AssetTypes.FindAssetTypeById(id);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+    }
+
+    public class AssetTypeInfo
+    {
+        public int Id { get; set; }
+        public string LocalizedName { get; set; }
+        public bool IsComputer { get; set; }
+        public int SystemAssetTypeId { get; set; }
+    }
+
+    public class AssetTypeInfoCollection : List<AssetTypeInfo>
+    {
+        public AssetTypeInfo FindAssetTypeInfoById(int id)
+        {
+            return Find(info => info.Id == id);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using BrariVan.Core.BOM;
+using BrariVan.Core.BOM.Administration;
+using BrariVan.Core.BOM.Inventory;
+
+namespace BrariVan.Core.BOM.Inventory
+{
+    public class ProductType
+    {
+    }
+
+    public class ProductTypeCollection : List<ProductType>
+    {
+    }
+
+    public class ProductTypeInfo
+    {
+        public string Name { get; set; }
+    }
+
+    public class ProductTypeInfoCollection : List<ProductTypeInfo>
+    {
+    }
+}

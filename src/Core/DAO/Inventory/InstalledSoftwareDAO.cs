@@ -1,0 +1,24 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using BrariVan.Core.BOM;
+using BrariVan.Core.BOM.Administration;
+using BrariVan.Core.BOM.Barcode;
+using BrariVan.Core.BOM.Common;
+using BrariVan.Core.BOM.Configuration;
+using BrariVan.Core.BOM.Inventory;
+using BrariVan.Core.BOM.SoftwareLicensing;
+using BrariVan.Core.DataAccess;
+
+namespace BrariVan.Core.DAO.Inventory
+{
+    public class InstalledSoftwareDAO : BaseDAO<InstalledSoftwareDAO, InstalledSoftware>
+    {
+        public InstalledSoftwareCollection Get(DBSession session, IdCollection ids)
+        { throw new NotImplementedException(); }
+        public override void Persist(DBSession session, InstalledSoftware installedSoftware)
+        { throw new NotImplementedException(); }
+        public InstalledSoftware Retrieve(DBSession session, object id)
+        { throw new NotImplementedException(); }
+    }
+}
