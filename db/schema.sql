@@ -10,6 +10,8 @@ CREATE TABLE METADATA (
     DEFAULTVALUE varchar(255)
 );
 
+-- ===== Core: asset types, assets, users, audits, property values, items =====
+
 -- Asset types: the system root types 1-6 are their own system type.
 CREATE TABLE ASSETTYPE (
     ASSETTYPEID serial PRIMARY KEY,
@@ -19,11 +21,139 @@ CREATE TABLE ASSETTYPE (
     ISSYSTEMTYPE integer NOT NULL DEFAULT 0
 );
 
--- Assets.
+-- Lookup lists: locations, departments (with their number), department numbers, networks.
+CREATE TABLE LOCATION (
+    LOCATIONID serial PRIMARY KEY,
+    NAME varchar(255) NOT NULL
+);
+
+CREATE TABLE DEPARTMENT (
+    DEPARTMENTID serial PRIMARY KEY,
+    NAME varchar(255) NOT NULL,
+    DEPARTMENTNUMBER varchar(100)
+);
+
+CREATE TABLE DEPARTMENTNUMBER (
+    DEPARTMENTNUMBERID serial PRIMARY KEY,
+    DEPARTMENTNUMBER varchar(100) NOT NULL
+);
+
+CREATE TABLE NETWORK (
+    NETWORKID serial PRIMARY KEY,
+    NAME varchar(255) NOT NULL
+);
+
+-- The users assets are associated with.
+CREATE TABLE TIUSER (
+    USERID serial PRIMARY KEY,
+    FULLNAME varchar(255) NOT NULL,
+    LOCATION varchar(255),
+    DEPARTMENT varchar(255),
+    DEPARTMENTNUMBER varchar(100)
+);
+
+-- Assets. COMPNAME is the identifier; USERID 0 is no user; WorkStationStateId 0 active, 1 retired;
+-- TEXT1-TEXT6 are the user-defined fields; AUDIT_ID names the baseline file <AUDIT_ID>.xml.
 CREATE TABLE WORKSTAT (
     WS_NUM serial PRIMARY KEY,
-    COMPNAME varchar(100),
-    ASSETTYPEID integer
+    COMPNAME varchar(255),
+    ASSETTYPEID integer,
+    DESCRIPTION varchar(1000),
+    LOCATION varchar(255),
+    USERID integer NOT NULL DEFAULT 0,
+    TIUSERID integer,
+    WORKSTAT_DEPT varchar(255),
+    WORKSTAT_DEPT_NUM varchar(100),
+    NETWORK varchar(255),
+    MODEMNUMBER varchar(100),
+    MODEMEXTENSION varchar(100),
+    TEXT1 varchar(255),
+    TEXT2 varchar(255),
+    TEXT3 varchar(255),
+    TEXT4 varchar(255),
+    TEXT5 varchar(255),
+    TEXT6 varchar(255),
+    SCHEDULEDAUDITELIGIBLEFLAG integer NOT NULL DEFAULT 1,
+    RCENABLED integer NOT NULL DEFAULT 0,
+    WorkStationStateId integer NOT NULL DEFAULT 0,
+    WorkStationStateDate timestamp,
+    WorkStationStateSetBy varchar(255),
+    AssetScanProcessingTypeId integer NOT NULL DEFAULT 0,
+    AUDIT_ID integer,
+    AUDIT_DATE timestamp,
+    COMPANYASSETUNIQUEID varchar(255),
+    COMPANYASSETUNIQUEIDSCANDATE timestamp
+);
+
+-- Asset locks: the technician who holds each locked asset.
+CREATE TABLE ASSETLOCK (
+    WS_NUM integer PRIMARY KEY,
+    TECHNICIANID integer NOT NULL,
+    LOCKEDBY varchar(255) NOT NULL,
+    LOCKDATE timestamp NOT NULL
+);
+
+-- Hardware component definitions (categories) of the system asset types, and the property
+-- definitions of each component.
+CREATE TABLE ASSETCOMPONENTDEFINITION (
+    ASSETCOMPONENTDEFINITIONID serial PRIMARY KEY,
+    NAME varchar(100) NOT NULL,
+    LOCALIZEDNAME varchar(255),
+    SYSTEMASSETTYPEID integer NOT NULL,
+    PARENTCOMPONENTDEFINITIONID integer REFERENCES ASSETCOMPONENTDEFINITION (ASSETCOMPONENTDEFINITIONID),
+    DISPLAYORDERSEQUENCE integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE AssetPropertyDefinition (
+    AssetPropertyDefinitionId serial PRIMARY KEY,
+    ASSETCOMPONENTDEFINITIONID integer NOT NULL REFERENCES ASSETCOMPONENTDEFINITION (ASSETCOMPONENTDEFINITIONID),
+    DESCRIPTION varchar(255) NOT NULL,
+    DisplayOrderSequence integer NOT NULL DEFAULT 0,
+    ISCOMPONENTKEY integer NOT NULL DEFAULT 0
+);
+
+-- Audits of assets: AUDITTYPEID 0 and 34 are baselines; AUDIT_LICENSE 1 is a licensed audit.
+CREATE TABLE WORKSTATION_AUDIT_HISTORY (
+    WorkstationAuditId serial PRIMARY KEY,
+    WS_NUM integer NOT NULL,
+    AUDIT_DATE timestamp NOT NULL,
+    AUDITTYPEID integer NOT NULL DEFAULT 0,
+    AUDIT_LICENSE integer NOT NULL DEFAULT 0,
+    AUDITDATASTORAGE integer NOT NULL DEFAULT 0
+);
+
+-- Property values recorded by audits; StatusCode 4 is a removed value.
+CREATE TABLE WORKSTATION_COMPONENTS (
+    WorkstationComponentId serial PRIMARY KEY,
+    WS_NUM integer NOT NULL,
+    WorkstationAuditId integer NOT NULL,
+    ComponentId integer NOT NULL,
+    GroupId integer,
+    ComponentValue varchar(1000),
+    ComponentValueTypeID integer NOT NULL DEFAULT 0,
+    IsCurrent integer,
+    StatusCode integer NOT NULL DEFAULT 0
+);
+
+-- Property values kept for their asset whatever later audits find.
+CREATE TABLE WORKSTATION_STICKY_COMPONENTS (
+    WORKSTATIONCOMPONENTID integer PRIMARY KEY,
+    WS_NUM integer NOT NULL
+);
+
+-- Items (equipment) of assets; SOURCE 10 is an item the user deleted, which never moves.
+CREATE TABLE ITEM (
+    ITEM_ID serial PRIMARY KEY,
+    WS_NUM integer NOT NULL,
+    SOURCE integer NOT NULL DEFAULT 0,
+    SERIALNUMBER varchar(255),
+    PRODUCT varchar(255),
+    PRODUCTTYPE varchar(255),
+    MANUFACTURER varchar(255),
+    PARTNUMBER varchar(255),
+    PURCHASEVENDOR varchar(255),
+    MAINTENANCEVENDOR varchar(255),
+    PRICE numeric(19, 4) NOT NULL DEFAULT 0
 );
 
 -- An invalid asset: any asset but Unassigned (999999) whose type is unknown or whose identifier is empty.
@@ -33,6 +163,8 @@ FROM WORKSTAT w
 LEFT JOIN ASSETTYPE t ON t.ASSETTYPEID = w.ASSETTYPEID
 WHERE w.WS_NUM <> 999999
   AND (t.ASSETTYPEID IS NULL OR w.COMPNAME IS NULL OR btrim(w.COMPNAME) = '');
+
+-- ===== Security and system log =====
 
 -- Technicians (who signs in) and their security groups: the operations a group grants and the
 -- values a group restricts a field to (none: any value).
@@ -72,7 +204,27 @@ CREATE TABLE SYSTEMLOG (
     DETAILS text
 );
 
--- Seed rows.
+-- ===== J15-J17: asset types, components, property definitions, data types (issue 4) =====
+
+-- ===== J5-J8: assets (issue 5) =====
+
+-- ===== J18-J19: audits and the audit queue (issue 6) =====
+
+-- ===== J20-J22: items (issue 7) =====
+
+-- ===== J10-J14: batch changes, delete, retire, copy (issue 8) =====
+
+-- ===== J3-J4: asset monitor, audit history purge (issue 9) =====
+
+-- ===== J23-J25: products, product types, search (issue 10) =====
+
+-- ===== J26-J27: audited software and files (issue 11) =====
+
+-- ===== J28-J30: discovered devices, barcodes (issue 12) =====
+
+-- ===== J9, J31-J33: permissions, change log, preview, attachments, images, application services (issue 13) =====
+
+-- ===== Seed rows =====
 INSERT INTO SECURITYGROUP (SECURITYGROUPID, NAME) VALUES (1, 'Administrators'), (2, 'Read only');
 INSERT INTO SECURITYGROUP_OPERATION (SECURITYGROUPID, OPERATION) VALUES
     (1, 'AddAsset'), (1, 'DeleteAsset'), (1, 'AdministratorSecurity');
