@@ -224,6 +224,55 @@ CREATE TABLE SYSTEMLOG (
 
 -- ===== J9, J31-J33: permissions, change log, preview, attachments, images, application services (issue 13) =====
 
+-- The asset change log: one row per WORKSTAT column an update changes. The technician is the
+-- connection's brarivan.technician setting, else the holder of the asset's lock, else the database user.
+CREATE TABLE ASSET_AUTOLOG (
+    ASSETAUTOLOGID serial PRIMARY KEY,
+    WS_NUM integer NOT NULL,
+    LOGDATE timestamp NOT NULL,
+    TECHNICIAN varchar(255) NOT NULL,
+    FIELD varchar(100) NOT NULL,
+    OLDVALUE text,
+    NEWVALUE text
+);
+
+CREATE FUNCTION log_asset_changes() RETURNS trigger AS $$
+BEGIN
+    INSERT INTO ASSET_AUTOLOG (WS_NUM, LOGDATE, TECHNICIAN, FIELD, OLDVALUE, NEWVALUE)
+    SELECT NEW.WS_NUM, localtimestamp,
+           COALESCE(NULLIF(current_setting('brarivan.technician', true), ''),
+                    (SELECT l.LOCKEDBY FROM ASSETLOCK l WHERE l.WS_NUM = NEW.WS_NUM), session_user),
+           upper(n.key), o.value #>> '{}', n.value #>> '{}'
+    FROM jsonb_each(to_jsonb(NEW)) n
+    JOIN jsonb_each(to_jsonb(OLD)) o ON o.key = n.key
+    WHERE n.value IS DISTINCT FROM o.value;
+    RETURN NEW;
+END
+$$ LANGUAGE plpgsql;
+
+CREATE TRIGGER WORKSTAT_AUTOLOG AFTER UPDATE ON WORKSTAT
+    FOR EACH ROW EXECUTE FUNCTION log_asset_changes();
+
+CREATE TABLE IMAGE (
+    IMAGEID serial PRIMARY KEY,
+    NAME varchar(255) NOT NULL,
+    CONTENT bytea
+);
+
+-- Versions of the application's services, and which asset runs which version.
+CREATE TABLE APPLICATIONSERVICEVERSION (
+    APPLICATIONSERVICEVERSIONID serial PRIMARY KEY,
+    NAME varchar(100) NOT NULL,
+    VERSION varchar(50) NOT NULL
+);
+
+CREATE TABLE APPLICATIONSERVICEINSTALLATION (
+    APPLICATIONSERVICEINSTALLATIONID serial PRIMARY KEY,
+    WS_NUM integer NOT NULL,
+    APPLICATIONSERVICEVERSIONID integer NOT NULL REFERENCES APPLICATIONSERVICEVERSION (APPLICATIONSERVICEVERSIONID),
+    INSTALLATIONDATE timestamp
+);
+
 -- ===== Seed rows =====
 INSERT INTO SECURITYGROUP (SECURITYGROUPID, NAME) VALUES (1, 'Administrators'), (2, 'Read only');
 INSERT INTO SECURITYGROUP_OPERATION (SECURITYGROUPID, OPERATION) VALUES

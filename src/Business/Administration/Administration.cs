@@ -32,9 +32,14 @@ namespace BrariVan.Business.Administration
             throw new NotImplementedException("J8");
         }
 
-        public string GetPreviewReport(DBSession session, string a, string b, string c, string d, int e)
+        /// <summary>
+        /// The asset's preview as HTML: its fields as XML (a Report element with the namespace,
+        /// category and report name as attributes, holding an Asset element) through the XSL file
+        /// of that name in the Preview folder.
+        /// </summary>
+        public string GetPreviewReport(DBSession session, string reportNamespace, string category, string reportName, string xslFileName, int assetId)
         {
-            throw new NotImplementedException("J9");
+            return AssetPreviewReport.Create(session, reportNamespace, category, reportName, xslFileName, assetId);
         }
 
         public void Dispose()

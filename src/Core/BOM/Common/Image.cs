@@ -1,15 +1,13 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Common
 {
+    /// <summary>A named picture stored in the database (IMAGE).</summary>
     public class Image
     {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public byte[] Content { get; set; }
     }
 
     public class ImageCollection : List<Image>

@@ -1,15 +1,14 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Configuration
 {
+    /// <summary>A version of one of the application's services (e.g. AssetMonitor 2.1).</summary>
     public class ApplicationServiceVersion
     {
+        public int Id { get; set; }
+        /// <summary>The service's name.</summary>
+        public string Name { get; set; }
+        public string Version { get; set; }
     }
 
     public class ApplicationServiceVersionCollection : List<ApplicationServiceVersion>

@@ -1,15 +1,15 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Inventory
 {
+    /// <summary>An application service version installed on an asset.</summary>
     public class ApplicationServiceInstallation
     {
+        public int Id { get; set; }
+        public int AssetId { get; set; }
+        public int ApplicationServiceVersionId { get; set; }
+        public DateTime? InstallationDate { get; set; }
     }
 
     public class ApplicationServiceInstallationCollection : List<ApplicationServiceInstallation>

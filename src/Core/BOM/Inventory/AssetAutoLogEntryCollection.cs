@@ -1,14 +1,16 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Inventory
 {
-    public class AssetAutoLogEntryCollection
+    /// <summary>A change log entry together with the asset it belongs to.</summary>
+    public class AssetAutoLogEntry : AutoLogEntry
+    {
+        public int AssetId { get; set; }
+        public string AssetIdentifier { get; set; }
+    }
+
+    /// <summary>The change log of all assets, oldest first.</summary>
+    public class AssetAutoLogEntryCollection : List<AssetAutoLogEntry>
     {
     }
 }

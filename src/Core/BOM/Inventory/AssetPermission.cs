@@ -1,15 +1,11 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Inventory
 {
+    /// <summary>What the calling technician may do with one asset.</summary>
     public class AssetPermission
     {
+        /// <summary>The asset's id.</summary>
         public int Id { get; set; }
         public bool CanBeDeleted { get; set; }
         public bool CanBeModified { get; set; }
