@@ -210,6 +210,27 @@ CREATE TABLE SYSTEMLOG (
 
 -- ===== J18-J19: audits and the audit queue (issue 6) =====
 
+-- The kinds of audit; 0 and 34 are baselines.
+CREATE TABLE AUDITTYPE (
+    AUDITTYPEID integer PRIMARY KEY,
+    NAME varchar(100) NOT NULL
+);
+INSERT INTO AUDITTYPE (AUDITTYPEID, NAME) VALUES (0, 'Baseline audit'), (1, 'Audit'), (34, 'Full baseline audit');
+
+-- Requests to audit an asset: STATUS 0-4 pending, 5 and over done.
+CREATE TABLE AUDIT_QUE (
+    AUDIT_QUE_ID serial PRIMARY KEY,
+    WS_NUM integer NOT NULL,
+    STATUS integer NOT NULL DEFAULT 0,
+    QUEUEDATE timestamp NOT NULL DEFAULT now()
+);
+
+-- All assets whatever their state; audit_date is the date of the latest licensed audit.
+CREATE VIEW z$vAsset$AllAssets AS
+SELECT w.WS_NUM, w.COMPNAME, w.WorkStationStateId,
+       (SELECT MAX(h.AUDIT_DATE) FROM WORKSTATION_AUDIT_HISTORY h WHERE h.WS_NUM = w.WS_NUM AND h.AUDIT_LICENSE = 1) AS audit_date
+FROM WORKSTAT w;
+
 -- ===== J20-J22: items (issue 7) =====
 
 -- ===== J10-J14: batch changes, delete, retire, copy (issue 8) =====

@@ -1,14 +1,15 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Common
 {
-    public class AuditTypeCollection
+    /// <summary>A kind of audit (AUDITTYPE); 0 and 34 are baselines.</summary>
+    public class AuditType
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class AuditTypeCollection : List<AuditType>
     {
     }
 }

@@ -1,14 +1,16 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Inventory
 {
+    /// <summary>
+    /// A request in the audit queue (AUDIT_QUE) to audit an asset. Status 0-4 is pending, 5 and
+    /// over is done.
+    /// </summary>
     public class AuditQueue
     {
+        public int Id { get; set; }
+        public int AssetId { get; set; }
+        public int Status { get; set; }
+        public DateTime QueuedDate { get; set; }
     }
 }

@@ -1,13 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Barcode;
 using BrariVan.Core.BOM.Common;
-using BrariVan.Core.BOM.Configuration;
-using BrariVan.Core.BOM.Inventory;
-using BrariVan.Core.BOM.SoftwareLicensing;
 using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Core.DAO.Common
@@ -15,6 +6,11 @@ namespace BrariVan.Core.DAO.Common
     public class AuditTypeDAO : BaseDAO<AuditTypeDAO>
     {
         public AuditTypeCollection GetAll(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            AuditTypeCollection types = new AuditTypeCollection();
+            types.AddRange(Query(session, "SELECT AUDITTYPEID, NAME FROM AUDITTYPE ORDER BY AUDITTYPEID",
+                row => new AuditType { Id = row.GetInt32(0), Name = row.GetString(1) }));
+            return types;
+        }
     }
 }

@@ -1,13 +1,4 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Barcode;
-using BrariVan.Core.BOM.Common;
-using BrariVan.Core.BOM.Configuration;
 using BrariVan.Core.BOM.Inventory;
-using BrariVan.Core.BOM.SoftwareLicensing;
 using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Core.DAO.Inventory
@@ -15,6 +6,15 @@ namespace BrariVan.Core.DAO.Inventory
     public class AuditQueueDAO : BaseDAO<AuditQueueDAO>
     {
         public AuditQueue Retrieve(DBSession session, object id)
-        { throw new NotImplementedException(); }
+        {
+            AuditQueue queue = Query(session, "SELECT AUDIT_QUE_ID, WS_NUM, STATUS, QUEUEDATE FROM AUDIT_QUE WHERE AUDIT_QUE_ID = @id",
+                row => new AuditQueue { Id = row.GetInt32(0), AssetId = row.GetInt32(1), Status = row.GetInt32(2), QueuedDate = row.GetDateTime(3) },
+                new DBParameter("id", id)).Find(found => true);
+            if (queue == null)
+            {
+                throw new ObjectNotFoundException("AuditQueue", id);
+            }
+            return queue;
+        }
     }
 }

@@ -1,0 +1,81 @@
+using BrariVan.Core.BOM.Common;
+using BrariVan.Core.BOM.Inventory;
+using BrariVan.Core.DataAccess;
+using Npgsql;
+using Xunit;
+
+namespace BrariVan.Business.Inventory.Tests
+{
+    [Collection("Database")]
+    public class AuditTests
+    {
+        /// <summary>Runs an INSERT ... RETURNING id.</summary>
+        private static int Insert(DBSession session, string sql)
+        {
+            using (NpgsqlCommand command = session.CreateCommand(sql))
+            {
+                return (int)command.ExecuteScalar();
+            }
+        }
+
+        private static int AddAuditedAsset(DBSession session, int licensedAudits)
+        {
+            int asset = Insert(session, "INSERT INTO WORKSTAT (COMPNAME, ASSETTYPEID) VALUES ('Audited PC', 2) RETURNING WS_NUM");
+            for (int i = 0; i < licensedAudits; i++)
+            {
+                Insert(session, "INSERT INTO WORKSTATION_AUDIT_HISTORY (WS_NUM, AUDIT_DATE, AUDIT_LICENSE) VALUES (" + asset + ", now(), 1) RETURNING WorkstationAuditId");
+            }
+            return asset;
+        }
+
+        [Fact]
+        public void AuditCountsFollowLicensedAudits()
+        {
+            using (DBSession session = DatabaseFixture.Open(DatabaseFixture.Administrator))
+            using (Inventory inventory = InventoryFactory.GetInstance(DatabaseFixture.Administrator))
+            {
+                session.BeginTransaction();
+                int audited = inventory.AllAuditedAssetsCount(session);
+                int firstTime = inventory.AssetsAuditedFirstTimeCount(session);
+
+                AddAuditedAsset(session, 0);
+                AddAuditedAsset(session, 1);
+                AddAuditedAsset(session, 2);
+
+                Assert.Equal(audited + 2, inventory.AllAuditedAssetsCount(session));
+                Assert.Equal(firstTime + 1, inventory.AssetsAuditedFirstTimeCount(session));
+                Assert.Contains(inventory.GetAllAuditTypes(session), type => type.Id == 34);
+                session.RollbackTransaction();
+            }
+        }
+
+        [Fact]
+        public void ClearRemovesPendingRequestsAndPurgeRemovesDoneOnes()
+        {
+            using (DBSession session = DatabaseFixture.Open(DatabaseFixture.Administrator))
+            using (Inventory inventory = InventoryFactory.GetInstance(DatabaseFixture.Administrator))
+            {
+                int[] status = { -1, 0, 4, 5, 9 };
+                int[] ids = new int[status.Length];
+                for (int i = 0; i < status.Length; i++)
+                {
+                    ids[i] = Insert(session, "INSERT INTO AUDIT_QUE (WS_NUM, STATUS) VALUES (999999, " + status[i] + ") RETURNING AUDIT_QUE_ID");
+                }
+                Assert.Equal(4, inventory.GetAuditQueue(session, ids[2]).Status);
+
+                inventory.ClearAuditQueue(session);
+                Assert.Equal(new[] { -1, 5, 9 }, Remaining(session, ids));
+
+                inventory.PurgeAuditQueue(session);
+                Assert.Equal(new[] { -1 }, Remaining(session, ids));
+                Assert.Throws<ObjectNotFoundException>(() => inventory.GetAuditQueue(session, ids[1]));
+            }
+        }
+
+        private static int[] Remaining(DBSession session, int[] ids)
+        {
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<int>(DataAccessFactory.GetInstance().ExecuteSQLQueryAsCollection(
+                session, "SELECT STATUS FROM AUDIT_QUE WHERE AUDIT_QUE_ID IN (" + string.Join(",", ids) + ") ORDER BY STATUS")));
+        }
+    }
+}
