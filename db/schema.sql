@@ -216,6 +216,85 @@ CREATE TABLE SYSTEMLOG (
 
 -- ===== J3-J4: asset monitor, audit history purge (issue 9) =====
 
+-- The change log: one row per change a trigger records (here the deletes of WORKSTAT rows), with
+-- the primary key of the changed row; VDBChangeLogPk shows the changed keys.
+CREATE TABLE DBChangeLog (
+    DBChangeLogId serial PRIMARY KEY,
+    PkTableName varchar(128) NOT NULL,
+    InsertUpdateDeleteCode char(1) NOT NULL,
+    PkValue integer NOT NULL,
+    ChangeDate timestamp NOT NULL DEFAULT now()
+);
+
+CREATE VIEW VDBChangeLogPk AS
+SELECT DBChangeLogId, PkTableName, InsertUpdateDeleteCode, PkValue
+FROM DBChangeLog;
+
+CREATE FUNCTION LogWorkstatDelete() RETURNS trigger LANGUAGE plpgsql AS $$
+BEGIN
+    INSERT INTO DBChangeLog (PkTableName, InsertUpdateDeleteCode, PkValue)
+    SELECT 'WORKSTAT', 'D', d.WS_NUM FROM deleted_rows d ORDER BY d.WS_NUM;
+    RETURN NULL;
+END $$;
+
+CREATE TRIGGER WORKSTAT_DELETE_LOG AFTER DELETE ON WORKSTAT
+    REFERENCING OLD TABLE AS deleted_rows FOR EACH STATEMENT EXECUTE FUNCTION LogWorkstatDelete();
+
+-- The rows of other kinds that point to assets and that the asset monitor cleans up after deleted
+-- assets (only the columns the clean-up needs; other issues add theirs). A task's WOID is its key.
+CREATE TABLE TASKS (
+    WOID serial PRIMARY KEY,
+    WS_NUM integer
+);
+
+-- Attachments: AttachmentOwnerTypeId 4 is an asset.
+CREATE TABLE ATTACHMENT (
+    AttachmentId serial PRIMARY KEY,
+    AttachmentOwnerId integer,
+    AttachmentOwnerTypeId integer NOT NULL,
+    ATTACHMENTNAME varchar(255)
+);
+
+CREATE TABLE WORKSTATION_SOFTWARE (
+    WSSOFTWARE_ID serial PRIMARY KEY,
+    WS_NUM integer NOT NULL
+);
+
+CREATE TABLE IN_WorkstationInstalledProgram (
+    ID serial PRIMARY KEY,
+    WorkstationId integer NOT NULL
+);
+
+-- Assets whose audit history the asset monitor purges.
+CREATE TABLE AuditHistoryPurgeQueue (
+    WS_NUM integer PRIMARY KEY REFERENCES WORKSTAT (WS_NUM) ON DELETE CASCADE
+);
+
+-- Deletes the asset's audits except its latest one, with their property values; the caller's
+-- transaction commits.
+CREATE PROCEDURE PurgeAuditHistory(ws_num integer) LANGUAGE sql AS $$
+    DELETE FROM WORKSTATION_COMPONENTS c
+    USING WORKSTATION_AUDIT_HISTORY h
+    WHERE c.WorkstationAuditId = h.WorkstationAuditId
+      AND h.WS_NUM = PurgeAuditHistory.ws_num
+      AND h.WorkstationAuditId <> (SELECT l.WorkstationAuditId FROM WORKSTATION_AUDIT_HISTORY l
+                                   WHERE l.WS_NUM = PurgeAuditHistory.ws_num
+                                   ORDER BY l.AUDIT_DATE DESC, l.WorkstationAuditId DESC LIMIT 1);
+    DELETE FROM WORKSTATION_AUDIT_HISTORY h
+    WHERE h.WS_NUM = PurgeAuditHistory.ws_num
+      AND h.WorkstationAuditId <> (SELECT l.WorkstationAuditId FROM WORKSTATION_AUDIT_HISTORY l
+                                   WHERE l.WS_NUM = PurgeAuditHistory.ws_num
+                                   ORDER BY l.AUDIT_DATE DESC, l.WorkstationAuditId DESC LIMIT 1);
+$$;
+
+INSERT INTO METADATA (METADATAID, TEXT) VALUES
+    (9237, 'Audit history purge started'),
+    (9238, 'The audit history purge started for the following assets: {0}.'),
+    (9239, 'Audit history purge completed'),
+    (9240, 'The audit history purge completed for the following assets: {0}.'),
+    (9241, 'Audit history purge failed'),
+    (9242, 'The audit history purge of asset {0} failed: {1}');
+
 -- ===== J23-J25: products, product types, search (issue 10) =====
 
 -- ===== J26-J27: audited software and files (issue 11) =====
