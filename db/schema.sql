@@ -208,6 +208,32 @@ CREATE TABLE SYSTEMLOG (
 
 -- ===== J5-J8: assets (issue 5) =====
 
+-- The asset fields' metadata texts and the default values a new asset takes when it is built
+-- with them (NULL: no default). Defaults that name a user, location, department, department
+-- number or network apply only when such a row exists; the seeded ones do.
+INSERT INTO METADATA (METADATAID, TEXT, DEFAULTVALUE) VALUES
+    (1, 'Department', 'General'),
+    (2, 'Department number', '100'),
+    (3, 'Identifier', 'New asset'),
+    (4, 'Location', 'Head office'),
+    (6, 'User', 'Front desk'),
+    (11, 'Description', 'Added by hand'),
+    (55, 'Text 1', 'Unchecked'),
+    (84, 'Text 2', NULL),
+    (85, 'Text 3', NULL),
+    (86, 'Text 4', NULL),
+    (87, 'Text 5', NULL),
+    (88, 'Text 6', NULL),
+    (4767, 'Modem number', NULL),
+    (4768, 'Modem extension', NULL),
+    (4769, 'Network', 'Office network');
+
+INSERT INTO LOCATION (NAME) VALUES ('Head office');
+INSERT INTO DEPARTMENT (NAME, DEPARTMENTNUMBER) VALUES ('General', '100');
+INSERT INTO DEPARTMENTNUMBER (DEPARTMENTNUMBER) VALUES ('100');
+INSERT INTO NETWORK (NAME) VALUES ('Office network');
+INSERT INTO TIUSER (FULLNAME, LOCATION, DEPARTMENT, DEPARTMENTNUMBER) VALUES ('Front desk', 'Head office', 'General', '100');
+
 -- ===== J18-J19: audits and the audit queue (issue 6) =====
 
 -- ===== J20-J22: items (issue 7) =====

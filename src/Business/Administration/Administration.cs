@@ -2,8 +2,10 @@ using System;
 using BrariVan.Business.Inventory;
 using BrariVan.Core.BOM.Administration;
 using BrariVan.Core.Credential;
+using BrariVan.Core.DAO.Administration;
 using BrariVan.Core.DataAccess;
 using BrariVan.Framework.ErrorHandling;
+using BrariVan.Utility.Common;
 
 namespace BrariVan.Business.Administration
 {
@@ -17,19 +19,39 @@ namespace BrariVan.Business.Administration
             _credentials = credentials;
         }
 
+        /// <summary>The user the info stands for, read from the database.</summary>
         public User Convert(DBSession session, UserInfo userInfo)
         {
-            throw new NotImplementedException("J8");
+            ValueUtility.AssertNotNullObject("session", session);
+            ValueUtility.AssertNotNullObject("userInfo", userInfo);
+            return UserDAO.Instance().Retrieve(session, userInfo.Id);
         }
 
+        /// <summary>
+        /// True when setting the department should also set the asset's department number: the
+        /// department has a number of its own (DEPARTMENT.DEPARTMENTNUMBER) and the current number
+        /// is another one or none. A department without a number leaves the number alone.
+        /// </summary>
         public bool CanDepartmentPopulateDepartmentNumber(DepartmentInfo department, DepartmentNumberInfo currentDepartmentNumber)
         {
-            throw new NotImplementedException("J8");
+            return department != null && !string.IsNullOrEmpty(department.Number)
+                && (currentDepartmentNumber == null || currentDepartmentNumber.Number != department.Number);
         }
 
+        /// <summary>
+        /// True when setting the department number should also set the asset's department (to the
+        /// department that has that number): the asset has no department yet, or its department has
+        /// a number of its own that differs. A department without a number of its own goes with any
+        /// number, so it is kept.
+        /// </summary>
         public bool CanDepartmentNumberPopulateDepartment(DepartmentInfo currentDepartment, DepartmentNumberInfo departmentNumber)
         {
-            throw new NotImplementedException("J8");
+            if (departmentNumber == null || string.IsNullOrEmpty(departmentNumber.Number))
+            {
+                return false;
+            }
+            return currentDepartment == null || string.IsNullOrEmpty(currentDepartment.Name)
+                || (!string.IsNullOrEmpty(currentDepartment.Number) && currentDepartment.Number != departmentNumber.Number);
         }
 
         public string GetPreviewReport(DBSession session, string a, string b, string c, string d, int e)

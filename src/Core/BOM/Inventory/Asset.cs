@@ -8,8 +8,26 @@ using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Inventory
 {
+    /// <summary>
+    /// An asset (WORKSTAT): its identifier, type, user, location, department and the other fields,
+    /// its audits and items. LockedBy names the technician holding the asset's lock; WasLocked
+    /// tells whether the retrieval that asked for the lock got it.
+    /// </summary>
     public class Asset
     {
+        /// <summary>The number of user-defined text fields (TEXT1-TEXT6).</summary>
+        internal const int AssetPropertyFieldCount = 6;
+
+        public Asset()
+        {
+            UserDefinedFieldCollection fields = new UserDefinedFieldCollection();
+            for (int i = 0; i < AssetPropertyFieldCount; i++)
+            {
+                fields.Add(new UserDefinedField());
+            }
+            UserDefinedFields[UserDefinedFieldType.AssetProperty] = fields;
+        }
+
         public int Id { get; set; }
         public string Identifier { get; set; }
         public AssetTypeInfo Type { get; set; }
@@ -43,15 +61,20 @@ namespace BrariVan.Core.BOM.Inventory
         }
     }
 
+    /// <summary>An asset as a list shows it: its id, identifier and type.</summary>
     public class AssetInfo
     {
+        public int Id { get; set; }
+        public string Identifier { get; set; }
+        public AssetTypeInfo Type { get; set; }
     }
 
     public class AssetInfoCollection : List<AssetInfo>
     {
     }
 
-    public class AssetInfoIdCollection
+    /// <summary>The ids of the assets whose infos are asked for.</summary>
+    public class AssetInfoIdCollection : IdCollection
     {
     }
 }

@@ -1,22 +1,30 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Barcode;
-using BrariVan.Core.BOM.Common;
-using BrariVan.Core.BOM.Configuration;
-using BrariVan.Core.BOM.Inventory;
-using BrariVan.Core.BOM.SoftwareLicensing;
 using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Core.DAO.Administration
 {
+    /// <summary>The departments (DEPARTMENT): a name and the department's number.</summary>
     public class DepartmentDAO : BaseDAO<DepartmentDAO>
     {
+        private const string SelectSQL = "SELECT NAME, DEPARTMENTNUMBER FROM DEPARTMENT ";
+
         public DepartmentCollection GetDepartmentsByName(DBSession session, string name)
-        { throw new NotImplementedException(); }
+        {
+            return Find(session, "WHERE NAME = @value", name);
+        }
+
         public DepartmentCollection GetDepartmentsByNumber(DBSession session, string number)
-        { throw new NotImplementedException(); }
+        {
+            return Find(session, "WHERE DEPARTMENTNUMBER = @value", number);
+        }
+
+        private static DepartmentCollection Find(DBSession session, string where, string value)
+        {
+            DepartmentCollection departments = new DepartmentCollection();
+            departments.AddRange(Query(session, SelectSQL + where + " ORDER BY DEPARTMENTID",
+                row => new Department { Name = row.GetString(0), Number = row.IsDBNull(1) ? null : row.GetString(1) },
+                new DBParameter("value", value)));
+            return departments;
+        }
     }
 }

@@ -1,20 +1,19 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Barcode;
-using BrariVan.Core.BOM.Common;
-using BrariVan.Core.BOM.Configuration;
-using BrariVan.Core.BOM.Inventory;
-using BrariVan.Core.BOM.SoftwareLicensing;
 using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Core.DAO.Administration
 {
+    /// <summary>The department numbers (DEPARTMENTNUMBER).</summary>
     public class DepartmentNumberDAO : BaseDAO<DepartmentNumberDAO>
     {
         public DepartmentNumberCollection FindByNumber(DBSession session, string number)
-        { throw new NotImplementedException(); }
+        {
+            DepartmentNumberCollection numbers = new DepartmentNumberCollection();
+            numbers.AddRange(Query(session,
+                "SELECT DEPARTMENTNUMBER FROM DEPARTMENTNUMBER WHERE DEPARTMENTNUMBER = @number ORDER BY DEPARTMENTNUMBERID",
+                row => new DepartmentNumber { Number = row.GetString(0) },
+                new DBParameter("number", number)));
+            return numbers;
+        }
     }
 }

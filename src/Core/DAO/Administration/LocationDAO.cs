@@ -1,20 +1,18 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Barcode;
-using BrariVan.Core.BOM.Common;
-using BrariVan.Core.BOM.Configuration;
-using BrariVan.Core.BOM.Inventory;
-using BrariVan.Core.BOM.SoftwareLicensing;
 using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Core.DAO.Administration
 {
+    /// <summary>The locations (LOCATION).</summary>
     public class LocationDAO : BaseDAO<LocationDAO>
     {
         public LocationCollection FindByName(DBSession session, string name)
-        { throw new NotImplementedException(); }
+        {
+            LocationCollection locations = new LocationCollection();
+            locations.AddRange(Query(session, "SELECT NAME FROM LOCATION WHERE NAME = @name ORDER BY LOCATIONID",
+                row => new Location { Name = row.GetString(0) },
+                new DBParameter("name", name)));
+            return locations;
+        }
     }
 }

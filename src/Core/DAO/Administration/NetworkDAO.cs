@@ -1,20 +1,18 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Barcode;
-using BrariVan.Core.BOM.Common;
-using BrariVan.Core.BOM.Configuration;
-using BrariVan.Core.BOM.Inventory;
-using BrariVan.Core.BOM.SoftwareLicensing;
 using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Core.DAO.Administration
 {
+    /// <summary>The networks (NETWORK).</summary>
     public class NetworkDAO : BaseDAO<NetworkDAO>
     {
         public NetworkCollection FindByName(DBSession session, string name)
-        { throw new NotImplementedException(); }
+        {
+            NetworkCollection networks = new NetworkCollection();
+            networks.AddRange(Query(session, "SELECT NAME FROM NETWORK WHERE NAME = @name ORDER BY NETWORKID",
+                row => new Network { Name = row.GetString(0) },
+                new DBParameter("name", name)));
+            return networks;
+        }
     }
 }

@@ -30,9 +30,27 @@ namespace BrariVan.Core.DAO.Inventory
         { throw new NotImplementedException(); }
         public override void Persist(DBSession session, AssetType assetType)
         { throw new NotImplementedException(); }
+
+        // Minimal stand-in for issue 5 (assets) until issue 4 lands: Retrieve and RetrieveInfo
+        // without parent, children or tracking.
         public AssetType Retrieve(DBSession session, object id)
-        { throw new NotImplementedException(); }
+        {
+            AssetType type = Query(session, "SELECT ASSETTYPEID, NAME, SYSTEMASSETTYPEID, ISSYSTEMTYPE FROM ASSETTYPE WHERE ASSETTYPEID = @id",
+                row => new AssetType { Id = row.GetInt32(0), Name = row.GetString(1), LocalizedName = row.GetString(1),
+                    SystemAssetType = new AssetType { Id = row.GetInt32(2) }, IsSystemType = row.GetInt32(3) == 1 },
+                new DBParameter("id", System.Convert.ToInt32(id))).Find(t => true);
+            if (type == null)
+            {
+                throw new ObjectNotFoundException(typeof(AssetType).Name, id);
+            }
+            type.SystemAssetType = type.SystemAssetType.Id == type.Id ? type : Retrieve(session, type.SystemAssetType.Id);
+            return type;
+        }
+
         public AssetTypeInfo RetrieveInfo(DBSession session, object id)
-        { throw new NotImplementedException(); }
+        {
+            AssetType type = Retrieve(session, id);
+            return new AssetTypeInfo { Id = type.Id, LocalizedName = type.LocalizedName, SystemAssetTypeId = type.SystemAssetType.Id, IsComputer = type.SystemAssetType.Id == 2 };
+        }
     }
 }
