@@ -135,8 +135,8 @@ namespace BrariVan.Business.Inventory.Tests
                 int group = (int)Scalar(setup, "INSERT INTO SECURITYGROUP (NAME) VALUES ('Sales only') RETURNING SECURITYGROUPID");
                 Scalar(setup, "INSERT INTO SECURITYGROUP_OPERATION VALUES (" + group + ", 'AddAsset')");
                 Scalar(setup, "INSERT INTO SECURITYGROUP_RESTRICTION VALUES (" + group + ", 'AssetDepartment', 'Sales'), (" + group + ", 'AssetLocation', 'Shop')");
-                int id = (int)Scalar(setup, "INSERT INTO TECHNICIAN (LOGINNAME, FULLNAME, SECURITYGROUPID) VALUES ('sales', 'Sales tech', " + group + ") RETURNING TECHNICIANID");
-                restricted = new SecurityCredentials(id, "sales", "Sales tech");
+                int id = (int)Scalar(setup, "INSERT INTO TECHNICIAN (LOGINNAME, FULLNAME, SECURITYGROUPID) VALUES ('sales-only', 'Sales tech', " + group + ") RETURNING TECHNICIANID");
+                restricted = new SecurityCredentials(id, "sales-only", "Sales tech");
             }
             using (DBSession session = DatabaseFixture.Open(restricted))
             using (Inventory inventory = InventoryFactory.GetInstance(restricted))
