@@ -221,6 +221,154 @@ CREATE TABLE SYSTEMLOG (
 -- ===== J26-J27: audited software and files (issue 11) =====
 
 -- ===== J28-J30: discovered devices, barcodes (issue 12) =====
+-- Devices found by network discovery. DEVICE_STATE: 0 new (in no asset), 1 added (merged as an
+-- asset of its own), 2 joined (merged into an asset that was there), 3 ignored. When an asset is
+-- deleted or retired, its added devices go with it and its joined devices become new again.
+CREATE TABLE SCANNED_DEVICE (
+    SCANNED_DEVICE_ID serial PRIMARY KEY,
+    DEVICE_NAME varchar(255) NOT NULL,
+    ASSET_ID integer,
+    DEVICE_STATE integer NOT NULL DEFAULT 0,
+    LAST_SCAN_DATE timestamp NOT NULL
+);
+
+-- The events the scanned-device event raiser reads: one a merge.
+CREATE TABLE ASSET_SCAN_EVENTS (
+    EVENTID serial PRIMARY KEY,
+    SCANNED_DEVICE_ID integer NOT NULL,
+    ASSET_ID integer NOT NULL,
+    EVENTDATE timestamp NOT NULL
+);
+
+CREATE VIEW vScannedDevice$NewDevice AS
+SELECT SCANNED_DEVICE_ID, DEVICE_NAME, LAST_SCAN_DATE FROM SCANNED_DEVICE WHERE DEVICE_STATE = 0;
+
+-- The assets discovery watches (WORKSTAT.AssetScanProcessingTypeId 0; 1 is an ignored asset, as
+-- retiring makes it), with the latest scan of their devices (DeviceAssetId NULL: none).
+CREATE VIEW vScannedDevice$MissingAsset AS
+SELECT w.WS_NUM, d.ASSET_ID AS DeviceAssetId, d.LAST_SCAN_DATE AS DeviceLastScanDate
+FROM WORKSTAT w
+LEFT JOIN (SELECT ASSET_ID, MAX(LAST_SCAN_DATE) AS LAST_SCAN_DATE FROM SCANNED_DEVICE
+           WHERE ASSET_ID IS NOT NULL GROUP BY ASSET_ID) d ON d.ASSET_ID = w.WS_NUM
+WHERE w.AssetScanProcessingTypeId = 0 AND w.WS_NUM <> 999999;
+
+-- Merges a scanned device into the asset WS_NUM, or, when WS_NUM is NULL, into a new asset of the
+-- type AssetTypeId named after the device; logs the merge as an event of CurrentDateUTC (NULL: now).
+CREATE PROCEDURE spMergeScannedDevice(ScannedDeviceID integer, WS_NUM integer, AssetTypeId integer, CurrentDateUTC timestamp)
+LANGUAGE plpgsql AS $$
+DECLARE
+    deviceId integer := $1;
+    assetId integer := $2;
+    typeId integer := $3;
+    deviceName varchar(255);
+    newState integer := 2;
+BEGIN
+    SELECT d.DEVICE_NAME INTO deviceName FROM SCANNED_DEVICE d WHERE d.SCANNED_DEVICE_ID = deviceId;
+    IF NOT FOUND THEN
+        RAISE EXCEPTION 'Scanned device % does not exist', deviceId;
+    END IF;
+    IF assetId IS NULL THEN
+        IF NOT EXISTS (SELECT 1 FROM ASSETTYPE t WHERE t.ASSETTYPEID = typeId) THEN
+            RAISE EXCEPTION 'Asset type % does not exist', typeId;
+        END IF;
+        INSERT INTO WORKSTAT (COMPNAME, ASSETTYPEID) VALUES (deviceName, typeId) RETURNING WORKSTAT.WS_NUM INTO assetId;
+        newState := 1;
+    ELSIF NOT EXISTS (SELECT 1 FROM WORKSTAT w WHERE w.WS_NUM = assetId) THEN
+        RAISE EXCEPTION 'Asset % does not exist', assetId;
+    END IF;
+    UPDATE SCANNED_DEVICE d SET ASSET_ID = assetId, DEVICE_STATE = newState WHERE d.SCANNED_DEVICE_ID = deviceId;
+    INSERT INTO ASSET_SCAN_EVENTS (SCANNED_DEVICE_ID, ASSET_ID, EVENTDATE)
+    VALUES (deviceId, assetId, COALESCE($4, now() AT TIME ZONE 'utc'));
+END;
+$$;
+
+-- Barcode scans uploaded from handheld devices: the device, the asset tag read, the location it
+-- was read at and when.
+CREATE TABLE BARCODE_SCAN (
+    BARCODESCANID serial PRIMARY KEY,
+    DEVICEID varchar(100) NOT NULL,
+    ASSETTAG varchar(255) NOT NULL,
+    LOCATION varchar(255),
+    CAPTUREDATE timestamp NOT NULL
+);
+
+-- The capture log: the scans spAssetTag$PopulateCaptureLog took over (CREATEDATE: when).
+CREATE TABLE ASSETTAG_CAPTURELOG (
+    CAPTURELOGID serial PRIMARY KEY,
+    DEVICEID varchar(100) NOT NULL,
+    ASSETTAG varchar(255) NOT NULL,
+    LOCATION varchar(255),
+    CAPTUREDATE timestamp NOT NULL,
+    CREATEDATE timestamp NOT NULL
+);
+
+-- A capture matched to the asset whose tag (WORKSTAT.COMPANYASSETUNIQUEID) it read: who matched it
+-- and when, and who applied its values to the asset and when (NULL: not yet).
+CREATE TABLE ASSETTAG_LINK (
+    ASSETTAGLINKID serial PRIMARY KEY,
+    CAPTURELOGID integer NOT NULL UNIQUE REFERENCES ASSETTAG_CAPTURELOG (CAPTURELOGID),
+    WS_NUM integer NOT NULL,
+    MATCHEDBY integer NOT NULL,
+    MATCHDATE timestamp NOT NULL,
+    APPLIEDBY integer,
+    APPLYDATE timestamp
+);
+
+-- Tags read that match no asset, one row a tag and device.
+CREATE VIEW vBarCodeDevice$NewDevice AS
+SELECT c.DEVICEID AS DeviceID, c.ASSETTAG AS AssetTag, MAX(c.CAPTUREDATE) AS CaptureDate
+FROM ASSETTAG_CAPTURELOG c
+WHERE NOT EXISTS (SELECT 1 FROM ASSETTAG_LINK l WHERE l.CAPTURELOGID = c.CAPTURELOGID)
+GROUP BY c.DEVICEID, c.ASSETTAG;
+
+-- The active assets, with their latest matched capture (BarCodeAssetId NULL: none).
+CREATE VIEW vBarCodeDevice$MissingAsset AS
+SELECT w.WS_NUM, m.WS_NUM AS BarCodeAssetId, m.CAPTUREDATE AS BarCodeDataCaptureDate
+FROM WORKSTAT w
+LEFT JOIN (SELECT l.WS_NUM, MAX(c.CAPTUREDATE) AS CAPTUREDATE
+           FROM ASSETTAG_LINK l JOIN ASSETTAG_CAPTURELOG c ON c.CAPTURELOGID = l.CAPTURELOGID
+           GROUP BY l.WS_NUM) m ON m.WS_NUM = w.WS_NUM
+WHERE w.WorkStationStateId = 0 AND w.WS_NUM <> 999999;
+
+-- The handheld devices that sent captures, from their first one on.
+CREATE VIEW V_AssetTag$CurrentDevicesUsed AS
+SELECT DEVICEID AS DeviceID, MIN(CREATEDATE) AS CreateDate FROM ASSETTAG_CAPTURELOG GROUP BY DEVICEID;
+
+-- Moves the uploaded scans into the capture log.
+CREATE PROCEDURE spAssetTag$PopulateCaptureLog()
+LANGUAGE sql AS $$
+    WITH moved AS (DELETE FROM BARCODE_SCAN RETURNING *)
+    INSERT INTO ASSETTAG_CAPTURELOG (DEVICEID, ASSETTAG, LOCATION, CAPTUREDATE, CREATEDATE)
+    SELECT DEVICEID, ASSETTAG, LOCATION, CAPTUREDATE, now() AT TIME ZONE 'utc' FROM moved ORDER BY BARCODESCANID;
+$$;
+
+-- Links each unmatched capture to the asset with its tag (the lowest id if several have it).
+CREATE PROCEDURE spAssetTag$MatchAll(StaffID integer, CurrentDateUTC timestamp)
+LANGUAGE sql AS $$
+    INSERT INTO ASSETTAG_LINK (CAPTURELOGID, WS_NUM, MATCHEDBY, MATCHDATE)
+    SELECT DISTINCT ON (c.CAPTURELOGID) c.CAPTURELOGID, w.WS_NUM, StaffID, COALESCE(CurrentDateUTC, now() AT TIME ZONE 'utc')
+    FROM ASSETTAG_CAPTURELOG c
+    JOIN WORKSTAT w ON w.COMPANYASSETUNIQUEID = c.ASSETTAG
+    WHERE NOT EXISTS (SELECT 1 FROM ASSETTAG_LINK l WHERE l.CAPTURELOGID = c.CAPTURELOGID)
+    ORDER BY c.CAPTURELOGID, w.WS_NUM;
+$$;
+
+-- Applies the matched captures not yet applied: each asset takes the location and capture date of
+-- its latest one, unless the asset was captured later already.
+CREATE PROCEDURE spAssetTag$ApplyChangesAll(CURRENTDATEUTC timestamp, STAFFID integer)
+LANGUAGE sql AS $$
+    WITH applied AS (
+        UPDATE ASSETTAG_LINK SET APPLIEDBY = STAFFID, APPLYDATE = COALESCE(CURRENTDATEUTC, now() AT TIME ZONE 'utc')
+        WHERE APPLYDATE IS NULL RETURNING WS_NUM, CAPTURELOGID)
+    UPDATE WORKSTAT w
+    SET LOCATION = COALESCE(NULLIF(x.LOCATION, ''), w.LOCATION), COMPANYASSETUNIQUEIDSCANDATE = x.CAPTUREDATE
+    FROM (SELECT DISTINCT ON (a.WS_NUM) a.WS_NUM, c.LOCATION, c.CAPTUREDATE
+          FROM applied a JOIN ASSETTAG_CAPTURELOG c ON c.CAPTURELOGID = a.CAPTURELOGID
+          ORDER BY a.WS_NUM, c.CAPTUREDATE DESC, c.CAPTURELOGID DESC) x
+    WHERE w.WS_NUM = x.WS_NUM
+      AND (w.COMPANYASSETUNIQUEIDSCANDATE IS NULL OR w.COMPANYASSETUNIQUEIDSCANDATE <= x.CAPTUREDATE);
+$$;
+
 
 -- ===== J9, J31-J33: permissions, change log, preview, attachments, images, application services (issue 13) =====
 

@@ -37,15 +37,36 @@ namespace BrariVan.Core.DAO.Inventory
         public AuditedFileCollection GetFiles(DBSession session, int files, SoftwareStatusCategorization softwareStatusCategorization)
         { throw new NotImplementedException(); }
         public AssetCollection GetIgnored(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            // The assets network discovery ignores: AssetScanProcessingTypeId 1, as retiring sets it.
+            AssetCollection assets = new AssetCollection();
+            foreach (int id in Query(session, "SELECT WS_NUM FROM WORKSTAT WHERE AssetScanProcessingTypeId = 1 ORDER BY WS_NUM", r => r.GetInt32(0)))
+            {
+                assets.Add(Retrieve(session, id));
+            }
+            return assets;
+        }
         public AssetInfoCollection GetInfos(DBSession session, AssetInfoIdCollection ids)
         { throw new NotImplementedException(); }
         public AssetInfoCollection GetInfos(DBSession session, User user)
         { throw new NotImplementedException(); }
         public AssetCollection GetMissing(DBSession session, DateTime datetimeValue)
-        { throw new NotImplementedException(); }
+        {
+            // The assets discovery watches that no scan found since the date, or ever.
+            AssetCollection assets = new AssetCollection();
+            foreach (int id in Query(session,
+                "SELECT WS_NUM FROM vScannedDevice$MissingAsset WHERE DeviceAssetId IS NULL OR DeviceLastScanDate < @date ORDER BY WS_NUM",
+                r => r.GetInt32(0), new DBParameter("date", datetimeValue)))
+            {
+                assets.Add(Retrieve(session, id));
+            }
+            return assets;
+        }
         public int GetRemoteControlLicensedCount(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            // Each asset with remote control enabled takes a licence.
+            return System.Convert.ToInt32(ExecuteScalar(session, "SELECT COUNT(*) FROM WORKSTAT WHERE RCENABLED = 1"));
+        }
         public Asset GetUnassigned(DBSession session)
         { throw new NotImplementedException(); }
         public bool Lock(DBSession session, Asset asset)

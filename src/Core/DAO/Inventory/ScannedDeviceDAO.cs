@@ -1,26 +1,61 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Barcode;
-using BrariVan.Core.BOM.Common;
-using BrariVan.Core.BOM.Configuration;
+using System.Data;
 using BrariVan.Core.BOM.Inventory;
-using BrariVan.Core.BOM.SoftwareLicensing;
 using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Core.DAO.Inventory
 {
+    /// <summary>Reads the devices found by network discovery (SCANNED_DEVICE), by state.</summary>
     public class ScannedDeviceDAO : BaseDAO<ScannedDeviceDAO>
     {
+        private const string SelectSql =
+            "SELECT SCANNED_DEVICE_ID, DEVICE_NAME, ASSET_ID, DEVICE_STATE, LAST_SCAN_DATE FROM SCANNED_DEVICE";
+
+        /// <summary>The devices in no asset.</summary>
         public ScannedDeviceCollection GetNew(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            return GetByStates(session, ScannedDevice.NewState, ScannedDevice.NewState);
+        }
+
+        /// <summary>The devices merged into an asset, as one of its own or into one that was there.</summary>
         public ScannedDeviceCollection GetMatched(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            return GetByStates(session, ScannedDevice.AddedState, ScannedDevice.JoinedState);
+        }
+
         public ScannedDeviceCollection GetIgnored(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            return GetByStates(session, ScannedDevice.IgnoredState, ScannedDevice.IgnoredState);
+        }
+
         public ScannedDevice Retrieve(DBSession session, object id)
-        { throw new NotImplementedException(); }
+        {
+            int deviceId = Convert.ToInt32(id);
+            foreach (ScannedDevice device in Query(session, SelectSql + " WHERE SCANNED_DEVICE_ID = @id", Map, new DBParameter("id", deviceId)))
+            {
+                return device;
+            }
+            throw new ObjectNotFoundException("ScannedDevice", id);
+        }
+
+        private static ScannedDeviceCollection GetByStates(DBSession session, int firstState, int lastState)
+        {
+            ScannedDeviceCollection devices = new ScannedDeviceCollection();
+            devices.AddRange(Query(session, SelectSql + " WHERE DEVICE_STATE BETWEEN @first AND @last ORDER BY SCANNED_DEVICE_ID", Map,
+                new DBParameter("first", firstState), new DBParameter("last", lastState)));
+            return devices;
+        }
+
+        private static ScannedDevice Map(IDataRecord record)
+        {
+            return new ScannedDevice
+            {
+                Id = record.GetInt32(0),
+                Name = record.GetString(1),
+                AssetId = record.IsDBNull(2) ? (int?)null : record.GetInt32(2),
+                State = record.GetInt32(3),
+                LastScanDate = record.GetDateTime(4)
+            };
+        }
     }
 }
