@@ -220,6 +220,98 @@ CREATE TABLE SYSTEMLOG (
 
 -- ===== J26-J27: audited software and files (issue 11) =====
 
+-- Software licensing lookups: the type and the status type of a software title.
+CREATE TABLE SL_SoftwareType (
+    SoftwareTypeId serial PRIMARY KEY,
+    NAME varchar(100) NOT NULL
+);
+
+CREATE TABLE SL_SoftwareStatusType (
+    SoftwareStatusTypeId serial PRIMARY KEY,
+    NAME varchar(100) NOT NULL
+);
+
+-- The file catalogue (audited files) and the installed-program catalogue.
+CREATE TABLE SOFTWARE (
+    SoftwareId serial PRIMARY KEY,
+    FILENAME varchar(255) NOT NULL,
+    VERSION varchar(100),
+    FILESIZE bigint NOT NULL DEFAULT 0
+);
+
+CREATE TABLE IN_InstalledProgram (
+    ID serial PRIMARY KEY,
+    NAME varchar(255) NOT NULL,
+    VERSION varchar(100),
+    PUBLISHER varchar(255)
+);
+
+-- An asset's audited files and installed programs; Authorized 'Y' is an authorized (licensed)
+-- installation. No foreign key to WORKSTAT: the asset monitor removes the orphans.
+CREATE TABLE IF NOT EXISTS WORKSTATION_SOFTWARE (
+    WSSOFTWARE_ID serial PRIMARY KEY,
+    WS_NUM integer NOT NULL
+);
+ALTER TABLE WORKSTATION_SOFTWARE ADD COLUMN IF NOT EXISTS SoftwareId integer REFERENCES SOFTWARE (SoftwareId);
+ALTER TABLE WORKSTATION_SOFTWARE ADD COLUMN IF NOT EXISTS Authorized char(1) NOT NULL DEFAULT 'N';
+
+CREATE TABLE IF NOT EXISTS IN_WorkstationInstalledProgram (
+    ID serial PRIMARY KEY,
+    WorkstationId integer NOT NULL
+);
+ALTER TABLE IN_WorkstationInstalledProgram ADD COLUMN IF NOT EXISTS InstalledProgramID integer REFERENCES IN_InstalledProgram (ID);
+ALTER TABLE IN_WorkstationInstalledProgram ADD COLUMN IF NOT EXISTS Authorized char(1) NOT NULL DEFAULT 'N';
+
+-- Software titles with their usage counters, their licences, the assets a licence is assigned
+-- to, and the files and programs that make up a title.
+CREATE TABLE SL_SoftwareTitle (
+    TitleID serial PRIMARY KEY,
+    NAME varchar(255) NOT NULL,
+    SoftwareTypeId integer REFERENCES SL_SoftwareType (SoftwareTypeId),
+    SoftwareStatusTypeId integer REFERENCES SL_SoftwareStatusType (SoftwareStatusTypeId),
+    LICENSEUSED integer NOT NULL DEFAULT 0,
+    AUTHORIZEDCOUNT integer NOT NULL DEFAULT 0,
+    AUTHORIZEDWITHLICENSE integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE SL_License (
+    LicenseId serial PRIMARY KEY,
+    TITLEID integer NOT NULL REFERENCES SL_SoftwareTitle (TitleID),
+    IsRetired integer NOT NULL DEFAULT 0,
+    LicenseCount integer NOT NULL DEFAULT 0,
+    LicenseOriginId integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE SL_SoftwareTitle_WorkStat (
+    ID serial PRIMARY KEY,
+    ws_num integer NOT NULL,
+    LicenseId integer NOT NULL REFERENCES SL_License (LicenseId)
+);
+
+CREATE TABLE SL_SoftwareTitle_File (
+    TitleID integer NOT NULL REFERENCES SL_SoftwareTitle (TitleID),
+    SoftwareId integer NOT NULL REFERENCES SOFTWARE (SoftwareId),
+    PRIMARY KEY (TitleID, SoftwareId)
+);
+
+CREATE TABLE SL_SoftwareTitle_Program (
+    TitleID integer NOT NULL REFERENCES SL_SoftwareTitle (TitleID),
+    InstalledProgramID integer NOT NULL REFERENCES IN_InstalledProgram (ID),
+    PRIMARY KEY (TitleID, InstalledProgramID)
+);
+
+-- The active assets on which a title is installed: one of its files or programs was audited there.
+CREATE VIEW vAsset$SoftwareTitle AS
+SELECT f.TitleID, s.WS_NUM
+FROM SL_SoftwareTitle_File f
+JOIN WORKSTATION_SOFTWARE s ON s.SoftwareId = f.SoftwareId
+JOIN WORKSTAT w ON w.WS_NUM = s.WS_NUM AND w.WorkStationStateId = 0
+UNION
+SELECT p.TitleID, i.WorkstationID
+FROM SL_SoftwareTitle_Program p
+JOIN IN_WorkstationInstalledProgram i ON i.InstalledProgramID = p.InstalledProgramID
+JOIN WORKSTAT w ON w.WS_NUM = i.WorkstationID AND w.WorkStationStateId = 0;
+
 -- ===== J28-J30: discovered devices, barcodes (issue 12) =====
 
 -- ===== J9, J31-J33: permissions, change log, preview, attachments, images, application services (issue 13) =====

@@ -8,7 +8,11 @@ using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Inventory
 {
-    public class SoftwareStatusCategorization
+    /// <summary>Which of an asset's audited files to list, by their authorization.</summary>
+    public enum SoftwareStatusCategorization
     {
+        All,
+        Authorized,
+        Unauthorized
     }
 }

@@ -8,7 +8,14 @@ using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.SoftwareLicensing
 {
-    public class SoftwareStatusTypeCollection
+    /// <summary>A status type of software title (SL_SoftwareStatusType).</summary>
+    public class SoftwareStatusType
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class SoftwareStatusTypeCollection : List<SoftwareStatusType>
     {
     }
 }

@@ -8,7 +8,14 @@ using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.SoftwareLicensing
 {
-    public class SoftwareTypeCollection
+    /// <summary>A type of software title (SL_SoftwareType).</summary>
+    public class SoftwareType
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class SoftwareTypeCollection : List<SoftwareType>
     {
     }
 }

@@ -27,7 +27,16 @@ namespace BrariVan.Core.DAO.Inventory
         public IdCollection FindAssetsWithSystemTypeToChangeForAssetList(DBSession session, IdCollection ids, int assetsWithSystemTypeToChangeForAssetList)
         { throw new NotImplementedException(); }
         public AssetCollection GetAllByFileId(DBSession session, int fileId)
-        { throw new NotImplementedException(); }
+        {
+            // The assets on which the file was audited, by id.
+            AssetCollection assets = new AssetCollection();
+            foreach (int id in Query(session, "SELECT DISTINCT s.WS_NUM FROM WORKSTATION_SOFTWARE s JOIN WORKSTAT w ON w.WS_NUM = s.WS_NUM WHERE s.SoftwareId = @id ORDER BY s.WS_NUM",
+                row => row.GetInt32(0), new DBParameter("id", fileId)))
+            {
+                assets.Add(Retrieve(session, id));
+            }
+            return assets;
+        }
         public IList GetAllComputerAssetIds(DBSession session)
         { throw new NotImplementedException(); }
         public AssetInfoCollection GetAllInfos(DBSession session)
@@ -35,7 +44,10 @@ namespace BrariVan.Core.DAO.Inventory
         public AssetCollection GetAssociatedAssets(DBSession session, User user)
         { throw new NotImplementedException(); }
         public AuditedFileCollection GetFiles(DBSession session, int files, SoftwareStatusCategorization softwareStatusCategorization)
-        { throw new NotImplementedException(); }
+        {
+            // files is the asset's id.
+            return AuditedFileDAO.Instance().GetByAsset(session, files, softwareStatusCategorization);
+        }
         public AssetCollection GetIgnored(DBSession session)
         { throw new NotImplementedException(); }
         public AssetInfoCollection GetInfos(DBSession session, AssetInfoIdCollection ids)

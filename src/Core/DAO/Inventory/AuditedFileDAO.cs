@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Administration;
 using BrariVan.Core.BOM.Barcode;
@@ -12,9 +14,50 @@ using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Core.DAO.Inventory
 {
+    /// <summary>The files audited on assets (WORKSTATION_SOFTWARE), with their authorization.</summary>
     public class AuditedFileDAO : BaseDAO<AuditedFileDAO, AuditedFile>
     {
         public override void Persist(DBSession session, AuditedFile auditedFile)
-        { throw new NotImplementedException(); }
+        {
+            DBParameter[] values =
+            {
+                new DBParameter("id", auditedFile.Id), new DBParameter("asset", auditedFile.AssetId),
+                new DBParameter("file", auditedFile.FileId), new DBParameter("authorized", auditedFile.Authorized ? "Y" : "N")
+            };
+            if (auditedFile.Id == 0)
+            {
+                auditedFile.Id = Convert.ToInt32(ExecuteScalar(session,
+                    "INSERT INTO WORKSTATION_SOFTWARE (WS_NUM, SoftwareId, Authorized) VALUES (@asset, @file, @authorized) RETURNING WSSOFTWARE_ID", values));
+            }
+            else if (Execute(session, "UPDATE WORKSTATION_SOFTWARE SET WS_NUM = @asset, SoftwareId = @file, Authorized = @authorized WHERE WSSOFTWARE_ID = @id", values) == 0)
+            {
+                throw new ObjectNotFoundException("AuditedFile", auditedFile.Id);
+            }
+            Track(session, auditedFile);
+            MarkStale();
+        }
+
+        /// <summary>The asset's audited files in the categorization, by id.</summary>
+        internal AuditedFileCollection GetByAsset(DBSession session, int assetId, SoftwareStatusCategorization categorization)
+        {
+            string sql = "SELECT WSSOFTWARE_ID, WS_NUM, SoftwareId, Authorized FROM WORKSTATION_SOFTWARE WHERE WS_NUM = @asset";
+            if (categorization == SoftwareStatusCategorization.Authorized)
+            {
+                sql += " AND Authorized = 'Y'";
+            }
+            else if (categorization == SoftwareStatusCategorization.Unauthorized)
+            {
+                sql += " AND Authorized <> 'Y'";
+            }
+            AuditedFileCollection files = new AuditedFileCollection();
+            files.AddRange(Query(session, sql + " ORDER BY WSSOFTWARE_ID", row => Track(session, new AuditedFile
+            {
+                Id = row.GetInt32(0),
+                AssetId = row.GetInt32(1),
+                FileId = row.IsDBNull(2) ? 0 : row.GetInt32(2),
+                Authorized = row.GetString(3) == "Y"
+            }), new DBParameter("asset", assetId)));
+            return files;
+        }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Administration;
 using BrariVan.Core.BOM.Barcode;
@@ -12,13 +14,51 @@ using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Core.DAO.Inventory
 {
+    /// <summary>
+    /// The programs installed on assets (IN_WorkstationInstalledProgram), with their authorization,
+    /// and the authorization counts of a program's installations on existing assets.
+    /// </summary>
     public class AuditedSoftwareDAO : BaseDAO<AuditedSoftwareDAO, AuditedSoftware>
     {
+        private const string InstallationsSQL =
+            "SELECT COUNT(*) FROM IN_WorkstationInstalledProgram p JOIN WORKSTAT w ON w.WS_NUM = p.WorkstationID WHERE p.InstalledProgramID = @id";
+
         public override void Persist(DBSession session, AuditedSoftware auditedSoftware)
-        { throw new NotImplementedException(); }
-        public int GetLicensedProgramInstallationsCount(DBSession session, int licensedProgramInstallationsCount)
-        { throw new NotImplementedException(); }
-        public int GetUnLicensedProgramInstallationsCount(DBSession session, int unLicensedProgramInstallationsCount)
-        { throw new NotImplementedException(); }
+        {
+            DBParameter[] values =
+            {
+                new DBParameter("id", auditedSoftware.Id), new DBParameter("asset", auditedSoftware.AssetId),
+                new DBParameter("program", auditedSoftware.ProgramId), new DBParameter("authorized", auditedSoftware.Authorized ? "Y" : "N")
+            };
+            if (auditedSoftware.Id == 0)
+            {
+                auditedSoftware.Id = Convert.ToInt32(ExecuteScalar(session,
+                    "INSERT INTO IN_WorkstationInstalledProgram (WorkstationID, InstalledProgramID, Authorized) VALUES (@asset, @program, @authorized) RETURNING ID", values));
+            }
+            else if (Execute(session, "UPDATE IN_WorkstationInstalledProgram SET WorkstationID = @asset, InstalledProgramID = @program, Authorized = @authorized WHERE ID = @id", values) == 0)
+            {
+                throw new ObjectNotFoundException("AuditedSoftware", auditedSoftware.Id);
+            }
+            Track(session, auditedSoftware);
+            MarkStale();
+        }
+
+        /// <summary>The number of authorized installations of the program.</summary>
+        public int GetLicensedProgramInstallationsCount(DBSession session, int programId)
+        {
+            return Convert.ToInt32(ExecuteScalar(session, InstallationsSQL + " AND p.Authorized = 'Y'", new DBParameter("id", programId)));
+        }
+
+        /// <summary>The number of installations of the program that are not authorized.</summary>
+        public int GetUnLicensedProgramInstallationsCount(DBSession session, int programId)
+        {
+            return Convert.ToInt32(ExecuteScalar(session, InstallationsSQL + " AND p.Authorized <> 'Y'", new DBParameter("id", programId)));
+        }
+
+        /// <summary>Installations of a program on existing assets.</summary>
+        internal static int CountInstallations(DBSession session, int programId)
+        {
+            return Convert.ToInt32(ExecuteScalar(session, InstallationsSQL, new DBParameter("id", programId)));
+        }
     }
 }

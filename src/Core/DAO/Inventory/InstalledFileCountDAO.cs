@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Administration;
 using BrariVan.Core.BOM.Barcode;
@@ -14,7 +16,19 @@ namespace BrariVan.Core.DAO.Inventory
 {
     public class InstalledFileCountDAO : BaseDAO<InstalledFileCountDAO>
     {
+        /// <summary>The number of installations of the catalogue file with this id on existing assets.</summary>
         public InstalledFileCount Retrieve(DBSession session, object id)
-        { throw new NotImplementedException(); }
+        {
+            int fileId = Convert.ToInt32(id);
+            if (ExecuteScalar(session, "SELECT SoftwareId FROM SOFTWARE WHERE SoftwareId = @id", new DBParameter("id", fileId)) == null)
+            {
+                throw new ObjectNotFoundException("InstalledFileCount", id);
+            }
+            return new InstalledFileCount
+            {
+                Id = fileId,
+                Count = Convert.ToInt32(ExecuteScalar(session, FileDAO.InstallationsSQL, new DBParameter("id", fileId)))
+            };
+        }
     }
 }

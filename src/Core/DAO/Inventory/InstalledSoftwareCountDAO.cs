@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Administration;
 using BrariVan.Core.BOM.Barcode;
@@ -14,7 +16,15 @@ namespace BrariVan.Core.DAO.Inventory
 {
     public class InstalledSoftwareCountDAO : BaseDAO<InstalledSoftwareCountDAO>
     {
+        /// <summary>The number of installations of the catalogue program with this id on existing assets.</summary>
         public InstalledSoftwareCount Retrieve(DBSession session, object id)
-        { throw new NotImplementedException(); }
+        {
+            int programId = Convert.ToInt32(id);
+            if (ExecuteScalar(session, "SELECT ID FROM IN_InstalledProgram WHERE ID = @id", new DBParameter("id", programId)) == null)
+            {
+                throw new ObjectNotFoundException("InstalledSoftwareCount", id);
+            }
+            return new InstalledSoftwareCount { Id = programId, Count = AuditedSoftwareDAO.CountInstallations(session, programId) };
+        }
     }
 }

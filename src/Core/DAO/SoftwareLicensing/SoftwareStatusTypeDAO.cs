@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Administration;
 using BrariVan.Core.BOM.Barcode;
@@ -14,7 +16,13 @@ namespace BrariVan.Core.DAO.SoftwareLicensing
 {
     public class SoftwareStatusTypeDAO : BaseDAO<SoftwareStatusTypeDAO>
     {
+        /// <summary>Every software title status type (SL_SoftwareStatusType), by name.</summary>
         public SoftwareStatusTypeCollection GetAll(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            SoftwareStatusTypeCollection types = new SoftwareStatusTypeCollection();
+            types.AddRange(Query(session, "SELECT SoftwareStatusTypeId, NAME FROM SL_SoftwareStatusType ORDER BY NAME, SoftwareStatusTypeId",
+                row => new SoftwareStatusType { Id = row.GetInt32(0), Name = row.GetString(1) }));
+            return types;
+        }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
 using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Administration;
 using BrariVan.Core.BOM.Barcode;
@@ -14,7 +16,13 @@ namespace BrariVan.Core.DAO.SoftwareLicensing
 {
     public class SoftwareTypeDAO : BaseDAO<SoftwareTypeDAO>
     {
+        /// <summary>Every software title type (SL_SoftwareType), by name.</summary>
         public SoftwareTypeCollection GetAll(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            SoftwareTypeCollection types = new SoftwareTypeCollection();
+            types.AddRange(Query(session, "SELECT SoftwareTypeId, NAME FROM SL_SoftwareType ORDER BY NAME, SoftwareTypeId",
+                row => new SoftwareType { Id = row.GetInt32(0), Name = row.GetString(1) }));
+            return types;
+        }
     }
 }
