@@ -113,7 +113,16 @@ namespace BrariVan.Core.DAO.Inventory
         public IdCollection FindAssetsWithSystemTypeToChangeForAssetList(DBSession session, IdCollection ids, int assetsWithSystemTypeToChangeForAssetList)
         { throw new NotImplementedException(); }
         public AssetCollection GetAllByFileId(DBSession session, int fileId)
-        { throw new NotImplementedException(); }
+        {
+            // The assets on which the file was audited, by id.
+            AssetCollection assets = new AssetCollection();
+            foreach (int id in Query(session, "SELECT DISTINCT s.WS_NUM FROM WORKSTATION_SOFTWARE s JOIN WORKSTAT w ON w.WS_NUM = s.WS_NUM WHERE s.SoftwareId = @id ORDER BY s.WS_NUM",
+                row => row.GetInt32(0), new DBParameter("id", fileId)))
+            {
+                assets.Add(Retrieve(session, id));
+            }
+            return assets;
+        }
 
         /// <summary>The ids of the assets whose type belongs to the Computer system type.</summary>
         public IList GetAllComputerAssetIds(DBSession session)
@@ -138,8 +147,10 @@ namespace BrariVan.Core.DAO.Inventory
             return assets;
         }
 
-        public AuditedFileCollection GetFiles(DBSession session, int files, SoftwareStatusCategorization softwareStatusCategorization)
-        { throw new NotImplementedException(); }
+        public AuditedFileCollection GetFiles(DBSession session, int assetId, SoftwareStatusCategorization softwareStatusCategorization)
+        {
+            return AuditedFileDAO.Instance().GetByAsset(session, assetId, softwareStatusCategorization);
+        }
         public AssetCollection GetIgnored(DBSession session)
         {
             // The assets network discovery ignores: AssetScanProcessingTypeId 1, as retiring sets it.
