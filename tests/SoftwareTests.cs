@@ -213,7 +213,11 @@ namespace BrariVan.Business.Inventory.Tests
                 {
                     inventory.PersistAuditedSoftware(session, new AuditedSoftware { AssetId = asset, ProgramId = program.Id });
                 }
-                session.CreateCommand("INSERT INTO ASSETLOCK VALUES (" + assets[1] + ", 2, 'Asset monitor', now())").ExecuteNonQuery();
+                // Locks are held on their own connection, so another technician's lock is committed.
+                using (DBSession other = DatabaseFixture.Open(null))
+                {
+                    other.CreateCommand("INSERT INTO ASSETLOCK VALUES (" + assets[1] + ", 2, 'Asset monitor', now())").ExecuteNonQuery();
+                }
                 IdCollection failed;
                 Assert.Equal(0, inventory.LicenseAssetsForProgram(session, both, program.Id, true, true, out failed));
                 Assert.Equal(new[] { assets[1] }, failed);
@@ -222,6 +226,10 @@ namespace BrariVan.Business.Inventory.Tests
                 Assert.Equal(1, Scalar(session, "SELECT COUNT(*)::int FROM ASSETLOCK WHERE WS_NUM IN (" + both + ")"));
                 Assert.Throws<InventoryException>(() => inventory.LicenseAssetsForProgram(session, both, program.Id, false));
                 session.RollbackTransaction();
+                using (DBSession other = DatabaseFixture.Open(null))
+                {
+                    other.CreateCommand("DELETE FROM ASSETLOCK WHERE WS_NUM = " + assets[1]).ExecuteNonQuery();
+                }
             }
         }
     }
