@@ -218,6 +218,32 @@ CREATE TABLE SYSTEMLOG (
 
 -- ===== J23-J25: products, product types, search (issue 10) =====
 
+-- Product types, unique by name.
+CREATE TABLE PRODUCTTYPE (
+    PRODUCTTYPEID serial PRIMARY KEY,
+    NAME varchar(255) NOT NULL UNIQUE
+);
+
+-- Products (master items), unique by name within a type; items copy their values as text.
+CREATE TABLE PRODUCT (
+    PRODUCT_ID serial PRIMARY KEY,
+    NAME varchar(255) NOT NULL,
+    PRODUCTTYPEID integer REFERENCES PRODUCTTYPE (PRODUCTTYPEID),
+    MANUFACTURER varchar(255),
+    PARTNUMBER varchar(255),
+    VENDOR varchar(255),
+    MAINTENANCEVENDOR varchar(255),
+    PRICE numeric(19, 4) NOT NULL DEFAULT 0,
+    UNIQUE NULLS NOT DISTINCT (NAME, PRODUCTTYPEID)
+);
+
+-- The inventory search's result rows: assets with their type (AWS_NUM is the asset's number).
+CREATE VIEW vWORKSTATWITHUSER AS
+SELECT w.WS_NUM, w.WS_NUM AS AWS_NUM, t.SYSTEMASSETTYPEID, t.NAME AS ASSETTYPE, w.WORKSTAT_DEPT, w.WORKSTAT_DEPT_NUM,
+       w.LOCATION AS WORKSTAT_LOCATION, w.COMPNAME, w.USERID, w.WorkStationStateId
+FROM WORKSTAT w
+LEFT JOIN ASSETTYPE t ON t.ASSETTYPEID = w.ASSETTYPEID;
+
 -- ===== J26-J27: audited software and files (issue 11) =====
 
 -- ===== J28-J30: discovered devices, barcodes (issue 12) =====

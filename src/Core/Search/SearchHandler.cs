@@ -34,14 +34,14 @@ namespace BrariVan.Core.Search
         {
             { "Inventory", new[]
                 {
-                    new[] { "WORKSTAT", "WS_NUM", "COMPNAME", "DESCRIPTION", "LOCATION" },
+                    new[] { "WORKSTAT", "WS_NUM", "COMPNAME", "DESCRIPTION", "LOCATION", "WORKSTAT_DEPT", "WORKSTAT_DEPT_NUM" },
                     new[] { "TIUSER", "USERID", "FULLNAME" },
-                    new[] { "ITEM", "ITEM_ID", "SERIALNUMBER", "PRODUCT", "MANUFACTURER", "PARTNUMBER" }
+                    new[] { "ITEM", "ITEM_ID", "SERIALNUMBER", "PRODUCT", "PRODUCTTYPE", "MANUFACTURER", "PARTNUMBER" }
                 }
             },
             { "Product", new[]
                 {
-                    new[] { "PRODUCT", "PRODUCT_ID", "NAME", "MANUFACTURER", "PARTNUMBER" }
+                    new[] { "PRODUCT", "PRODUCT_ID", "NAME", "MANUFACTURER", "PARTNUMBER", "VENDOR", "MAINTENANCEVENDOR" }
                 }
             }
         };
@@ -87,7 +87,13 @@ namespace BrariVan.Core.Search
                     "(" + string.Join(" OR ", textColumns.Select(column => column + " ILIKE @t" + i)) + ")"));
                 return Query(session, "SELECT " + idColumn + " FROM " + table + " WHERE " + condition + " ORDER BY " + idColumn,
                     row => row.GetValue(0).ToString(),
-                    terms.Select((term, i) => new DBParameter("t" + i, "%" + term + "%")).ToArray());
+                    terms.Select((term, i) => new DBParameter("t" + i, "%" + EscapeLike(term) + "%")).ToArray());
+            }
+
+            /// <summary>The term with LIKE's wildcards and escape character matched literally.</summary>
+            private static string EscapeLike(string term)
+            {
+                return term.Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_");
             }
         }
     }

@@ -8,6 +8,7 @@ using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Inventory
 {
+    /// <summary>The product details of an item, text copies (ITEM.PRODUCT, PRODUCTTYPE, MANUFACTURER, PARTNUMBER).</summary>
     public class ItemProductInfo
     {
         public string Product { get; set; }

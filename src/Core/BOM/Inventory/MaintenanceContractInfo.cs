@@ -8,6 +8,7 @@ using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Inventory
 {
+    /// <summary>The maintenance contract of an item (ITEM.MAINTENANCEVENDOR).</summary>
     public class MaintenanceContractInfo
     {
         public string Vendor { get; set; }

@@ -8,8 +8,12 @@ using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Inventory
 {
+    /// <summary>A product type (PRODUCTTYPE), unique by name.</summary>
     public class ProductType
     {
+        /// <summary>PRODUCTTYPEID; 0 until the type is stored.</summary>
+        public int Id { get; set; }
+        public string Name { get; set; }
     }
 
     public class ProductTypeCollection : List<ProductType>
@@ -18,6 +22,7 @@ namespace BrariVan.Core.BOM.Inventory
 
     public class ProductTypeInfo
     {
+        public int Id { get; set; }
         public string Name { get; set; }
     }
 

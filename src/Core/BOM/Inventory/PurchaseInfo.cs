@@ -8,6 +8,7 @@ using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Inventory
 {
+    /// <summary>The purchase of an item (ITEM.PRICE).</summary>
     public class PurchaseInfo
     {
         public decimal Price { get; set; }
