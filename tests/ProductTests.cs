@@ -28,12 +28,10 @@ namespace BrariVan.Business.Inventory.Tests
             }
         }
 
-        /// <summary>A new asset (WORKSTAT row) whose Items make it the owner of what is added.</summary>
+        /// <summary>A new asset (WORKSTAT row).</summary>
         internal static Asset NewAsset(DBSession session, string name)
         {
-            Asset asset = new Asset { Id = Insert(session, "INSERT INTO WORKSTAT (COMPNAME, ASSETTYPEID) VALUES (@v0, 2) RETURNING WS_NUM", name) };
-            asset.Items = new ItemCollection(asset);
-            return asset;
+            return new Asset { Id = Insert(session, "INSERT INTO WORKSTAT (COMPNAME, ASSETTYPEID) VALUES (@v0, 2) RETURNING WS_NUM", name) };
         }
 
         internal static ProductTypeInfo NewType(Inventory inventory, DBSession session)

@@ -26,6 +26,7 @@ namespace BrariVan.Core.BOM.Inventory
                 fields.Add(new UserDefinedField());
             }
             UserDefinedFields[UserDefinedFieldType.AssetProperty] = fields;
+            Items = new ItemCollection(this);
         }
 
         public int Id { get; set; }
@@ -41,7 +42,7 @@ namespace BrariVan.Core.BOM.Inventory
         public string ModemNumber { get; set; }
         public string ModemExtension { get; set; }
         public UserDefinedFieldDictionary UserDefinedFields { get; set; } = new UserDefinedFieldDictionary();
-        public ItemCollection Items { get; set; } = new ItemCollection();
+        public ItemCollection Items { get; set; }
         public ScannedDeviceCollection ScannedDevices { get; set; } = new ScannedDeviceCollection();
         public FileAttachmentCollection FileAttachments { get; set; } = new FileAttachmentCollection();
         public AttachmentCollection Attachments { get; set; } = new AttachmentCollection();
