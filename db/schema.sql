@@ -206,6 +206,56 @@ CREATE TABLE SYSTEMLOG (
 
 -- ===== J15-J17: asset types, components, property definitions, data types (issue 4) =====
 
+-- The data types of user-defined fields, found by name.
+CREATE TABLE CONFIGURATIONDATATYPE (
+    CONFIGURATIONDATATYPEID integer PRIMARY KEY,
+    NAME varchar(50) NOT NULL UNIQUE
+);
+INSERT INTO CONFIGURATIONDATATYPE (CONFIGURATIONDATATYPEID, NAME) VALUES
+    (1, 'VarChar'), (2, 'Int'), (3, 'Float'), (4, 'Date'), (5, 'DateTime'), (6, 'Text');
+
+-- The hardware components (categories) of each system asset type. A system type's own component
+-- bears its name (ChangeAssetType copies values through it; "Computer" is the computer
+-- component); the others are the Category names the hardware transfer knows.
+INSERT INTO ASSETCOMPONENTDEFINITION (ASSETCOMPONENTDEFINITIONID, NAME, LOCALIZEDNAME, SYSTEMASSETTYPEID, DISPLAYORDERSEQUENCE) VALUES
+    (1, 'Other', 'Other', 1, 1),
+    (2, 'Computer', 'Computer', 2, 1),
+    (3, 'Printer', 'Printer', 3, 1),
+    (4, 'Router', 'Router', 4, 1),
+    (5, 'Switch', 'Switch', 5, 1),
+    (6, 'Hub', 'Hub', 6, 1),
+    (7, 'Phones', 'Phones', 1, 2),
+    (8, 'Medical', 'Medical devices', 1, 3),
+    (9, 'Computers', 'Computers', 1, 4),
+    (10, 'Displays', 'Displays', 2, 3),
+    (11, 'Readers', 'Readers', 2, 4),
+    (12, 'Printers', 'Printers', 2, 2),
+    (13, 'PrimaryAudit', 'Primary audit', 2, 5),
+    (14, 'SecondaryAudit', 'Secondary audit', 2, 6);
+SELECT setval('assetcomponentdefinition_assetcomponentdefinitionid_seq', 100);
+
+-- Their property definitions: descriptions are the Properties names (and the address names the
+-- copy of an asset looks for); ISCOMPONENTKEY marks the property that identifies a component's
+-- item, the one the hardware transfer starts from.
+INSERT INTO AssetPropertyDefinition (ASSETCOMPONENTDEFINITIONID, DESCRIPTION, DisplayOrderSequence, ISCOMPONENTKEY)
+SELECT c.id, p.description, p.sequence, p.iskey
+FROM generate_series(1, 6) AS c(id)
+CROSS JOIN (VALUES ('Hostname', 1, 1), ('CurrentUser', 2, 0), ('CurrentDepartment', 3, 0), ('CurrentLocation', 4, 0),
+    ('TransferLocation', 5, 0), ('Manufacturer', 6, 0), ('ModelName', 7, 0), ('ModelNumber', 8, 0),
+    ('SerialNumber', 9, 0), ('AquisitionCost', 10, 0)) AS p(description, sequence, iskey)
+UNION ALL
+SELECT c.id, c.description, c.sequence, c.iskey
+FROM (VALUES (2, 'OperatingSystem', 11, 0),
+    (7, 'Operator', 1, 1), (7, 'SerialNo', 2, 0),
+    (8, 'Manufacturer1', 1, 1), (8, 'SerialNo1', 2, 0),
+    (9, 'Manufacturer1', 1, 1), (9, 'OperatingSystem', 2, 0), (9, 'Manufacturer', 3, 0), (9, 'SerialNumber', 4, 0),
+    (10, 'ManufacturerVendor', 1, 1), (10, 'ModelModified', 2, 0), (10, 'SerialNo', 3, 0),
+    (11, 'Manufacturer2', 1, 1), (11, 'SerialNo', 2, 0),
+    (12, 'Manufacturer1', 1, 1), (12, 'SerialNumber1', 2, 0),
+    (13, 'IPAddress', 1, 0), (13, 'MACAddress', 2, 0),
+    (14, 'Address', 1, 0)) AS c(id, description, sequence, iskey)
+ORDER BY 1, 3;
+
 -- ===== J5-J8: assets (issue 5) =====
 
 -- ===== J18-J19: audits and the audit queue (issue 6) =====

@@ -767,9 +767,9 @@ ORDER BY w.GroupId, apd.DisplayOrderSequence", audit.Asset.Id, audit.Id);
             {
                 AssetTypeInfo cachedChild = CachedAssetTypeInfos.FindAssetTypeInfoById(child.Id);
 
-                // This sets the name on the shared cached info object, so each call prepends the
-                // path to a name that may already hold one.
-                cachedChild.LocalizedName = BuildAssetTypeName(parentAssetType, cachedChild.LocalizedName);
+                // This sets the path name on the shared cached info object, built from the type's
+                // own name, so calling again gives the same name.
+                cachedChild.LocalizedName = BuildAssetTypeName(parentAssetType, child.LocalizedName);
 
                 collection.Add(cachedChild);
                 AddChildAssetTypesToList(child, collection);

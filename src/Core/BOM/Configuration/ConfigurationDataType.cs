@@ -1,14 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Inventory;
-
 namespace BrariVan.Core.BOM.Configuration
 {
+    /// <summary>A data type a user-defined field can have (CONFIGURATIONDATATYPE).</summary>
     public class ConfigurationDataType
     {
+        public int Id { get; set; }
+
+        /// <summary>The type's name: VarChar, Int, Float, Date, DateTime or Text.</summary>
+        public string Name { get; set; }
     }
 }

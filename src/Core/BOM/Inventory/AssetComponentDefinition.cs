@@ -8,6 +8,10 @@ using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Inventory
 {
+    /// <summary>
+    /// A hardware component (category) of a system asset type (ASSETCOMPONENTDEFINITION), with its
+    /// property definitions and its child components.
+    /// </summary>
     public class AssetComponentDefinition
     {
         public int Id { get; set; }

@@ -8,12 +8,14 @@ using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Inventory
 {
+    /// <summary>A property of a hardware component (AssetPropertyDefinition); Description is its name.</summary>
     public class AssetPropertyDefinition
     {
         public int Id { get; set; }
         public int DisplayOrderSequence { get; set; }
         public AssetComponentDefinition ComponentDefinition { get; set; }
         public string Description { get; set; }
+        /// <summary>True for the property whose value identifies an item of its component.</summary>
         public bool IsPropertyComponentDefinitionKey { get; set; }
     }
 

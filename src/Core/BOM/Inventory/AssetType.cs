@@ -8,14 +8,17 @@ using BrariVan.Core.BOM.Inventory;
 
 namespace BrariVan.Core.BOM.Inventory
 {
+    /// <summary>An asset type (ASSETTYPE), a node of the type tree below one of the system root types.</summary>
     public class AssetType
     {
         public int Id { get; set; }
         public string Name { get; set; }
         public string LocalizedName { get; set; }
         public AssetType Parent { get; set; }
+        /// <summary>The root above the type; a root is its own system type.</summary>
         public AssetType SystemAssetType { get; set; }
         public AssetTypeCollection AssetTypes { get; set; } = new AssetTypeCollection();
+        /// <summary>True for the built-in root types (Other, Computer, Printer, Router, Switch, Hub).</summary>
         public bool IsSystemType { get; set; }
     }
 
@@ -40,6 +43,7 @@ namespace BrariVan.Core.BOM.Inventory
     {
         public int Id { get; set; }
         public string LocalizedName { get; set; }
+        /// <summary>True when the system type is Computer (2).</summary>
         public bool IsComputer { get; set; }
         public int SystemAssetTypeId { get; set; }
     }

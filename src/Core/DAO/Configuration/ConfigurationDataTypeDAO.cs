@@ -1,30 +1,53 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Barcode;
-using BrariVan.Core.BOM.Common;
+using System.Linq;
 using BrariVan.Core.BOM.Configuration;
-using BrariVan.Core.BOM.Inventory;
-using BrariVan.Core.BOM.SoftwareLicensing;
 using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Core.DAO.Configuration
 {
+    /// <summary>The data types of user-defined fields (CONFIGURATIONDATATYPE), each found by its name.</summary>
     public class ConfigurationDataTypeDAO : BaseDAO<ConfigurationDataTypeDAO>
     {
         public ConfigurationDataType GetVarCharDataType(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            return GetByName(session, "VarChar");
+        }
+
         public ConfigurationDataType GetIntDataType(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            return GetByName(session, "Int");
+        }
+
         public ConfigurationDataType GetFloatDataType(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            return GetByName(session, "Float");
+        }
+
         public ConfigurationDataType GetDateDataType(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            return GetByName(session, "Date");
+        }
+
         public ConfigurationDataType GetDateTimeDataType(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            return GetByName(session, "DateTime");
+        }
+
         public ConfigurationDataType GetTextDataType(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            return GetByName(session, "Text");
+        }
+
+        private static ConfigurationDataType GetByName(DBSession session, string name)
+        {
+            ConfigurationDataType dataType = Query(session,
+                "SELECT CONFIGURATIONDATATYPEID, NAME FROM CONFIGURATIONDATATYPE WHERE NAME = @name",
+                record => new ConfigurationDataType { Id = record.GetInt32(0), Name = record.GetString(1) },
+                new DBParameter("name", name)).FirstOrDefault();
+            if (dataType == null)
+            {
+                throw new ObjectNotFoundException(nameof(ConfigurationDataType), name);
+            }
+            return dataType;
+        }
     }
 }

@@ -1,20 +1,124 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Barcode;
-using BrariVan.Core.BOM.Common;
-using BrariVan.Core.BOM.Configuration;
+using System.Linq;
 using BrariVan.Core.BOM.Inventory;
-using BrariVan.Core.BOM.SoftwareLicensing;
 using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Core.DAO.Inventory
 {
-    public class AssetComponentDefinitionDAO : BaseDAO<AssetComponentDefinitionDAO>
+    /// <summary>
+    /// The hardware components of each system asset type (ASSETCOMPONENTDEFINITION), with their
+    /// child components and their property definitions (AssetPropertyDefinition).
+    /// </summary>
+    public class AssetComponentDefinitionDAO : BaseDAO<AssetComponentDefinitionDAO, AssetComponentDefinition>
     {
-        public AssetComponentDefinitionCollection FindComponentsByAssetType(DBSession session, int assetType)
-        { throw new NotImplementedException(); }
+        /// <summary>The top components of the system asset type, by id, each with its sub-tree.</summary>
+        public AssetComponentDefinitionCollection FindComponentsByAssetType(DBSession session, int systemAssetTypeId)
+        {
+            AssetComponentDefinitionCollection components = new AssetComponentDefinitionCollection();
+            foreach (AssetComponentDefinition component in Load(session, systemAssetTypeId).Where(pair => pair.Value == null).Select(pair => pair.Key))
+            {
+                components.Add(Track(session, component));
+            }
+            return components;
+        }
+
+        /// <summary>Inserts (Id 0) or updates the component, its property definitions and its child components.</summary>
+        public override void Persist(DBSession session, AssetComponentDefinition component)
+        {
+            Persist(session, component, null);
+            MarkStale();
+        }
+
+        /// <summary>
+        /// The components (of one system asset type, or all), by id, each paired with its parent
+        /// component; each holds its property definitions, sorted by id, and its child components.
+        /// </summary>
+        internal static List<KeyValuePair<AssetComponentDefinition, AssetComponentDefinition>> Load(DBSession session, int? systemAssetTypeId)
+        {
+            string where = systemAssetTypeId == null ? string.Empty : " WHERE c.SYSTEMASSETTYPEID = @system";
+            DBParameter[] system = systemAssetTypeId == null ? new DBParameter[0] : new[] { new DBParameter("system", systemAssetTypeId) };
+            List<Tuple<AssetComponentDefinition, int?>> rows = Query(session,
+                @"SELECT c.ASSETCOMPONENTDEFINITIONID, c.NAME, COALESCE(c.LOCALIZEDNAME, c.NAME), c.SYSTEMASSETTYPEID,
+                    c.PARENTCOMPONENTDEFINITIONID, c.DISPLAYORDERSEQUENCE FROM ASSETCOMPONENTDEFINITION c" + where + " ORDER BY 1",
+                record => Tuple.Create(
+                    new AssetComponentDefinition
+                    {
+                        Id = record.GetInt32(0),
+                        Name = record.GetString(1),
+                        LocalizedName = record.GetString(2),
+                        SystemAssetTypeId = record.GetInt32(3),
+                        DisplayOrderSequence = record.GetInt32(5)
+                    },
+                    record.IsDBNull(4) ? (int?)null : record.GetInt32(4)),
+                system);
+            Dictionary<int, AssetComponentDefinition> byId = rows.ToDictionary(row => row.Item1.Id, row => row.Item1);
+
+            Query(session,
+                @"SELECT p.AssetPropertyDefinitionId, p.ASSETCOMPONENTDEFINITIONID, p.DESCRIPTION, p.DisplayOrderSequence, p.ISCOMPONENTKEY
+                  FROM AssetPropertyDefinition p JOIN ASSETCOMPONENTDEFINITION c ON c.ASSETCOMPONENTDEFINITIONID = p.ASSETCOMPONENTDEFINITIONID" + where + " ORDER BY 1",
+                record =>
+                {
+                    AssetComponentDefinition component = byId[record.GetInt32(1)];
+                    component.AssetPropertyDefinitions.Add(new AssetPropertyDefinition
+                    {
+                        Id = record.GetInt32(0),
+                        ComponentDefinition = component,
+                        Description = record.GetString(2),
+                        DisplayOrderSequence = record.GetInt32(3),
+                        IsPropertyComponentDefinitionKey = record.GetInt32(4) != 0
+                    });
+                    return component;
+                },
+                system);
+
+            List<KeyValuePair<AssetComponentDefinition, AssetComponentDefinition>> components = new List<KeyValuePair<AssetComponentDefinition, AssetComponentDefinition>>();
+            foreach (Tuple<AssetComponentDefinition, int?> row in rows)
+            {
+                AssetComponentDefinition parent;
+                if (row.Item2 == null || !byId.TryGetValue(row.Item2.Value, out parent))
+                {
+                    parent = null;
+                }
+                else
+                {
+                    parent.ComponentDefinitions.Add(row.Item1);
+                }
+                components.Add(new KeyValuePair<AssetComponentDefinition, AssetComponentDefinition>(row.Item1, parent));
+            }
+            return components;
+        }
+
+        private static void Persist(DBSession session, AssetComponentDefinition component, int? parentId)
+        {
+            DBParameter name = new DBParameter("name", component.Name);
+            DBParameter localizedName = new DBParameter("localizedname", component.LocalizedName);
+            DBParameter system = new DBParameter("system", component.SystemAssetTypeId);
+            DBParameter order = new DBParameter("displayorder", component.DisplayOrderSequence);
+            if (component.Id == 0)
+            {
+                component.Id = (int)ExecuteScalar(session,
+                    @"INSERT INTO ASSETCOMPONENTDEFINITION (NAME, LOCALIZEDNAME, SYSTEMASSETTYPEID, PARENTCOMPONENTDEFINITIONID, DISPLAYORDERSEQUENCE)
+                      VALUES (@name, @localizedname, @system, @parent, @displayorder) RETURNING ASSETCOMPONENTDEFINITIONID",
+                    name, localizedName, system, new DBParameter("parent", parentId), order);
+            }
+            else if (Execute(session,
+                @"UPDATE ASSETCOMPONENTDEFINITION SET NAME = @name, LOCALIZEDNAME = @localizedname, SYSTEMASSETTYPEID = @system,
+                    DISPLAYORDERSEQUENCE = @displayorder WHERE ASSETCOMPONENTDEFINITIONID = @id",
+                name, localizedName, system, order, new DBParameter("id", component.Id)) == 0)
+            {
+                throw new ObjectNotFoundException(nameof(AssetComponentDefinition), component.Id);
+            }
+
+            foreach (AssetPropertyDefinition definition in component.AssetPropertyDefinitions)
+            {
+                definition.ComponentDefinition = component;
+                AssetPropertyDefinitionDAO.Instance().Persist(session, definition);
+            }
+            foreach (AssetComponentDefinition child in component.ComponentDefinitions)
+            {
+                Persist(session, child, component.Id);
+            }
+        }
     }
 }

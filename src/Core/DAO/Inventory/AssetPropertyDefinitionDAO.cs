@@ -1,22 +1,61 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Barcode;
-using BrariVan.Core.BOM.Common;
-using BrariVan.Core.BOM.Configuration;
+using System.Linq;
 using BrariVan.Core.BOM.Inventory;
-using BrariVan.Core.BOM.SoftwareLicensing;
 using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Core.DAO.Inventory
 {
+    /// <summary>
+    /// The property definitions (AssetPropertyDefinition) of the hardware components; each is read
+    /// with its ComponentDefinition (name, localized name, system asset type).
+    /// </summary>
     public class AssetPropertyDefinitionDAO : BaseDAO<AssetPropertyDefinitionDAO>
     {
-        public AssetPropertyDefinitionCollection FindPropertyDefinitions(DBSession session, int id, string stringValue)
-        { throw new NotImplementedException(); }
+        /// <summary>
+        /// The definitions of the system asset type's components whose description is the given
+        /// one (case ignored; null or empty: all of them), by id.
+        /// </summary>
+        public AssetPropertyDefinitionCollection FindPropertyDefinitions(DBSession session, int systemAssetTypeId, string description)
+        {
+            return Definitions(session, systemAssetTypeId, description);
+        }
+
+        /// <summary>Every definition, by id.</summary>
         public AssetPropertyDefinitionCollection GetAll(DBSession session)
-        { throw new NotImplementedException(); }
+        {
+            return Definitions(session, null, null);
+        }
+
+        /// <summary>Inserts (Id 0) or updates the definition, under its ComponentDefinition.</summary>
+        internal void Persist(DBSession session, AssetPropertyDefinition definition)
+        {
+            DBParameter description = new DBParameter("description", definition.Description);
+            DBParameter order = new DBParameter("displayorder", definition.DisplayOrderSequence);
+            DBParameter isKey = new DBParameter("iskey", definition.IsPropertyComponentDefinitionKey ? 1 : 0);
+            if (definition.Id == 0)
+            {
+                definition.Id = (int)ExecuteScalar(session,
+                    @"INSERT INTO AssetPropertyDefinition (ASSETCOMPONENTDEFINITIONID, DESCRIPTION, DisplayOrderSequence, ISCOMPONENTKEY)
+                      VALUES (@component, @description, @displayorder, @iskey) RETURNING AssetPropertyDefinitionId",
+                    new DBParameter("component", definition.ComponentDefinition.Id), description, order, isKey);
+            }
+            else if (Execute(session,
+                @"UPDATE AssetPropertyDefinition SET DESCRIPTION = @description, DisplayOrderSequence = @displayorder, ISCOMPONENTKEY = @iskey
+                  WHERE AssetPropertyDefinitionId = @id",
+                description, order, isKey, new DBParameter("id", definition.Id)) == 0)
+            {
+                throw new ObjectNotFoundException(nameof(AssetPropertyDefinition), definition.Id);
+            }
+        }
+
+        private static AssetPropertyDefinitionCollection Definitions(DBSession session, int? systemAssetTypeId, string description)
+        {
+            AssetPropertyDefinitionCollection definitions = new AssetPropertyDefinitionCollection();
+            definitions.AddRange(AssetComponentDefinitionDAO.Load(session, systemAssetTypeId)
+                .SelectMany(pair => pair.Key.AssetPropertyDefinitions)
+                .Where(definition => string.IsNullOrEmpty(description) || string.Equals(definition.Description, description, StringComparison.OrdinalIgnoreCase))
+                .OrderBy(definition => definition.Id));
+            return definitions;
+        }
     }
 }
