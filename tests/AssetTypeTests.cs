@@ -141,9 +141,16 @@ namespace BrariVan.Business.Inventory.Tests
                 AssetComponentDefinition computer = components[0];
                 Assert.Equal(2, computer.SystemAssetTypeId);
                 Assert.Same(computer, computer.AssetPropertyDefinitions[0].ComponentDefinition);
-                Assert.Empty(inventory.FindComponentsByAssetType(session, 4242));
                 inventory.LoadAllAssetComponents(session);
                 session.SaveChanges();
+                Assert.Empty(inventory.FindComponentsByAssetType(session, 4242));
+                session.BeginTransaction();
+                session.CreateCommand(@"INSERT INTO ASSETCOMPONENTDEFINITION (ASSETCOMPONENTDEFINITIONID, NAME, SYSTEMASSETTYPEID,
+                    PARENTCOMPONENTDEFINITIONID, DISPLAYORDERSEQUENCE) VALUES (901, 'Bay', 4242, NULL, 1), (902, 'Slot', 4242, 901, 2), (903, 'Fan', 4242, 901, 1)").ExecuteNonQuery();
+                AssetComponentDefinition bay = inventory.GetComponentsBySystemAssetTypeId(session, 4242).Single();
+                Assert.Equal(new[] { "Fan", "Slot" }, bay.ComponentDefinitions.Select(c => c.Name));
+                Assert.Equal("Bay", bay.LocalizedName);
+                session.RollbackTransaction();
 
                 AssetPropertyDefinition vendor = inventory.GetPropertyDefinition(session, 2, "manufacturervendor");
                 Assert.True(vendor.IsPropertyComponentDefinitionKey);

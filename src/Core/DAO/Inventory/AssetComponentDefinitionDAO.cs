@@ -15,8 +15,10 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>The top components of the system asset type, by id, each with its sub-tree.</summary>
         public AssetComponentDefinitionCollection FindComponentsByAssetType(DBSession session, int systemAssetTypeId)
         {
+            List<AssetComponentDefinition> all = Load(session, systemAssetTypeId);
+            HashSet<AssetComponentDefinition> children = new HashSet<AssetComponentDefinition>(all.SelectMany(component => component.ComponentDefinitions));
             AssetComponentDefinitionCollection components = new AssetComponentDefinitionCollection();
-            foreach (AssetComponentDefinition component in Load(session, systemAssetTypeId).Where(pair => pair.Value == null).Select(pair => pair.Key))
+            foreach (AssetComponentDefinition component in all.Where(component => !children.Contains(component)))
             {
                 components.Add(Track(session, component));
             }
@@ -31,10 +33,10 @@ namespace BrariVan.Core.DAO.Inventory
         }
 
         /// <summary>
-        /// The components (of one system asset type, or all), by id, each paired with its parent
-        /// component; each holds its property definitions, sorted by id, and its child components.
+        /// The components (of one system asset type, or all), by id; each holds its property
+        /// definitions, by id, and its child components.
         /// </summary>
-        internal static List<KeyValuePair<AssetComponentDefinition, AssetComponentDefinition>> Load(DBSession session, int? systemAssetTypeId)
+        internal static List<AssetComponentDefinition> Load(DBSession session, int? systemAssetTypeId)
         {
             string where = systemAssetTypeId == null ? string.Empty : " WHERE c.SYSTEMASSETTYPEID = @system";
             DBParameter[] system = systemAssetTypeId == null ? new DBParameter[0] : new[] { new DBParameter("system", systemAssetTypeId) };
@@ -72,21 +74,15 @@ namespace BrariVan.Core.DAO.Inventory
                 },
                 system);
 
-            List<KeyValuePair<AssetComponentDefinition, AssetComponentDefinition>> components = new List<KeyValuePair<AssetComponentDefinition, AssetComponentDefinition>>();
             foreach (Tuple<AssetComponentDefinition, int?> row in rows)
             {
                 AssetComponentDefinition parent;
-                if (row.Item2 == null || !byId.TryGetValue(row.Item2.Value, out parent))
-                {
-                    parent = null;
-                }
-                else
+                if (row.Item2 != null && byId.TryGetValue(row.Item2.Value, out parent))
                 {
                     parent.ComponentDefinitions.Add(row.Item1);
                 }
-                components.Add(new KeyValuePair<AssetComponentDefinition, AssetComponentDefinition>(row.Item1, parent));
             }
-            return components;
+            return rows.Select(row => row.Item1).ToList();
         }
 
         private static void Persist(DBSession session, AssetComponentDefinition component, int? parentId)

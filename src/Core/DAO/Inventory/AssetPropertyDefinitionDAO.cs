@@ -52,7 +52,7 @@ namespace BrariVan.Core.DAO.Inventory
         {
             AssetPropertyDefinitionCollection definitions = new AssetPropertyDefinitionCollection();
             definitions.AddRange(AssetComponentDefinitionDAO.Load(session, systemAssetTypeId)
-                .SelectMany(pair => pair.Key.AssetPropertyDefinitions)
+                .SelectMany(component => component.AssetPropertyDefinitions)
                 .Where(definition => string.IsNullOrEmpty(description) || string.Equals(definition.Description, description, StringComparison.OrdinalIgnoreCase))
                 .OrderBy(definition => definition.Id));
             return definitions;
