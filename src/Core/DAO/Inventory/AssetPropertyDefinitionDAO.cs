@@ -1,54 +1,61 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Barcode;
-using BrariVan.Core.BOM.Common;
-using BrariVan.Core.BOM.Configuration;
 using BrariVan.Core.BOM.Inventory;
-using BrariVan.Core.BOM.SoftwareLicensing;
 using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Core.DAO.Inventory
 {
+    /// <summary>
+    /// The property definitions (AssetPropertyDefinition) of the hardware components; each is read
+    /// with its ComponentDefinition (name, localized name, system asset type).
+    /// </summary>
     public class AssetPropertyDefinitionDAO : BaseDAO<AssetPropertyDefinitionDAO>
     {
-        public AssetPropertyDefinitionCollection FindPropertyDefinitions(DBSession session, int id, string stringValue)
-        { throw new NotImplementedException(); }
-
-        // Minimal stand-in for issue 5 (assets) until issue 4 lands.
-        public AssetPropertyDefinitionCollection GetAll(DBSession session)
+        /// <summary>
+        /// The definitions of the system asset type's components whose description is the given
+        /// one (case ignored; null or empty: all of them), by id.
+        /// </summary>
+        public AssetPropertyDefinitionCollection FindPropertyDefinitions(DBSession session, int systemAssetTypeId, string description)
         {
-            AssetPropertyDefinitionCollection definitions = new AssetPropertyDefinitionCollection();
-            definitions.AddRange(LoadComponents(session, null).SelectMany(component => component.AssetPropertyDefinitions));
-            return definitions;
+            return Definitions(session, systemAssetTypeId, description);
         }
 
-        /// <summary>Stand-in: the components of the system type (all for null), each with its property definitions.</summary>
-        internal static List<AssetComponentDefinition> LoadComponents(DBSession session, int? systemAssetTypeId)
+        /// <summary>Every definition, by id.</summary>
+        public AssetPropertyDefinitionCollection GetAll(DBSession session)
         {
-            List<AssetComponentDefinition> components = Query(session,
-                "SELECT ASSETCOMPONENTDEFINITIONID, NAME, LOCALIZEDNAME, SYSTEMASSETTYPEID, DISPLAYORDERSEQUENCE FROM ASSETCOMPONENTDEFINITION " +
-                "WHERE @type::integer IS NULL OR SYSTEMASSETTYPEID = @type ORDER BY ASSETCOMPONENTDEFINITIONID",
-                row => new AssetComponentDefinition { Id = row.GetInt32(0), Name = row.GetString(1), LocalizedName = row.IsDBNull(2) ? row.GetString(1) : row.GetString(2),
-                    SystemAssetTypeId = row.GetInt32(3), DisplayOrderSequence = row.GetInt32(4) },
-                new DBParameter("type", systemAssetTypeId));
-            Dictionary<int, AssetComponentDefinition> byId = components.ToDictionary(component => component.Id);
-            foreach (var definition in Query(session,
-                "SELECT AssetPropertyDefinitionId, ASSETCOMPONENTDEFINITIONID, DESCRIPTION, DisplayOrderSequence, ISCOMPONENTKEY FROM AssetPropertyDefinition ORDER BY AssetPropertyDefinitionId",
-                row => new { Component = row.GetInt32(1), Definition = new AssetPropertyDefinition { Id = row.GetInt32(0), Description = row.GetString(2),
-                    DisplayOrderSequence = row.GetInt32(3), IsPropertyComponentDefinitionKey = row.GetInt32(4) == 1 } }))
+            return Definitions(session, null, null);
+        }
+
+        /// <summary>Inserts (Id 0) or updates the definition, under its ComponentDefinition.</summary>
+        internal void Persist(DBSession session, AssetPropertyDefinition definition)
+        {
+            DBParameter description = new DBParameter("description", definition.Description);
+            DBParameter order = new DBParameter("displayorder", definition.DisplayOrderSequence);
+            DBParameter isKey = new DBParameter("iskey", definition.IsPropertyComponentDefinitionKey ? 1 : 0);
+            if (definition.Id == 0)
             {
-                AssetComponentDefinition component;
-                if (byId.TryGetValue(definition.Component, out component))
-                {
-                    definition.Definition.ComponentDefinition = component;
-                    component.AssetPropertyDefinitions.Add(definition.Definition);
-                }
+                definition.Id = (int)ExecuteScalar(session,
+                    @"INSERT INTO AssetPropertyDefinition (ASSETCOMPONENTDEFINITIONID, DESCRIPTION, DisplayOrderSequence, ISCOMPONENTKEY)
+                      VALUES (@component, @description, @displayorder, @iskey) RETURNING AssetPropertyDefinitionId",
+                    new DBParameter("component", definition.ComponentDefinition.Id), description, order, isKey);
             }
-            return components;
+            else if (Execute(session,
+                @"UPDATE AssetPropertyDefinition SET DESCRIPTION = @description, DisplayOrderSequence = @displayorder, ISCOMPONENTKEY = @iskey
+                  WHERE AssetPropertyDefinitionId = @id",
+                description, order, isKey, new DBParameter("id", definition.Id)) == 0)
+            {
+                throw new ObjectNotFoundException(nameof(AssetPropertyDefinition), definition.Id);
+            }
+        }
+
+        private static AssetPropertyDefinitionCollection Definitions(DBSession session, int? systemAssetTypeId, string description)
+        {
+            AssetPropertyDefinitionCollection definitions = new AssetPropertyDefinitionCollection();
+            definitions.AddRange(AssetComponentDefinitionDAO.Load(session, systemAssetTypeId)
+                .SelectMany(component => component.AssetPropertyDefinitions)
+                .Where(definition => string.IsNullOrEmpty(description) || string.Equals(definition.Description, description, StringComparison.OrdinalIgnoreCase))
+                .OrderBy(definition => definition.Id));
+            return definitions;
         }
     }
 }
