@@ -1,3 +1,4 @@
+using System.Linq;
 using BrariVan.Core.BOM.Common;
 using BrariVan.Core.BOM.Inventory;
 using BrariVan.Core.DataAccess;
@@ -69,6 +70,42 @@ namespace BrariVan.Business.Inventory.Tests
                 inventory.PurgeAuditQueue(session);
                 Assert.Equal(new[] { -1 }, Remaining(session, ids));
                 Assert.Throws<ObjectNotFoundException>(() => inventory.GetAuditQueue(session, ids[1]));
+            }
+        }
+
+        [Fact]
+        public void AuditIsReadWithItsCountsSnapshotAndValuesForEdit()
+        {
+            using (DBSession session = DatabaseFixture.Open(DatabaseFixture.Administrator))
+            using (Inventory inventory = InventoryFactory.GetInstance(DatabaseFixture.Administrator))
+            {
+                session.BeginTransaction();
+                Asset asset = inventory.BuildAsset(session, inventory.GetAssetTypeInfo(session, 2));
+                Assert.Equal(1, inventory.GetAuditCount(session, asset));
+                Assert.Equal(0, inventory.GetLicensedAuditCount(session, asset));
+                asset.Identifier = "J18-PC";
+                asset.Audits[0].PropertyValues.First(value => value.AssetPropertyDefinition.Description == "Hostname").Value = "j18-host";
+                inventory.PersistAsset(session, asset);
+                int auditId = asset.Audits[0].Id;
+                session.CreateCommand("INSERT INTO WORKSTATION_AUDIT_HISTORY (WS_NUM, AUDIT_DATE, AUDIT_LICENSE) VALUES (" + asset.Id + ", now(), 1)").ExecuteNonQuery();
+
+                Assert.Equal(2, inventory.GetAuditCount(session, asset));
+                Assert.Equal(1, inventory.GetLicensedAuditCount(session, asset));
+
+                Audit audit = inventory.GetAudit(session, auditId);
+                Assert.Equal(asset.Id, audit.Asset.Id);
+                audit.PropertyValues = null;
+                PropertySnapShot snapShot = inventory.GetPropertySnapShot(session, audit);
+                PropertyValue hostname = snapShot["Computer"].Single()[Properties.Hostname];
+                Assert.Equal("j18-host", hostname.Value);
+
+                PropertyValue edited = inventory.GetPropertyValueForEdit(session, audit, hostname.Id);
+                edited.Value = "renamed";
+                Assert.Same(edited, inventory.GetPropertyValueForEdit(session, audit, hostname.Id));
+                Assert.Equal("j18-host", inventory.GetPropertySnapShot(session, audit)["Computer"].Single()[Properties.Hostname].Value);
+
+                Assert.Throws<ObjectNotFoundException>(() => inventory.GetAudit(session, -1));
+                session.RollbackTransaction();
             }
         }
 
