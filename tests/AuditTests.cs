@@ -111,8 +111,8 @@ namespace BrariVan.Business.Inventory.Tests
 
         private static int[] Remaining(DBSession session, int[] ids)
         {
-            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<int>(DataAccessFactory.GetInstance().ExecuteSQLQueryAsCollection(
-                session, "SELECT STATUS FROM AUDIT_QUE WHERE AUDIT_QUE_ID IN (" + string.Join(",", ids) + ") ORDER BY STATUS")));
+            return DataAccessFactory.GetInstance().ExecuteSQLQueryAsCollection(
+                session, "SELECT STATUS FROM AUDIT_QUE WHERE AUDIT_QUE_ID IN (" + string.Join(",", ids) + ") ORDER BY STATUS").Cast<int>().ToArray();
         }
     }
 }
