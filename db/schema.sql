@@ -311,6 +311,19 @@ FROM WORKSTAT w;
 
 -- ===== J10-J14: batch changes, delete, retire, copy (issue 8) =====
 
+-- The assets whose system type may no longer change: those with a licensed audit.
+CREATE VIEW vAuditedAssetIDs AS
+SELECT DISTINCT WS_NUM FROM WORKSTATION_AUDIT_HISTORY WHERE AUDIT_LICENSE = 1;
+
+-- Software title locks (taken while assets are deleted or retired): the technician who holds
+-- each locked title.
+CREATE TABLE SL_SoftwareTitleLock (
+    TitleID integer PRIMARY KEY,
+    TECHNICIANID integer NOT NULL,
+    LOCKEDBY varchar(255) NOT NULL,
+    LOCKDATE timestamp NOT NULL
+);
+
 -- ===== J3-J4: asset monitor, audit history purge (issue 9) =====
 
 -- The change log: one row per change a trigger records (here the deletes of WORKSTAT rows), with

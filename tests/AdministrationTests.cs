@@ -6,8 +6,8 @@ using BrariVan.Core.BOM.Configuration;
 using BrariVan.Core.BOM.Inventory;
 using BrariVan.Core.Credential;
 using BrariVan.Core.DataAccess;
-using Npgsql;
 using Xunit;
+using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 
 namespace BrariVan.Business.Inventory.Tests
 {
@@ -16,22 +16,6 @@ namespace BrariVan.Business.Inventory.Tests
     public class AdministrationTests
     {
         private static readonly SecurityCredentials Admin = DatabaseFixture.Administrator;
-
-        private static int Scalar(DBSession session, string sql)
-        {
-            using (NpgsqlCommand command = session.CreateCommand(sql))
-            {
-                return Convert.ToInt32(command.ExecuteScalar());
-            }
-        }
-
-        private static void Exec(DBSession session, string sql)
-        {
-            using (NpgsqlCommand command = session.CreateCommand(sql))
-            {
-                command.ExecuteNonQuery();
-            }
-        }
 
         private static int CreateAsset(DBSession session, string name, int type = 2, string department = null, string location = null)
         {

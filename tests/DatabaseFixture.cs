@@ -34,6 +34,23 @@ namespace BrariVan.Business.Inventory.Tests
             return DBSession.OpenNew(credentials).Connect();
         }
 
+        /// <summary>Runs the SQL and returns its first value as an Int32 (0 for none).</summary>
+        public static int Scalar(DBSession session, string sql)
+        {
+            using (NpgsqlCommand command = session.CreateCommand(sql))
+            {
+                return Convert.ToInt32(command.ExecuteScalar());
+            }
+        }
+
+        public static void Exec(DBSession session, string sql)
+        {
+            using (NpgsqlCommand command = session.CreateCommand(sql))
+            {
+                command.ExecuteNonQuery();
+            }
+        }
+
         /// <summary>A new technician in the read-only group, which grants no operation.</summary>
         public static SecurityCredentials CreateReadOnlyTechnician(string login)
         {

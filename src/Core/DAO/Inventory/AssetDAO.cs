@@ -110,8 +110,21 @@ namespace BrariVan.Core.DAO.Inventory
             return Retrieve(session, assetInfo.Id);
         }
 
-        public IdCollection FindAssetsWithSystemTypeToChangeForAssetList(DBSession session, IdCollection ids, int assetsWithSystemTypeToChangeForAssetList)
-        { throw new NotImplementedException(); }
+        /// <summary>
+        /// The assets among the ids whose type belongs to another system type than systemTypeId
+        /// (their system type would change); assets of no known type are not among them.
+        /// </summary>
+        public IdCollection FindAssetsWithSystemTypeToChangeForAssetList(DBSession session, IdCollection ids, int systemTypeId)
+        {
+            ValueUtility.AssertNotNullObject("ids", ids);
+            IdCollection found = new IdCollection();
+            found.AddRange(Query(session,
+                "SELECT w.WS_NUM FROM WORKSTAT w JOIN ASSETTYPE t ON t.ASSETTYPEID = w.ASSETTYPEID " +
+                "WHERE w.WS_NUM = ANY(@ids) AND t.SYSTEMASSETTYPEID <> @systemType ORDER BY w.WS_NUM",
+                row => row.GetInt32(0), new DBParameter("ids", ids.ToArray()), new DBParameter("systemType", systemTypeId)));
+            return found;
+        }
+
         public AssetCollection GetAllByFileId(DBSession session, int fileId)
         {
             // The assets on which the file was audited, by id.
