@@ -230,28 +230,20 @@ namespace BrariVan.Business.Inventory.Tests
         {
             SecurityCredentials reader = CreateReadOnlyTechnician("batch-reader-" + Guid.NewGuid().ToString("N"));
             using (Inventory inventory = InventoryFactory.GetInstance(reader))
+            using (DBSession session = Open(reader))
             {
-                IdCollection ids;
-                // With nothing to do these jobs return with their transaction open: a session each.
-                using (DBSession session = Open(reader))
-                {
-                    ids = new IdCollection { NewAsset(session), NewAsset(session) };
-                    Assert.Equal(ids, inventory.DeleteAssetsAndHandleAllTrackedItemsInBatch(session, new IdCollection(ids), true).NotAllowedAssetIds);
-                }
-                using (DBSession session = Open(reader))
-                {
-                    Assert.Equal(ids, inventory.RetireAssetsAndHandleAllTrackedItemsInBatch(session, new IdCollection(ids), DateTime.Now, true).NotAllowedAssetIds);
-                }
+                IdCollection ids = new IdCollection { NewAsset(session), NewAsset(session) };
+                // With nothing to do these jobs return with their transaction open; the session goes on in it.
+                Assert.Equal(ids, inventory.DeleteAssetsAndHandleAllTrackedItemsInBatch(session, new IdCollection(ids), true).NotAllowedAssetIds);
+                Assert.Equal(ids, inventory.RetireAssetsAndHandleAllTrackedItemsInBatch(session, new IdCollection(ids), DateTime.Now, true).NotAllowedAssetIds);
+                session.RollbackTransaction();
 
                 // The plain batch jobs check the DeleteAsset operation: they change nothing and unlock.
-                using (DBSession session = Open(reader))
-                {
-                    IdCollection failed, failedTitles;
-                    inventory.DeleteAssetsInBatch(session, new IdCollection(ids), false, out failed, out failedTitles);
-                    inventory.RetireAssetsInBatch(session, new IdCollection(ids), DateTime.Now, false, out failed, out failedTitles);
-                    Assert.Equal(2, Scalar(session, "SELECT COUNT(*) FROM WORKSTAT WHERE WorkStationStateId = 0 AND WS_NUM IN (" + ids + ")"));
-                    Assert.Equal(0, Locks(session, ids.ToArray()));
-                }
+                IdCollection failed, failedTitles;
+                inventory.DeleteAssetsInBatch(session, new IdCollection(ids), false, out failed, out failedTitles);
+                inventory.RetireAssetsInBatch(session, new IdCollection(ids), DateTime.Now, false, out failed, out failedTitles);
+                Assert.Equal(2, Scalar(session, "SELECT COUNT(*) FROM WORKSTAT WHERE WorkStationStateId = 0 AND WS_NUM IN (" + ids + ")"));
+                Assert.Equal(0, Locks(session, ids.ToArray()));
             }
         }
     }

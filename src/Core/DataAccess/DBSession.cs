@@ -70,6 +70,7 @@ namespace BrariVan.Core.DataAccess
             return new DBSession(Credentials, this);
         }
 
+        /// <summary>Opens a transaction; while one is open, work goes on in it.</summary>
         public void BeginTransaction()
         {
             if (_parent != null)
@@ -77,7 +78,10 @@ namespace BrariVan.Core.DataAccess
                 _parent.BeginTransaction();
                 return;
             }
-            _transaction = Connection.BeginTransaction();
+            if (_transaction == null)
+            {
+                _transaction = Connection.BeginTransaction();
+            }
         }
 
         /// <summary>Writes the tracked entities, then commits.</summary>
