@@ -309,6 +309,13 @@ FROM WORKSTAT w;
 
 -- ===== J20-J22: items (issue 7) =====
 
+-- Creates the Unassigned asset (999999), which holds the items of no asset, when it is missing.
+-- The schema's texts are in the one system language, so SystemCulture selects no other text.
+CREATE PROCEDURE CreateUnassignedEquipment(SystemCulture varchar)
+LANGUAGE sql AS $$
+    INSERT INTO WORKSTAT (WS_NUM, COMPNAME, ASSETTYPEID) VALUES (999999, 'Unassigned', 1) ON CONFLICT (WS_NUM) DO NOTHING;
+$$;
+
 -- ===== J10-J14: batch changes, delete, retire, copy (issue 8) =====
 
 -- ===== J3-J4: asset monitor, audit history purge (issue 9) =====

@@ -18,9 +18,9 @@ using BrariVan.Utility.Common;
 namespace BrariVan.Core.DAO.Inventory
 {
     /// <summary>
-    /// Assets (WORKSTAT) with their audits, and their locks (ASSETLOCK). A lock belongs to a
-    /// technician: the same technician gets it again, another one does not. Locks are written on a
-    /// connection of their own, so they hold across the session's transactions until unlocked.
+    /// Assets (WORKSTAT) with their audits and items, and their locks (ASSETLOCK). A lock belongs to
+    /// a technician: the same technician gets it again, another one does not. Locks are written on
+    /// a connection of their own, so they hold across the session's transactions until unlocked.
     /// </summary>
     public class AssetDAO : BaseDAO<AssetDAO, Asset>
     {
@@ -225,8 +225,9 @@ namespace BrariVan.Core.DAO.Inventory
 
         /// <summary>
         /// Inserts (Id 0) or updates the asset, then writes its audits with their property values
-        /// and its items. The location and department are written only when the technician may
-        /// write those values (UserSecurity); otherwise the stored ones stay.
+        /// and its items, deleting the stored items removed from its Items. The location and
+        /// department are written only when the technician may write those values (UserSecurity);
+        /// otherwise the stored ones stay.
         /// </summary>
         public override void Persist(DBSession session, Asset asset)
         {
@@ -262,6 +263,10 @@ namespace BrariVan.Core.DAO.Inventory
                 }
                 AuditDAO.Instance().Persist(session, audit);
             }
+            foreach (Item item in asset.Items.TakeRemoved())
+            {
+                ItemDAO.Instance().Delete(session, item, asset);
+            }
             foreach (Item item in asset.Items)
             {
                 item.Asset = asset;
@@ -270,7 +275,7 @@ namespace BrariVan.Core.DAO.Inventory
             Track(session, asset);
         }
 
-        /// <summary>The asset with its audits; ObjectNotFoundException when there is none.</summary>
+        /// <summary>The asset with its audits and items; ObjectNotFoundException when there is none.</summary>
         public Asset Retrieve(DBSession session, object id)
         {
             int assetId = System.Convert.ToInt32(id);
@@ -333,6 +338,7 @@ namespace BrariVan.Core.DAO.Inventory
         private List<Asset> QueryAssets(DBSession session, string where, params DBParameter[] parameters)
         {
             List<Asset> assets = Query(session, AssetSelectSQL + where, MapAsset, parameters);
+            ItemDAO.Instance().LoadItems(session, assets);
             foreach (Asset asset in assets)
             {
                 asset.Audits.AddRange(AuditDAO.Instance().FindByAsset(session, asset));

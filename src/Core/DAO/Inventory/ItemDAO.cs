@@ -17,16 +17,22 @@ using BrariVan.Utility.Common;
 namespace BrariVan.Core.DAO.Inventory
 {
     /// <summary>
-    /// Items (ITEM). An item read here has an Asset that carries only the asset's id (WS_NUM).
-    /// Persist writes a stored item only when its values differ from those last read or written,
-    /// so a batch update in between is not undone.
+    /// Items (ITEM). An item read here is the instance its asset's Items hold (the asset is read
+    /// with it), so removing it from there deletes it when the asset is persisted; an item whose
+    /// asset no longer exists has no Asset. Persist writes a stored item only when its values
+    /// differ from those last read or written, so a batch update in between is not undone.
     /// </summary>
     public class ItemDAO : BaseDAO<ItemDAO, Item>
     {
         private const string Columns =
             "WS_NUM, SOURCE, SERIALNUMBER, PRODUCT, PRODUCTTYPE, MANUFACTURER, PARTNUMBER, PURCHASEVENDOR, MAINTENANCEVENDOR, PRICE";
 
-        private const string SelectSQL = "SELECT ITEM_ID, " + Columns + " FROM ITEM ";
+        private const string SelectSQL =
+            "SELECT i.ITEM_ID, i.WS_NUM, i.SOURCE, i.SERIALNUMBER, i.PRODUCT, i.PRODUCTTYPE, i.MANUFACTURER, i.PARTNUMBER, " +
+            "i.PURCHASEVENDOR, i.MAINTENANCEVENDOR, i.PRICE, w.WS_NUM FROM ITEM i LEFT JOIN WORKSTAT w ON w.WS_NUM = i.WS_NUM ";
+
+        // The stored values of a deleted item: it is not written again.
+        private static readonly object[] Deleted = new object[0];
 
         private readonly ConditionalWeakTable<Item, object[]> _stored = new ConditionalWeakTable<Item, object[]>();
 
@@ -44,13 +50,19 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>The items made from the product of that name (ITEM.PRODUCT).</summary>
         public ItemCollection FindByProduct(DBSession session, string product)
         {
-            return Items(session, "WHERE PRODUCT = @product ORDER BY ITEM_ID", new DBParameter("product", product));
+            return Items(session, "WHERE i.PRODUCT = @product ORDER BY i.ITEM_ID", new DBParameter("product", product));
         }
 
+        /// <summary>The items with that serial number, soft-deleted ones too.</summary>
         public ItemCollection FindBySerialNumber(DBSession session, string serialNumber)
-        { throw new NotImplementedException(); }
+        {
+            return Items(session, "WHERE i.SERIALNUMBER = @serial ORDER BY i.ITEM_ID", new DBParameter("serial", serialNumber));
+        }
 
-        /// <summary>Inserts a new item (Id 0); otherwise updates it when its values changed.</summary>
+        /// <summary>
+        /// Inserts a new item (Id 0); otherwise updates it when its values changed. An item without
+        /// an asset keeps its stored WS_NUM; a deleted one is not written.
+        /// </summary>
         public override void Persist(DBSession session, Item item)
         {
             ValueUtility.AssertNotNullObject("item", item);
@@ -59,14 +71,20 @@ namespace BrariVan.Core.DAO.Inventory
                 Create(session, item);
                 return;
             }
-            ValueUtility.AssertNotNullObject("item.Asset", item.Asset);
             object[] values = Values(item);
             object[] stored;
-            if (!_stored.TryGetValue(item, out stored) || !stored.SequenceEqual(values))
+            bool known = _stored.TryGetValue(item, out stored);
+            if (known && ReferenceEquals(stored, Deleted))
+            {
+                return;
+            }
+            if (!known || !stored.SequenceEqual(values))
             {
                 List<DBParameter> parameters = Parameters(values);
                 parameters.Add(new DBParameter("id", item.Id));
-                if (Execute(session, "UPDATE ITEM SET (" + Columns + ") = (" + ParameterNames() + ") WHERE ITEM_ID = @id", parameters.ToArray()) == 0)
+                // Without an asset (@p0 NULL), the stored WS_NUM stays.
+                if (Execute(session, "UPDATE ITEM SET (" + Columns + ") = (COALESCE(@p0, WS_NUM), " + ParameterNames(1) +
+                    ") WHERE ITEM_ID = @id", parameters.ToArray()) == 0)
                 {
                     throw new ObjectNotFoundException(typeof(Item).Name, item.Id);
                 }
@@ -77,12 +95,38 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>The item; ObjectNotFoundException when there is none.</summary>
         public Item Retrieve(DBSession session, object id)
         {
-            Item item = Items(session, "WHERE ITEM_ID = @id", new DBParameter("id", ProductTypeDAO.ToId(id))).FirstOrDefault();
+            Item item = Items(session, "WHERE i.ITEM_ID = @id", new DBParameter("id", ProductTypeDAO.ToId(id))).FirstOrDefault();
             if (item == null)
             {
                 throw new ObjectNotFoundException(typeof(Item).Name, id);
             }
             return item;
+        }
+
+        /// <summary>Reads the items of the assets into their Items.</summary>
+        internal void LoadItems(DBSession session, IList<Asset> assets)
+        {
+            if (assets.Count == 0)
+            {
+                return;
+            }
+            Dictionary<int, Asset> byId = assets.ToDictionary(asset => asset.Id);
+            foreach (Item item in Query(session, SelectSQL + "WHERE i.WS_NUM = ANY(@ids) ORDER BY i.ITEM_ID", ReadItem,
+                new DBParameter("ids", byId.Keys.ToArray())))
+            {
+                byId[item.Asset.Id].Items.Add(item);
+                Remember(session, item);
+            }
+        }
+
+        /// <summary>Deletes the item removed from the asset, unless it has moved to another asset since; it is not written again.</summary>
+        internal void Delete(DBSession session, Item item, Asset asset)
+        {
+            Execute(session, "DELETE FROM ITEM WHERE ITEM_ID = @id AND WS_NUM = @asset",
+                new DBParameter("id", item.Id), new DBParameter("asset", asset.Id));
+            _stored.AddOrUpdate(item, Deleted);
+            session.Detach(item);
+            MarkStale();
         }
 
         private void Stored(DBSession session, Item item, object[] values)
@@ -92,19 +136,26 @@ namespace BrariVan.Core.DAO.Inventory
             Track(session, item);
         }
 
+        private Item Remember(DBSession session, Item item)
+        {
+            _stored.AddOrUpdate(item, Values(item));
+            return Track(session, item);
+        }
+
         private static object[] Values(Item item)
         {
             return new object[]
             {
-                item.Asset.Id, (int)item.Source, item.SerialNumber, item.ProductInfo.Product, item.ProductInfo.ProductType,
-                item.ProductInfo.Manufacturer, item.ProductInfo.PartNumber, item.PurchaseVendor, item.MaintenanceContractInfo.Vendor,
-                item.PurchaseInfo.Price
+                item.Asset == null ? null : (object)item.Asset.Id, (int)item.Source, item.SerialNumber, item.ProductInfo.Product,
+                item.ProductInfo.ProductType, item.ProductInfo.Manufacturer, item.ProductInfo.PartNumber, item.PurchaseVendor,
+                item.MaintenanceContractInfo.Vendor, item.PurchaseInfo.Price
             };
         }
 
-        private static string ParameterNames()
+        /// <summary>@p0, @p1, ... for the columns from the first one given.</summary>
+        private static string ParameterNames(int first = 0)
         {
-            return string.Join(", ", Columns.Split(',').Select((column, i) => "@p" + i));
+            return string.Join(", ", Columns.Split(',').Select((column, i) => "@p" + i).Skip(first));
         }
 
         private static List<DBParameter> Parameters(object[] values)
@@ -112,22 +163,33 @@ namespace BrariVan.Core.DAO.Inventory
             return values.Select((value, i) => new DBParameter("p" + i, value)).ToList();
         }
 
+        /// <summary>
+        /// The items of the rows, each the instance its asset's Items hold (each asset read once);
+        /// an item whose asset is gone comes without Asset.
+        /// </summary>
         private ItemCollection Items(DBSession session, string condition, params DBParameter[] parameters)
         {
             ItemCollection items = new ItemCollection();
-            foreach (Item item in Query(session, SelectSQL + condition, ReadItem, parameters))
+            Dictionary<int, Asset> assets = new Dictionary<int, Asset>();
+            foreach (Item read in Query(session, SelectSQL + condition, ReadItem, parameters))
             {
-                _stored.AddOrUpdate(item, Values(item));
-                items.Add(Track(session, item));
+                Asset asset = null;
+                if (read.Asset != null && !assets.TryGetValue(read.Asset.Id, out asset))
+                {
+                    asset = AssetDAO.Instance().Retrieve(session, read.Asset.Id);
+                    assets.Add(asset.Id, asset);
+                }
+                items.Add(asset == null ? Remember(session, read) : asset.Items.First(item => item.Id == read.Id));
             }
             return items;
         }
 
+        /// <summary>The item, with a stand-in Asset carrying the id when the asset exists.</summary>
         private static Item ReadItem(IDataRecord row)
         {
             Item item = new Item();
             item.Id = row.GetInt32(0);
-            item.Asset = new Asset { Id = row.GetInt32(1) };
+            item.Asset = row.IsDBNull(11) ? null : new Asset { Id = row.GetInt32(1) };
             item.Source = (ItemSource)row.GetInt32(2);
             item.SerialNumber = Text(row, 3);
             item.ProductInfo.Product = Text(row, 4);
