@@ -13,7 +13,7 @@ using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 namespace BrariVan.Business.Inventory.Tests
 {
     /// <summary>
-    /// Batch changes (J10), type changes (J11), delete (J12) and retire (J13) of assets. The tests
+    /// Batch changes (J10), type changes (J11), delete (J12), retire (J13) and copy (J14) of assets. The tests
     /// run without a transaction of their own: locks and audit snapshots are read on other
     /// connections, and the delete and retire jobs open their own transaction.
     /// </summary>
@@ -244,6 +244,47 @@ namespace BrariVan.Business.Inventory.Tests
                 inventory.RetireAssetsInBatch(session, new IdCollection(ids), DateTime.Now, false, out failed, out failedTitles);
                 Assert.Equal(2, Scalar(session, "SELECT COUNT(*) FROM WORKSTAT WHERE WorkStationStateId = 0 AND WS_NUM IN (" + ids + ")"));
                 Assert.Equal(0, Locks(session, ids.ToArray()));
+            }
+        }
+
+        [Fact]
+        public void CopiesAreNewAssetsWithTheAuditValuesItemsAndAttachments()
+        {
+            using (DBSession session = Open(Admin))
+            using (Inventory inventory = InventoryFactory.GetInstance(Admin))
+            {
+                Asset source = inventory.BuildAsset(session, inventory.GetAssetTypeInfo(session, 2));
+                source.Identifier = "copy-source";
+                source.Audits[0].PropertyValues.First(value => value.AssetPropertyDefinition.Description == "Hostname").Value = "source-host";
+                source.Audits[0].PropertyValues.First(value => value.AssetPropertyDefinition.Description == "IPAddress").Value = "10.1.2.3";
+                source.Items.Add(new Item { SerialNumber = "SN-COPY", Source = ItemSource.Manual });
+                inventory.PersistAsset(session, source);
+                inventory.CreateFileAttachment(new byte[] { 1, 2, 3 }, source, "manual.txt");
+
+                session.BeginTransaction();
+                IdCollection copies = inventory.CopyAsset(session, source.Id, 2, true);
+                session.CommitTransaction();
+
+                Assert.Equal(2, copies.Count);
+                Assert.Equal(0, Locks(session, source.Id));
+                foreach (int id in copies)
+                {
+                    Asset copy = inventory.GetAsset(session, id);
+                    Assert.Equal(id.ToString(), copy.Identifier);
+                    Assert.Equal(0, Assert.Single(copy.Audits).License);
+                    PropertyCategoryItem computer = inventory.GetPropertySnapShot(session, copy.Audits[0])["Computer"].Single();
+                    Assert.Equal("source-host", computer[Properties.Hostname].Value);
+                    Assert.Null(computer["IPAddress"]?.Value);
+                    Assert.Null(Assert.Single(copy.Items).SerialNumber);
+                    Assert.Equal(new byte[] { 1, 2, 3 }, inventory.GetFileAttachment(copy, "manual.txt"));
+                }
+                Assert.Equal("SN-COPY", Assert.Single(inventory.GetAsset(session, source.Id).Items).SerialNumber);
+
+                // An asset with a licensed audit is not copied.
+                Exec(session, "UPDATE WORKSTATION_AUDIT_HISTORY SET AUDIT_LICENSE = 1 WHERE WS_NUM = " + source.Id);
+                Assert.False(inventory.CanAssetBeCopied(session, inventory.GetAsset(session, source.Id)));
+                Assert.Throws<InvalidAssetException>(() => inventory.CopyAsset(session, source.Id, 1, false));
+                inventory.UnlockAsset(session, inventory.GetAsset(session, source.Id));
             }
         }
     }

@@ -76,6 +76,13 @@ namespace BrariVan.Core.FileStorage
             }
         }
 
+        /// <summary>The names of the files in the folder; none when it doesn't exist.</summary>
+        internal IEnumerable<string> GetFileNames(string repository, string folder)
+        {
+            string fullPath = FullPath(repository, folder);
+            return Directory.Exists(fullPath) ? Directory.GetFiles(fullPath).Select(Path.GetFileName).ToList() : new List<string>();
+        }
+
         public void Dispose()
         {
         }

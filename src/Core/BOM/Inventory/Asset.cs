@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Administration;
 using BrariVan.Core.BOM.Inventory;
@@ -50,8 +51,46 @@ namespace BrariVan.Core.BOM.Inventory
         public bool WasLocked { get; set; }
         public string CompanyAssetUniqueId { get; set; }
         public DateTime? CompanyAssetUniqueIdScanDate { get; set; }
-        public object Clone(bool boolValue, bool boolValue2)
-        { throw new NotImplementedException(); }
+
+        /// <summary>
+        /// A copy of the asset with copies of its audits (without their property values), items,
+        /// scanned devices, attachments and user-defined fields. With resetIds the copy, its audits
+        /// and its items are new (id 0); deep is passed on to the items.
+        /// </summary>
+        public object Clone(bool resetIds, bool deep)
+        {
+            Asset copy = (Asset)MemberwiseClone();
+            copy.Id = resetIds ? 0 : Id;
+            copy.WasLocked = false;
+            copy.Audits = new AuditCollection();
+            copy.Audits.AddRange(Audits.Select(audit => new Audit
+            {
+                Id = resetIds ? 0 : audit.Id,
+                Asset = copy,
+                AuditDate = audit.AuditDate,
+                AuditDataType = audit.AuditDataType,
+                License = audit.License
+            }));
+            copy.Items = new ItemCollection(copy);
+            foreach (Item item in Items)
+            {
+                copy.Items.Add((Item)item.Clone(resetIds, deep));
+            }
+            copy.ScannedDevices = new ScannedDeviceCollection();
+            copy.ScannedDevices.AddRange(ScannedDevices);
+            copy.FileAttachments = new FileAttachmentCollection();
+            copy.FileAttachments.AddRange(FileAttachments.Select(attachment => new FileAttachment { Name = attachment.Name }));
+            copy.Attachments = new AttachmentCollection();
+            copy.Attachments.AddRange(Attachments.Select(attachment => new Attachment { Name = attachment.Name }));
+            copy.UserDefinedFields = new UserDefinedFieldDictionary();
+            foreach (KeyValuePair<UserDefinedFieldType, UserDefinedFieldCollection> fields in UserDefinedFields)
+            {
+                UserDefinedFieldCollection fieldCopies = new UserDefinedFieldCollection();
+                fieldCopies.AddRange(fields.Value.Select(field => new UserDefinedField { Value = field.Value }));
+                copy.UserDefinedFields[fields.Key] = fieldCopies;
+            }
+            return copy;
+        }
     }
 
     public class AssetCollection : List<Asset>

@@ -25,6 +25,8 @@ namespace BrariVan.Core.DAO.Inventory
     public class AssetDAO : BaseDAO<AssetDAO, Asset>
     {
         private const int UnassignedAssetId = 999999;
+        /// <summary>The file storage repository of the assets' attachment files, a folder per asset.</summary>
+        private const string AssetRepository = "AssetRepository";
         private const int ComputerSystemAssetTypeId = 2;
 
         // The written columns, in the order of AssetDAO.Values; LOCATION and WORKSTAT_DEPT are
@@ -355,6 +357,11 @@ namespace BrariVan.Core.DAO.Inventory
             foreach (Asset asset in assets)
             {
                 asset.Audits.AddRange(AuditDAO.Instance().FindByAsset(session, asset));
+                using (FileStorage.FileStorage fileStorage = FileStorage.FileStorageFactory.GetInstance(session.Credentials))
+                {
+                    asset.FileAttachments.AddRange(fileStorage.GetFileNames(AssetRepository, asset.Id.ToString())
+                        .Select(name => new FileAttachment { Name = name }));
+                }
                 _snapshots.Remember(asset, Values(asset));
                 Track(session, asset);
             }
