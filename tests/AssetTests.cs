@@ -85,6 +85,12 @@ namespace BrariVan.Business.Inventory.Tests
                 read.Description = "edited";
                 session.SaveChanges();
                 Assert.Equal("edited", inventory.GetAsset(session, asset.Id).Description);
+
+                // A further empty audit becomes the asset's first (newest) audit.
+                DateTime second = inventory.CreateEmptyAudit(session, read);
+                Assert.Equal(2, read.Audits.Count);
+                Assert.Equal(second, read.Audits[0].AuditDate);
+                Assert.Equal(audit.PropertyValues.Count, read.Audits[0].PropertyValues.Count);
                 session.RollbackTransaction();
 
                 Assert.Throws<ObjectNotFoundException>(() => inventory.GetAsset(session, asset.Id));

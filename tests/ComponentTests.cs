@@ -57,6 +57,17 @@ namespace BrariVan.Business.Inventory.Tests
                 Assert.Contains("GetItemCountForAssets", RecordingInterceptor.Calls);
                 Assert.Equal("Inventory", inventory.GetInstanceInformation().ComponentName);
                 Assert.Equal(-1, inventory.Port);
+
+                // Released and reinitialised, the component still serves calls; disposed, it refuses
+                // them until it is initialised again.
+                inventory.OnRelease();
+                inventory.OnReinit(DatabaseFixture.Administrator);
+                Assert.Equal(0, inventory.GetItemCountForAssets(session, ids));
+                inventory.Dispose();
+                Assert.Throws<InventoryException>(() => inventory.GetItemCountForAssets(session, ids));
+                inventory.OnInit(DatabaseFixture.Administrator);
+                inventory.OnRegister();
+                Assert.Equal(0, inventory.GetItemCountForAssets(session, ids));
             }
         }
 
