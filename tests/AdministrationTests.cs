@@ -26,14 +26,10 @@ namespace BrariVan.Business.Inventory.Tests
         [Fact]
         public void PermissionsFollowTheGroupsOperationsAndRestrictions()
         {
-            SecurityCredentials sales;
+            SecurityCredentials sales = CreateRestrictedTechnician(Unique("sales"), "Sales", "HQ");
             int inSales, inSalesElsewhere, inIt, noDepartment;
             using (DBSession setup = DatabaseFixture.Open(null))
             {
-                int group = Scalar(setup, "INSERT INTO SECURITYGROUP (NAME) VALUES ('Sales editors') RETURNING SECURITYGROUPID");
-                Exec(setup, "INSERT INTO SECURITYGROUP_OPERATION VALUES (" + group + ", 'AddAsset')");
-                Exec(setup, "INSERT INTO SECURITYGROUP_RESTRICTION VALUES (" + group + ", 'AssetDepartment', 'Sales'), (" + group + ", 'AssetLocation', 'HQ')");
-                sales = new SecurityCredentials(Scalar(setup, "INSERT INTO TECHNICIAN (LOGINNAME, FULLNAME, SECURITYGROUPID) VALUES ('sales', 'Sales', " + group + ") RETURNING TECHNICIANID"), "sales", "Sales");
                 inSales = CreateAsset(setup, "perm-sales", department: "Sales", location: "HQ");
                 inSalesElsewhere = CreateAsset(setup, "perm-sales-branch", department: "Sales", location: "Branch");
                 inIt = CreateAsset(setup, "perm-it", department: "IT", location: "HQ");

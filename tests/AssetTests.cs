@@ -7,6 +7,7 @@ using BrariVan.Core.Credential;
 using BrariVan.Core.DAO.Inventory;
 using BrariVan.Core.DataAccess;
 using Xunit;
+using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 
 namespace BrariVan.Business.Inventory.Tests
 {
@@ -14,11 +15,6 @@ namespace BrariVan.Business.Inventory.Tests
     public class AssetTests
     {
         private static readonly SecurityCredentials Admin = DatabaseFixture.Administrator;
-
-        private static object Scalar(DBSession session, string sql)
-        {
-            return session.CreateCommand(sql).ExecuteScalar();
-        }
 
         private static Asset NewAsset(Inventory inventory, DBSession session, int typeId, string identifier, int userId)
         {
@@ -31,7 +27,7 @@ namespace BrariVan.Business.Inventory.Tests
 
         private static int NewUser(DBSession session, string name, string location, string department, string number)
         {
-            return (int)Scalar(session, string.Format(
+            return Scalar(session, string.Format(
                 "INSERT INTO TIUSER (FULLNAME, LOCATION, DEPARTMENT, DEPARTMENTNUMBER) VALUES ('{0}', {1}, {2}, {3}) RETURNING USERID",
                 name, Quote(location), Quote(department), Quote(number)));
         }
@@ -48,7 +44,7 @@ namespace BrariVan.Business.Inventory.Tests
             using (Inventory inventory = InventoryFactory.GetInstance(Admin))
             {
                 session.BeginTransaction();
-                int component = (int)Scalar(session, "INSERT INTO ASSETCOMPONENTDEFINITION (NAME, SYSTEMASSETTYPEID) VALUES ('HubPorts', 6) RETURNING ASSETCOMPONENTDEFINITIONID");
+                int component = Scalar(session, "INSERT INTO ASSETCOMPONENTDEFINITION (NAME, SYSTEMASSETTYPEID) VALUES ('HubPorts', 6) RETURNING ASSETCOMPONENTDEFINITIONID");
                 Scalar(session, "INSERT INTO AssetPropertyDefinition (ASSETCOMPONENTDEFINITIONID, DESCRIPTION) VALUES (" + component + ", 'PortCount'), (" + component + ", 'Uplink')");
 
                 Asset asset = inventory.BuildAsset(session, inventory.GetAssetTypeInfo(session, 6));
@@ -67,7 +63,7 @@ namespace BrariVan.Business.Inventory.Tests
                 inventory.PersistAsset(session, asset);
                 Assert.NotEqual(0, asset.Id);
                 Assert.True(audit.PropertyValues.All(value => value.Id != 0 && value.AuditId == audit.Id));
-                Assert.Equal((long)audit.PropertyValues.Count, Scalar(session, "SELECT COUNT(*) FROM WORKSTATION_COMPONENTS WHERE WS_NUM = " + asset.Id));
+                Assert.Equal(audit.PropertyValues.Count, Scalar(session, "SELECT COUNT(*) FROM WORKSTATION_COMPONENTS WHERE WS_NUM = " + asset.Id));
 
                 Asset read = inventory.Convert(session, new AssetInfo { Id = asset.Id });
                 Assert.NotSame(asset, read);
@@ -135,15 +131,7 @@ namespace BrariVan.Business.Inventory.Tests
         [Fact]
         public void RestrictedTechnicianCannotStoreDepartmentOrLocationOutsideItsValues()
         {
-            SecurityCredentials restricted;
-            using (DBSession setup = DatabaseFixture.Open(null))
-            {
-                int group = (int)Scalar(setup, "INSERT INTO SECURITYGROUP (NAME) VALUES ('Sales only') RETURNING SECURITYGROUPID");
-                Scalar(setup, "INSERT INTO SECURITYGROUP_OPERATION VALUES (" + group + ", 'AddAsset')");
-                Scalar(setup, "INSERT INTO SECURITYGROUP_RESTRICTION VALUES (" + group + ", 'AssetDepartment', 'Sales'), (" + group + ", 'AssetLocation', 'Shop')");
-                int id = (int)Scalar(setup, "INSERT INTO TECHNICIAN (LOGINNAME, FULLNAME, SECURITYGROUPID) VALUES ('sales-only', 'Sales tech', " + group + ") RETURNING TECHNICIANID");
-                restricted = new SecurityCredentials(id, "sales-only", "Sales tech");
-            }
+            SecurityCredentials restricted = CreateRestrictedTechnician(Unique("sales-only"), "Sales", "Shop");
             using (DBSession session = DatabaseFixture.Open(restricted))
             using (Inventory inventory = InventoryFactory.GetInstance(restricted))
             {
@@ -255,7 +243,7 @@ namespace BrariVan.Business.Inventory.Tests
                 inventory.LockAssets(session, new IdCollection { first, second }, out failed);
                 Assert.Empty(failed);
                 AssetDAO.Instance().BatchUnlock(session, new IdCollection { first, second, third });
-                Assert.Equal(0L, Scalar(session, "SELECT COUNT(*) FROM ASSETLOCK WHERE WS_NUM IN (" + first + "," + second + "," + third + ")"));
+                Assert.Equal(0, Scalar(session, "SELECT COUNT(*) FROM ASSETLOCK WHERE WS_NUM IN (" + first + "," + second + "," + third + ")"));
             }
         }
 

@@ -6,17 +6,13 @@ using BrariVan.Core.Credential;
 using BrariVan.Core.DataAccess;
 using BrariVan.Core.Security;
 using Xunit;
+using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 
 namespace BrariVan.Business.Inventory.Tests
 {
     [Collection("Database")]
     public class AssetTypeTests
     {
-        private static string Unique(string name)
-        {
-            return name + "-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        }
-
         private static AssetType Create(Inventory inventory, DBSession session, string name, AssetType parent)
         {
             AssetType type = new AssetType { Name = name, LocalizedName = name, Parent = parent };

@@ -2,29 +2,20 @@ using System.Linq;
 using BrariVan.Core.BOM.Common;
 using BrariVan.Core.BOM.Inventory;
 using BrariVan.Core.DataAccess;
-using Npgsql;
 using Xunit;
+using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 
 namespace BrariVan.Business.Inventory.Tests
 {
     [Collection("Database")]
     public class AuditTests
     {
-        /// <summary>Runs an INSERT ... RETURNING id.</summary>
-        private static int Insert(DBSession session, string sql)
-        {
-            using (NpgsqlCommand command = session.CreateCommand(sql))
-            {
-                return (int)command.ExecuteScalar();
-            }
-        }
-
         private static int AddAuditedAsset(DBSession session, int licensedAudits)
         {
-            int asset = Insert(session, "INSERT INTO WORKSTAT (COMPNAME, ASSETTYPEID) VALUES ('Audited PC', 2) RETURNING WS_NUM");
+            int asset = Scalar(session, "INSERT INTO WORKSTAT (COMPNAME, ASSETTYPEID) VALUES ('Audited PC', 2) RETURNING WS_NUM");
             for (int i = 0; i < licensedAudits; i++)
             {
-                Insert(session, "INSERT INTO WORKSTATION_AUDIT_HISTORY (WS_NUM, AUDIT_DATE, AUDIT_LICENSE) VALUES (" + asset + ", now(), 1) RETURNING WorkstationAuditId");
+                Scalar(session, "INSERT INTO WORKSTATION_AUDIT_HISTORY (WS_NUM, AUDIT_DATE, AUDIT_LICENSE) VALUES (" + asset + ", now(), 1) RETURNING WorkstationAuditId");
             }
             return asset;
         }
@@ -60,7 +51,7 @@ namespace BrariVan.Business.Inventory.Tests
                 int[] ids = new int[status.Length];
                 for (int i = 0; i < status.Length; i++)
                 {
-                    ids[i] = Insert(session, "INSERT INTO AUDIT_QUE (WS_NUM, STATUS) VALUES (999999, " + status[i] + ") RETURNING AUDIT_QUE_ID");
+                    ids[i] = Scalar(session, "INSERT INTO AUDIT_QUE (WS_NUM, STATUS) VALUES (999999, " + status[i] + ") RETURNING AUDIT_QUE_ID");
                 }
                 Assert.Equal(4, inventory.GetAuditQueue(session, ids[2]).Status);
 

@@ -51,6 +51,52 @@ namespace BrariVan.Business.Inventory.Tests
             }
         }
 
+        /// <summary>Runs an INSERT ... RETURNING with the parameters v0, v1, ... and returns the id.</summary>
+        public static int Insert(DBSession session, string sql, params object[] values)
+        {
+            using (NpgsqlCommand command = session.CreateCommand(sql))
+            {
+                for (int i = 0; i < values.Length; i++)
+                {
+                    command.Parameters.AddWithValue("v" + i, values[i]);
+                }
+                return (int)command.ExecuteScalar();
+            }
+        }
+
+        /// <summary>The prefix and a unique suffix.</summary>
+        public static string Unique(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
+        }
+
+        /// <summary>A new asset (WORKSTAT row) of that type; returns its id.</summary>
+        public static int InsertAsset(DBSession session, string name, int type = 2)
+        {
+            using (NpgsqlCommand command = session.CreateCommand("INSERT INTO WORKSTAT (COMPNAME, ASSETTYPEID) VALUES (@name, @type) RETURNING WS_NUM"))
+            {
+                command.Parameters.AddWithValue("name", name);
+                command.Parameters.AddWithValue("type", type);
+                return (int)command.ExecuteScalar();
+            }
+        }
+
+        /// <summary>
+        /// A new technician whose own group grants AddAsset and restricts the asset department and
+        /// location it writes to the values given.
+        /// </summary>
+        public static SecurityCredentials CreateRestrictedTechnician(string login, string department, string location)
+        {
+            using (DBSession session = Open(null))
+            {
+                int group = Scalar(session, "INSERT INTO SECURITYGROUP (NAME) VALUES ('" + login + "') RETURNING SECURITYGROUPID");
+                Exec(session, "INSERT INTO SECURITYGROUP_OPERATION VALUES (" + group + ", 'AddAsset')");
+                Exec(session, "INSERT INTO SECURITYGROUP_RESTRICTION VALUES (" + group + ", 'AssetDepartment', '" + department + "'), (" + group + ", 'AssetLocation', '" + location + "')");
+                int id = Scalar(session, "INSERT INTO TECHNICIAN (LOGINNAME, FULLNAME, SECURITYGROUPID) VALUES ('" + login + "', '" + login + "', " + group + ") RETURNING TECHNICIANID");
+                return new SecurityCredentials(id, login, login);
+            }
+        }
+
         /// <summary>A new technician in the read-only group, which grants no operation.</summary>
         public static SecurityCredentials CreateReadOnlyTechnician(string login)
         {

@@ -4,6 +4,7 @@ using BrariVan.Core.BOM.Barcode;
 using BrariVan.Core.BOM.Inventory;
 using BrariVan.Core.DataAccess;
 using Xunit;
+using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 
 namespace BrariVan.Business.Inventory.Tests
 {
@@ -11,11 +12,6 @@ namespace BrariVan.Business.Inventory.Tests
     [Collection("Database")]
     public class DeviceTests
     {
-        private static int Scalar(DBSession session, string sql)
-        {
-            return Convert.ToInt32(session.CreateCommand(sql).ExecuteScalar());
-        }
-
         private static int Asset(DBSession session, string values)
         {
             return Scalar(session, "INSERT INTO WORKSTAT (COMPNAME, ASSETTYPEID, COMPANYASSETUNIQUEID, AssetScanProcessingTypeId, RCENABLED) VALUES (" + values + ") RETURNING WS_NUM");

@@ -6,6 +6,7 @@ using BrariVan.Core.Credential;
 using BrariVan.Core.DataAccess;
 using BrariVan.Core.Security;
 using Xunit;
+using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 using static BrariVan.Business.Inventory.Tests.ProductTests;
 
 namespace BrariVan.Business.Inventory.Tests

@@ -2,32 +2,14 @@ using System;
 using System.Linq;
 using BrariVan.Core.BOM.Inventory;
 using BrariVan.Core.DataAccess;
-using Npgsql;
 using Xunit;
+using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 
 namespace BrariVan.Business.Inventory.Tests
 {
     [Collection("Database")]
     public class ProductTests
     {
-        internal static string Unique(string prefix)
-        {
-            return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
-        }
-
-        /// <summary>Runs an INSERT ... RETURNING with the parameters v0, v1, ... and returns the id.</summary>
-        internal static int Insert(DBSession session, string sql, params object[] values)
-        {
-            using (NpgsqlCommand command = session.CreateCommand(sql))
-            {
-                for (int i = 0; i < values.Length; i++)
-                {
-                    command.Parameters.AddWithValue("v" + i, values[i]);
-                }
-                return (int)command.ExecuteScalar();
-            }
-        }
-
         /// <summary>A new asset (WORKSTAT row).</summary>
         internal static Asset NewAsset(DBSession session, string name)
         {

@@ -4,6 +4,7 @@ using BrariVan.Core.BOM.Inventory;
 using BrariVan.Core.DataAccess;
 using BrariVan.Core.Search;
 using Xunit;
+using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 
 namespace BrariVan.Business.Inventory.Tests
 {
@@ -29,13 +30,13 @@ namespace BrariVan.Business.Inventory.Tests
             using (DBSession session = DatabaseFixture.Open(DatabaseFixture.Administrator))
             using (Inventory inventory = InventoryFactory.GetInstance(DatabaseFixture.Administrator))
             {
-                string token = ProductTests.Unique("s");
-                int user = ProductTests.Insert(session, "INSERT INTO TIUSER (FULLNAME) VALUES (@v0) RETURNING USERID", "Pat " + token + "user");
-                int named = ProductTests.Insert(session,
+                string token = Unique("s");
+                int user = Insert(session, "INSERT INTO TIUSER (FULLNAME) VALUES (@v0) RETURNING USERID", "Pat " + token + "user");
+                int named = Insert(session,
                     "INSERT INTO WORKSTAT (COMPNAME, ASSETTYPEID, USERID) VALUES (@v0, 2, @v1) RETURNING WS_NUM", token + "pc desk", user);
-                ProductTests.Insert(session,
+                Insert(session,
                     "INSERT INTO WORKSTAT (COMPNAME, ASSETTYPEID, USERID, WorkStationStateId) VALUES (@v0, 2, @v1, 1) RETURNING WS_NUM", token + "pc old", user);
-                Asset holder = ProductTests.NewAsset(session, ProductTests.Unique("Holder"));
+                Asset holder = ProductTests.NewAsset(session, Unique("Holder"));
                 Product product = ProductTests.NewProduct(token + "card", ProductTests.NewType(inventory, session));
                 Item item = inventory.CreateItemFromProduct(session, holder, product);
                 item.SerialNumber = token + "serial";
@@ -60,7 +61,7 @@ namespace BrariVan.Business.Inventory.Tests
             using (DBSession session = DatabaseFixture.Open(DatabaseFixture.Administrator))
             using (Inventory inventory = InventoryFactory.GetInstance(DatabaseFixture.Administrator))
             {
-                string token = ProductTests.Unique("m");
+                string token = Unique("m");
                 ProductTypeInfo type = ProductTests.NewType(inventory, session);
                 Product product = ProductTests.NewProduct("Keyboard " + token, type);
                 product.SummaryInfo.PartNumber = token + "-pn";

@@ -4,22 +4,13 @@ using BrariVan.Core.BOM.Inventory;
 using BrariVan.Core.BOM.SoftwareLicensing;
 using BrariVan.Core.DataAccess;
 using Xunit;
+using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 
 namespace BrariVan.Business.Inventory.Tests
 {
     [Collection("Database")]
     public class SoftwareTests
     {
-        private static int Scalar(DBSession session, string sql)
-        {
-            return (int)session.CreateCommand(sql).ExecuteScalar();
-        }
-
-        private static int Asset(DBSession session, string name)
-        {
-            return Scalar(session, "INSERT INTO WORKSTAT (COMPNAME, ASSETTYPEID) VALUES ('" + name + "', 2) RETURNING WS_NUM");
-        }
-
         /// <summary>Two assets with two files: a has file 1 and file 2, b has file 1, none authorized.</summary>
         private static int[] Installations(Inventory inventory, DBSession session, out File one, out File two)
         {
@@ -27,7 +18,7 @@ namespace BrariVan.Business.Inventory.Tests
             two = new File { Name = "two.dll" };
             inventory.PersistFile(session, one);
             inventory.PersistFile(session, two);
-            int a = Asset(session, "SW-A"), b = Asset(session, "SW-B");
+            int a = InsertAsset(session, "SW-A"), b = InsertAsset(session, "SW-B");
             foreach (AuditedFile audited in new[] { new AuditedFile { AssetId = a, FileId = one.Id }, new AuditedFile { AssetId = a, FileId = two.Id }, new AuditedFile { AssetId = b, FileId = one.Id } })
             {
                 inventory.PersistAuditedFile(session, audited);
