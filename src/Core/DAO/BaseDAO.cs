@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using BrariVan.Core.DataAccess;
 using Npgsql;
 
@@ -52,6 +53,54 @@ namespace BrariVan.Core.DAO
             }
         }
 
+        /// <summary>Maps each row of the query into the collection, which it returns.</summary>
+        protected static TCollection QueryInto<TCollection, T>(DBSession session, TCollection collection, string sql, Func<IDataRecord, T> map,
+            params DBParameter[] parameters) where TCollection : List<T>
+        {
+            collection.AddRange(Query(session, sql, map, parameters));
+            return collection;
+        }
+
+        /// <summary>The COUNT(*) (or other integer) the query returns.</summary>
+        protected static int Count(DBSession session, string sql, params DBParameter[] parameters)
+        {
+            return Convert.ToInt32(ExecuteScalar(session, sql, parameters));
+        }
+
+        /// <summary>The value found; ObjectNotFoundException(entityName, key) when it is null.</summary>
+        protected static T Found<T>(T found, string entityName, object key) where T : class
+        {
+            if (found == null)
+            {
+                throw new ObjectNotFoundException(entityName, key);
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// Inserts the row when id is 0 (insertSql returns the new id) or else updates it (updateSql
+        /// also gets @id); returns the id. ObjectNotFoundException(entityName, id) when the update finds no row.
+        /// </summary>
+        protected static int InsertOrUpdate(DBSession session, string entityName, int id, string insertSql, string updateSql,
+            params DBParameter[] values)
+        {
+            if (id == 0)
+            {
+                return Convert.ToInt32(ExecuteScalar(session, insertSql, values));
+            }
+            ExecuteById(session, entityName, id, updateSql, values);
+            return id;
+        }
+
+        /// <summary>Runs the statement with the values and @id; ObjectNotFoundException(entityName, id) when it affects no row.</summary>
+        protected static void ExecuteById(DBSession session, string entityName, int id, string sql, params DBParameter[] values)
+        {
+            if (Execute(session, sql, values.Concat(new[] { new DBParameter("id", id) }).ToArray()) == 0)
+            {
+                throw new ObjectNotFoundException(entityName, id);
+            }
+        }
+
         private static NpgsqlCommand CreateCommand(DBSession session, string sql, DBParameter[] parameters)
         {
             NpgsqlCommand command = session.CreateCommand(sql);
@@ -91,6 +140,33 @@ namespace BrariVan.Core.DAO
                 session.Track(entity, this);
             }
             return entity;
+        }
+
+        /// <summary>
+        /// InsertOrUpdate of a TEntity row (the exception names the type), then MarkStale; returns the id.
+        /// </summary>
+        protected static int InsertOrUpdate(DBSession session, int id, string insertSql, string updateSql, params DBParameter[] values)
+        {
+            id = InsertOrUpdate(session, typeof(TEntity).Name, id, insertSql, updateSql, values);
+            MarkStale();
+            return id;
+        }
+
+        /// <summary>The entity of the query's first row, tracked; ObjectNotFoundException(type name, id) when there is none.</summary>
+        protected TEntity RetrieveOne(DBSession session, string sql, Func<IDataRecord, TEntity> map, object id, params DBParameter[] parameters)
+        {
+            return Track(session, Found(Query(session, sql, map, parameters).FirstOrDefault(), typeof(TEntity).Name, id));
+        }
+
+        /// <summary>
+        /// Deletes the entity's row (deleteSql gets @id), detaches it from the session and marks
+        /// TEntity stale; ObjectNotFoundException(type name, id) when there is no row.
+        /// </summary>
+        protected static void DeleteRow(DBSession session, TEntity entity, int id, string deleteSql)
+        {
+            ExecuteById(session, typeof(TEntity).Name, id, deleteSql);
+            session.Detach(entity);
+            MarkStale();
         }
 
         /// <summary>Drops cached copies of TEntity after a write.</summary>

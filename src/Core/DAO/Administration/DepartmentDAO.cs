@@ -20,11 +20,9 @@ namespace BrariVan.Core.DAO.Administration
 
         private static DepartmentCollection Find(DBSession session, string where, string value)
         {
-            DepartmentCollection departments = new DepartmentCollection();
-            departments.AddRange(Query(session, SelectSQL + where + " ORDER BY DEPARTMENTID",
+            return QueryInto(session, new DepartmentCollection(), SelectSQL + where + " ORDER BY DEPARTMENTID",
                 row => new Department { Name = row.GetString(0), Number = row.IsDBNull(1) ? null : row.GetString(1) },
-                new DBParameter("value", value)));
-            return departments;
+                new DBParameter("value", value));
         }
     }
 }

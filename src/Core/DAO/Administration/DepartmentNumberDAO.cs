@@ -8,12 +8,10 @@ namespace BrariVan.Core.DAO.Administration
     {
         public DepartmentNumberCollection FindByNumber(DBSession session, string number)
         {
-            DepartmentNumberCollection numbers = new DepartmentNumberCollection();
-            numbers.AddRange(Query(session,
+            return QueryInto(session, new DepartmentNumberCollection(),
                 "SELECT DEPARTMENTNUMBER FROM DEPARTMENTNUMBER WHERE DEPARTMENTNUMBER = @number ORDER BY DEPARTMENTNUMBERID",
                 row => new DepartmentNumber { Number = row.GetString(0) },
-                new DBParameter("number", number)));
-            return numbers;
+                new DBParameter("number", number));
         }
     }
 }

@@ -8,11 +8,8 @@ namespace BrariVan.Core.DAO.Administration
     {
         public LocationCollection FindByName(DBSession session, string name)
         {
-            LocationCollection locations = new LocationCollection();
-            locations.AddRange(Query(session, "SELECT NAME FROM LOCATION WHERE NAME = @name ORDER BY LOCATIONID",
-                row => new Location { Name = row.GetString(0) },
-                new DBParameter("name", name)));
-            return locations;
+            return QueryInto(session, new LocationCollection(), "SELECT NAME FROM LOCATION WHERE NAME = @name ORDER BY LOCATIONID",
+                row => new Location { Name = row.GetString(0) }, new DBParameter("name", name));
         }
     }
 }

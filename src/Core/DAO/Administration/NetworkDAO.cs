@@ -8,11 +8,8 @@ namespace BrariVan.Core.DAO.Administration
     {
         public NetworkCollection FindByName(DBSession session, string name)
         {
-            NetworkCollection networks = new NetworkCollection();
-            networks.AddRange(Query(session, "SELECT NAME FROM NETWORK WHERE NAME = @name ORDER BY NETWORKID",
-                row => new Network { Name = row.GetString(0) },
-                new DBParameter("name", name)));
-            return networks;
+            return QueryInto(session, new NetworkCollection(), "SELECT NAME FROM NETWORK WHERE NAME = @name ORDER BY NETWORKID",
+                row => new Network { Name = row.GetString(0) }, new DBParameter("name", name));
         }
     }
 }

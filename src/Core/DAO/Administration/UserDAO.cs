@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Linq;
 using System.Data;
 using BrariVan.Core.BOM.Administration;
 using BrariVan.Core.DataAccess;
@@ -23,15 +23,15 @@ namespace BrariVan.Core.DAO.Administration
         /// <summary>The first user with that full name; ObjectNotFoundException when there is none.</summary>
         public User GetByFullName(DBSession session, string fullName)
         {
-            return Single(Query(session, SelectSQL + " WHERE u.FULLNAME = @fullName ORDER BY u.USERID",
-                row => Map(row, 0), new DBParameter("fullName", fullName)), fullName);
+            return Found(Query(session, SelectSQL + " WHERE u.FULLNAME = @fullName ORDER BY u.USERID",
+                row => Map(row, 0), new DBParameter("fullName", fullName)).FirstOrDefault(), typeof(User).Name, fullName);
         }
 
         /// <summary>The user with that id; ObjectNotFoundException when there is none.</summary>
         public User Retrieve(DBSession session, object id)
         {
-            return Single(Query(session, SelectSQL + " WHERE u.USERID = @id",
-                row => Map(row, 0), new DBParameter("id", System.Convert.ToInt32(id))), id);
+            return Found(Query(session, SelectSQL + " WHERE u.USERID = @id",
+                row => Map(row, 0), new DBParameter("id", System.Convert.ToInt32(id))).FirstOrDefault(), typeof(User).Name, id);
         }
 
         /// <summary>The user whose columns (UserColumns) start at the offset; null when the id column is NULL.</summary>
@@ -58,15 +58,6 @@ namespace BrariVan.Core.DAO.Administration
         internal static string Text(IDataRecord row, int index)
         {
             return row.IsDBNull(index) || row.GetString(index).Length == 0 ? null : row.GetString(index);
-        }
-
-        private static User Single(List<User> users, object key)
-        {
-            if (users.Count == 0)
-            {
-                throw new ObjectNotFoundException(typeof(User).Name, key);
-            }
-            return users[0];
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using BrariVan.Core.BOM.Barcode;
 using BrariVan.Core.DataAccess;
 
@@ -23,12 +24,8 @@ namespace BrariVan.Core.DAO.Barcode
 
         public AssetTagLink Retrieve(DBSession session, object id)
         {
-            int linkId = Convert.ToInt32(id);
-            foreach (AssetTagLink link in Query(session, SelectSql + " WHERE ASSETTAGLINKID = @id", Map, new DBParameter("id", linkId)))
-            {
-                return link;
-            }
-            throw new ObjectNotFoundException("AssetTagLink", id);
+            return Found(Query(session, SelectSql + " WHERE ASSETTAGLINKID = @id", Map, new DBParameter("id", Convert.ToInt32(id))).FirstOrDefault(),
+                "AssetTagLink", id);
         }
 
         private static AssetTagLink Map(IDataRecord record)

@@ -7,10 +7,8 @@ namespace BrariVan.Core.DAO.Common
     {
         public AuditTypeCollection GetAll(DBSession session)
         {
-            AuditTypeCollection types = new AuditTypeCollection();
-            types.AddRange(Query(session, "SELECT AUDITTYPEID, NAME FROM AUDITTYPE ORDER BY AUDITTYPEID",
-                row => new AuditType { Id = row.GetInt32(0), Name = row.GetString(1) }));
-            return types;
+            return QueryInto(session, new AuditTypeCollection(), "SELECT AUDITTYPEID, NAME FROM AUDITTYPE ORDER BY AUDITTYPEID",
+                row => new AuditType { Id = row.GetInt32(0), Name = row.GetString(1) });
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Globalization;
-using System.Linq;
 using BrariVan.Core.BOM.Inventory;
 using BrariVan.Core.DataAccess;
 
@@ -19,29 +18,21 @@ namespace BrariVan.Core.DAO.Configuration
             {
                 throw new ArgumentNullException("installation");
             }
-            if (Execute(session, "DELETE FROM APPLICATIONSERVICEINSTALLATION WHERE APPLICATIONSERVICEINSTALLATIONID = @id", new DBParameter("id", installation.Id)) == 0)
-            {
-                throw new ObjectNotFoundException("ApplicationServiceInstallation", installation.Id);
-            }
-            session.Detach(installation);
-            MarkStale();
+            DeleteRow(session, installation, installation.Id, "DELETE FROM APPLICATIONSERVICEINSTALLATION WHERE APPLICATIONSERVICEINSTALLATIONID = @id");
         }
 
         /// <summary>All installations, by id.</summary>
         public ApplicationServiceInstallationCollection GetAll(DBSession session)
         {
-            ApplicationServiceInstallationCollection installations = new ApplicationServiceInstallationCollection();
-            installations.AddRange(Query(session, Select + " ORDER BY APPLICATIONSERVICEINSTALLATIONID", row => Map(session, row)));
-            return installations;
+            return QueryInto(session, new ApplicationServiceInstallationCollection(), Select + " ORDER BY APPLICATIONSERVICEINSTALLATIONID",
+                row => Map(session, row));
         }
 
         /// <summary>The installations on one asset, by id.</summary>
         public ApplicationServiceInstallationCollection GetAllByAssetId(DBSession session, int assetId)
         {
-            ApplicationServiceInstallationCollection installations = new ApplicationServiceInstallationCollection();
-            installations.AddRange(Query(session, Select + " WHERE WS_NUM = @asset ORDER BY APPLICATIONSERVICEINSTALLATIONID",
-                row => Map(session, row), new DBParameter("asset", assetId)));
-            return installations;
+            return QueryInto(session, new ApplicationServiceInstallationCollection(), Select + " WHERE WS_NUM = @asset ORDER BY APPLICATIONSERVICEINSTALLATIONID",
+                row => Map(session, row), new DBParameter("asset", assetId));
         }
 
         /// <summary>Inserts a new installation (Id 0), which gets its id, or updates an existing one.</summary>
@@ -51,37 +42,21 @@ namespace BrariVan.Core.DAO.Configuration
             {
                 throw new ArgumentNullException("installation");
             }
-            DBParameter[] values =
-            {
+            installation.Id = InsertOrUpdate(session, installation.Id,
+                "INSERT INTO APPLICATIONSERVICEINSTALLATION (WS_NUM, APPLICATIONSERVICEVERSIONID, INSTALLATIONDATE) " +
+                "VALUES (@asset, @version, @date) RETURNING APPLICATIONSERVICEINSTALLATIONID",
+                "UPDATE APPLICATIONSERVICEINSTALLATION SET WS_NUM = @asset, APPLICATIONSERVICEVERSIONID = @version, " +
+                "INSTALLATIONDATE = @date WHERE APPLICATIONSERVICEINSTALLATIONID = @id",
                 new DBParameter("asset", installation.AssetId),
                 new DBParameter("version", installation.ApplicationServiceVersionId),
-                new DBParameter("date", installation.InstallationDate),
-                new DBParameter("id", installation.Id)
-            };
-            if (installation.Id == 0)
-            {
-                installation.Id = Convert.ToInt32(ExecuteScalar(session,
-                    "INSERT INTO APPLICATIONSERVICEINSTALLATION (WS_NUM, APPLICATIONSERVICEVERSIONID, INSTALLATIONDATE) " +
-                    "VALUES (@asset, @version, @date) RETURNING APPLICATIONSERVICEINSTALLATIONID", values.Take(3).ToArray()));
-            }
-            else if (Execute(session, "UPDATE APPLICATIONSERVICEINSTALLATION SET WS_NUM = @asset, APPLICATIONSERVICEVERSIONID = @version, " +
-                "INSTALLATIONDATE = @date WHERE APPLICATIONSERVICEINSTALLATIONID = @id", values) == 0)
-            {
-                throw new ObjectNotFoundException("ApplicationServiceInstallation", installation.Id);
-            }
+                new DBParameter("date", installation.InstallationDate));
             Track(session, installation);
-            MarkStale();
         }
 
         public ApplicationServiceInstallation Retrieve(DBSession session, object id)
         {
-            ApplicationServiceInstallation installation = Query(session, Select + " WHERE APPLICATIONSERVICEINSTALLATIONID = @id",
-                row => Map(session, row), new DBParameter("id", Convert.ToInt32(id, CultureInfo.InvariantCulture))).FirstOrDefault();
-            if (installation == null)
-            {
-                throw new ObjectNotFoundException("ApplicationServiceInstallation", id);
-            }
-            return installation;
+            return RetrieveOne(session, Select + " WHERE APPLICATIONSERVICEINSTALLATIONID = @id", row => Map(session, row), id,
+                new DBParameter("id", Convert.ToInt32(id, CultureInfo.InvariantCulture)));
         }
 
         private ApplicationServiceInstallation Map(DBSession session, IDataRecord row)

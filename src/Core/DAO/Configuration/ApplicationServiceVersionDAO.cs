@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Linq;
 using BrariVan.Core.BOM.Configuration;
 using BrariVan.Core.DataAccess;
 
@@ -18,20 +17,13 @@ namespace BrariVan.Core.DAO.Configuration
             {
                 throw new ArgumentNullException("version");
             }
-            if (Execute(session, "DELETE FROM APPLICATIONSERVICEVERSION WHERE APPLICATIONSERVICEVERSIONID = @id", new DBParameter("id", version.Id)) == 0)
-            {
-                throw new ObjectNotFoundException("ApplicationServiceVersion", version.Id);
-            }
-            session.Detach(version);
-            MarkStale();
+            DeleteRow(session, version, version.Id, "DELETE FROM APPLICATIONSERVICEVERSION WHERE APPLICATIONSERVICEVERSIONID = @id");
         }
 
         /// <summary>All versions, by id.</summary>
         public ApplicationServiceVersionCollection GetAll(DBSession session)
         {
-            ApplicationServiceVersionCollection versions = new ApplicationServiceVersionCollection();
-            versions.AddRange(Query(session, Select + " ORDER BY APPLICATIONSERVICEVERSIONID", row => Map(session, row)));
-            return versions;
+            return QueryInto(session, new ApplicationServiceVersionCollection(), Select + " ORDER BY APPLICATIONSERVICEVERSIONID", row => Map(session, row));
         }
 
         /// <summary>Inserts a new version (Id 0), which gets its id, or updates an existing one.</summary>
@@ -41,31 +33,17 @@ namespace BrariVan.Core.DAO.Configuration
             {
                 throw new ArgumentNullException("version");
             }
-            DBParameter name = new DBParameter("name", version.Name);
-            DBParameter number = new DBParameter("version", version.Version);
-            if (version.Id == 0)
-            {
-                version.Id = Convert.ToInt32(ExecuteScalar(session,
-                    "INSERT INTO APPLICATIONSERVICEVERSION (NAME, VERSION) VALUES (@name, @version) RETURNING APPLICATIONSERVICEVERSIONID", name, number));
-            }
-            else if (Execute(session, "UPDATE APPLICATIONSERVICEVERSION SET NAME = @name, VERSION = @version WHERE APPLICATIONSERVICEVERSIONID = @id",
-                name, number, new DBParameter("id", version.Id)) == 0)
-            {
-                throw new ObjectNotFoundException("ApplicationServiceVersion", version.Id);
-            }
+            version.Id = InsertOrUpdate(session, version.Id,
+                "INSERT INTO APPLICATIONSERVICEVERSION (NAME, VERSION) VALUES (@name, @version) RETURNING APPLICATIONSERVICEVERSIONID",
+                "UPDATE APPLICATIONSERVICEVERSION SET NAME = @name, VERSION = @version WHERE APPLICATIONSERVICEVERSIONID = @id",
+                new DBParameter("name", version.Name), new DBParameter("version", version.Version));
             Track(session, version);
-            MarkStale();
         }
 
         public ApplicationServiceVersion Retrieve(DBSession session, object id)
         {
-            ApplicationServiceVersion version = Query(session, Select + " WHERE APPLICATIONSERVICEVERSIONID = @id", row => Map(session, row),
-                new DBParameter("id", Convert.ToInt32(id, CultureInfo.InvariantCulture))).FirstOrDefault();
-            if (version == null)
-            {
-                throw new ObjectNotFoundException("ApplicationServiceVersion", id);
-            }
-            return version;
+            return RetrieveOne(session, Select + " WHERE APPLICATIONSERVICEVERSIONID = @id", row => Map(session, row), id,
+                new DBParameter("id", Convert.ToInt32(id, CultureInfo.InvariantCulture)));
         }
 
         private ApplicationServiceVersion Map(DBSession session, System.Data.IDataRecord row)

@@ -39,15 +39,10 @@ namespace BrariVan.Core.DAO.Configuration
 
         private static ConfigurationDataType GetByName(DBSession session, string name)
         {
-            ConfigurationDataType dataType = Query(session,
+            return Found(Query(session,
                 "SELECT CONFIGURATIONDATATYPEID, NAME FROM CONFIGURATIONDATATYPE WHERE NAME = @name",
                 record => new ConfigurationDataType { Id = record.GetInt32(0), Name = record.GetString(1) },
-                new DBParameter("name", name)).FirstOrDefault();
-            if (dataType == null)
-            {
-                throw new ObjectNotFoundException(nameof(ConfigurationDataType), name);
-            }
-            return dataType;
+                new DBParameter("name", name)).FirstOrDefault(), nameof(ConfigurationDataType), name);
         }
     }
 }

@@ -12,8 +12,7 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>Every asset's entries, with the asset's current identifier, oldest first.</summary>
         public AssetAutoLogEntryCollection GetAll(DBSession session)
         {
-            AssetAutoLogEntryCollection entries = new AssetAutoLogEntryCollection();
-            entries.AddRange(Query(session,
+            return QueryInto(session, new AssetAutoLogEntryCollection(),
                 "SELECT " + Columns + ", a.WS_NUM, w.COMPNAME FROM ASSET_AUTOLOG a LEFT JOIN WORKSTAT w ON w.WS_NUM = a.WS_NUM " +
                 "ORDER BY a.ASSETAUTOLOGID",
                 row =>
@@ -22,18 +21,15 @@ namespace BrariVan.Core.DAO.Inventory
                     entry.AssetId = row.GetInt32(6);
                     entry.AssetIdentifier = row.IsDBNull(7) ? null : row.GetString(7);
                     return entry;
-                }));
-            return entries;
+                });
         }
 
         /// <summary>The asset's entries, oldest first; none for an asset never changed.</summary>
         public AutoLogEntryCollection GetByAssetId(DBSession session, int assetId)
         {
-            AutoLogEntryCollection entries = new AutoLogEntryCollection();
-            entries.AddRange(Query(session,
+            return QueryInto(session, new AutoLogEntryCollection(),
                 "SELECT " + Columns + " FROM ASSET_AUTOLOG a WHERE a.WS_NUM = @asset ORDER BY a.ASSETAUTOLOGID",
-                row => Fill(new AutoLogEntry(), row), new DBParameter("asset", assetId)));
-            return entries;
+                row => Fill(new AutoLogEntry(), row), new DBParameter("asset", assetId));
         }
 
         private static T Fill<T>(T entry, IDataRecord row) where T : AutoLogEntry

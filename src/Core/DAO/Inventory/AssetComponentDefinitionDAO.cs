@@ -87,24 +87,15 @@ namespace BrariVan.Core.DAO.Inventory
 
         private static void Persist(DBSession session, AssetComponentDefinition component, int? parentId)
         {
-            DBParameter name = new DBParameter("name", component.Name);
-            DBParameter localizedName = new DBParameter("localizedname", component.LocalizedName);
-            DBParameter system = new DBParameter("system", component.SystemAssetTypeId);
-            DBParameter order = new DBParameter("displayorder", component.DisplayOrderSequence);
-            if (component.Id == 0)
-            {
-                component.Id = (int)ExecuteScalar(session,
-                    @"INSERT INTO ASSETCOMPONENTDEFINITION (NAME, LOCALIZEDNAME, SYSTEMASSETTYPEID, PARENTCOMPONENTDEFINITIONID, DISPLAYORDERSEQUENCE)
-                      VALUES (@name, @localizedname, @system, @parent, @displayorder) RETURNING ASSETCOMPONENTDEFINITIONID",
-                    name, localizedName, system, new DBParameter("parent", parentId), order);
-            }
-            else if (Execute(session,
+            // The parent is written only by the insert.
+            component.Id = InsertOrUpdate(session, nameof(AssetComponentDefinition), component.Id,
+                @"INSERT INTO ASSETCOMPONENTDEFINITION (NAME, LOCALIZEDNAME, SYSTEMASSETTYPEID, PARENTCOMPONENTDEFINITIONID, DISPLAYORDERSEQUENCE)
+                  VALUES (@name, @localizedname, @system, @parent, @displayorder) RETURNING ASSETCOMPONENTDEFINITIONID",
                 @"UPDATE ASSETCOMPONENTDEFINITION SET NAME = @name, LOCALIZEDNAME = @localizedname, SYSTEMASSETTYPEID = @system,
                     DISPLAYORDERSEQUENCE = @displayorder WHERE ASSETCOMPONENTDEFINITIONID = @id",
-                name, localizedName, system, order, new DBParameter("id", component.Id)) == 0)
-            {
-                throw new ObjectNotFoundException(nameof(AssetComponentDefinition), component.Id);
-            }
+                new DBParameter("name", component.Name), new DBParameter("localizedname", component.LocalizedName),
+                new DBParameter("system", component.SystemAssetTypeId), new DBParameter("parent", parentId),
+                new DBParameter("displayorder", component.DisplayOrderSequence));
 
             foreach (AssetPropertyDefinition definition in component.AssetPropertyDefinitions)
             {

@@ -119,12 +119,10 @@ namespace BrariVan.Core.DAO.Inventory
         public IdCollection FindAssetsWithSystemTypeToChangeForAssetList(DBSession session, IdCollection ids, int systemTypeId)
         {
             ValueUtility.AssertNotNullObject("ids", ids);
-            IdCollection found = new IdCollection();
-            found.AddRange(Query(session,
+            return QueryInto(session, new IdCollection(),
                 "SELECT w.WS_NUM FROM WORKSTAT w JOIN ASSETTYPE t ON t.ASSETTYPEID = w.ASSETTYPEID " +
                 "WHERE w.WS_NUM = ANY(@ids) AND t.SYSTEMASSETTYPEID <> @systemType ORDER BY w.WS_NUM",
-                row => row.GetInt32(0), new DBParameter("ids", ids.ToArray()), new DBParameter("systemType", systemTypeId)));
-            return found;
+                row => row.GetInt32(0), new DBParameter("ids", ids.ToArray()), new DBParameter("systemType", systemTypeId));
         }
 
         public AssetCollection GetAllByFileId(DBSession session, int fileId)
@@ -206,7 +204,7 @@ namespace BrariVan.Core.DAO.Inventory
         public int GetRemoteControlLicensedCount(DBSession session)
         {
             // Each asset with remote control enabled takes a licence.
-            return System.Convert.ToInt32(ExecuteScalar(session, "SELECT COUNT(*) FROM WORKSTAT WHERE RCENABLED = 1"));
+            return Count(session, "SELECT COUNT(*) FROM WORKSTAT WHERE RCENABLED = 1");
         }
 
         /// <summary>The Unassigned asset (999999) that holds items of no asset.</summary>
@@ -293,13 +291,7 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>The asset with its audits and items; ObjectNotFoundException when there is none.</summary>
         public Asset Retrieve(DBSession session, object id)
         {
-            int assetId = System.Convert.ToInt32(id);
-            List<Asset> assets = QueryAssets(session, "WHERE w.WS_NUM = @id", new DBParameter("id", assetId));
-            if (assets.Count == 0)
-            {
-                throw new ObjectNotFoundException(typeof(Asset).Name, id);
-            }
-            return assets[0];
+            return Found(QueryAssets(session, "WHERE w.WS_NUM = @id", new DBParameter("id", System.Convert.ToInt32(id))).FirstOrDefault(), typeof(Asset).Name, id);
         }
 
         /// <summary>The asset; with obtainLock, locked for this technician too (WasLocked tells whether that worked).</summary>
@@ -315,12 +307,7 @@ namespace BrariVan.Core.DAO.Inventory
 
         public AssetInfo RetrieveInfo(DBSession session, object id)
         {
-            AssetInfoCollection infos = QueryInfos(session, "WHERE w.WS_NUM = @id ", new DBParameter("id", System.Convert.ToInt32(id)));
-            if (infos.Count == 0)
-            {
-                throw new ObjectNotFoundException(typeof(Asset).Name, id);
-            }
-            return infos[0];
+            return Found(QueryInfos(session, "WHERE w.WS_NUM = @id ", new DBParameter("id", System.Convert.ToInt32(id))).FirstOrDefault(), typeof(Asset).Name, id);
         }
 
         private static object[] Values(Asset asset)
@@ -396,10 +383,8 @@ namespace BrariVan.Core.DAO.Inventory
 
         private static AssetInfoCollection QueryInfos(DBSession session, string where, params DBParameter[] parameters)
         {
-            AssetInfoCollection infos = new AssetInfoCollection();
-            infos.AddRange(Query(session, InfoSelectSQL + where + "ORDER BY w.COMPNAME, w.WS_NUM",
-                row => new AssetInfo { Id = row.GetInt32(0), Identifier = Text(row, 1), Type = MapType(row, 2) }, parameters));
-            return infos;
+            return QueryInto(session, new AssetInfoCollection(), InfoSelectSQL + where + "ORDER BY w.COMPNAME, w.WS_NUM",
+                row => new AssetInfo { Id = row.GetInt32(0), Identifier = Text(row, 1), Type = MapType(row, 2) }, parameters);
         }
 
         /// <summary>The type from ASSETTYPEID, NAME and SYSTEMASSETTYPEID at the offset; null for none.</summary>

@@ -45,12 +45,7 @@ namespace BrariVan.Core.DAO.Inventory
 
         public AssetPermission Retrieve(DBSession session, object id)
         {
-            AssetPermission permission = Query(session, new[] { Convert.ToInt32(id, CultureInfo.InvariantCulture) }).FirstOrDefault();
-            if (permission == null)
-            {
-                throw new ObjectNotFoundException("AssetPermission", id);
-            }
-            return permission;
+            return Found(Query(session, new[] { Convert.ToInt32(id, CultureInfo.InvariantCulture) }).FirstOrDefault(), "AssetPermission", id);
         }
 
         private static List<AssetPermission> Query(DBSession session, int[] ids)

@@ -29,23 +29,15 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>Inserts (Id 0) or updates the definition, under its ComponentDefinition.</summary>
         internal void Persist(DBSession session, AssetPropertyDefinition definition)
         {
-            DBParameter description = new DBParameter("description", definition.Description);
-            DBParameter order = new DBParameter("displayorder", definition.DisplayOrderSequence);
-            DBParameter isKey = new DBParameter("iskey", definition.IsPropertyComponentDefinitionKey ? 1 : 0);
-            if (definition.Id == 0)
-            {
-                definition.Id = (int)ExecuteScalar(session,
-                    @"INSERT INTO AssetPropertyDefinition (ASSETCOMPONENTDEFINITIONID, DESCRIPTION, DisplayOrderSequence, ISCOMPONENTKEY)
-                      VALUES (@component, @description, @displayorder, @iskey) RETURNING AssetPropertyDefinitionId",
-                    new DBParameter("component", definition.ComponentDefinition.Id), description, order, isKey);
-            }
-            else if (Execute(session,
+            // The component is written only by the insert.
+            definition.Id = InsertOrUpdate(session, nameof(AssetPropertyDefinition), definition.Id,
+                @"INSERT INTO AssetPropertyDefinition (ASSETCOMPONENTDEFINITIONID, DESCRIPTION, DisplayOrderSequence, ISCOMPONENTKEY)
+                  VALUES (@component, @description, @displayorder, @iskey) RETURNING AssetPropertyDefinitionId",
                 @"UPDATE AssetPropertyDefinition SET DESCRIPTION = @description, DisplayOrderSequence = @displayorder, ISCOMPONENTKEY = @iskey
                   WHERE AssetPropertyDefinitionId = @id",
-                description, order, isKey, new DBParameter("id", definition.Id)) == 0)
-            {
-                throw new ObjectNotFoundException(nameof(AssetPropertyDefinition), definition.Id);
-            }
+                new DBParameter("component", definition.ComponentDefinition.Id), new DBParameter("description", definition.Description),
+                new DBParameter("displayorder", definition.DisplayOrderSequence),
+                new DBParameter("iskey", definition.IsPropertyComponentDefinitionKey ? 1 : 0));
         }
 
         private static AssetPropertyDefinitionCollection Definitions(DBSession session, int? systemAssetTypeId, string description)

@@ -27,12 +27,7 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>Deletes the type's row; its child types must be gone already.</summary>
         public void Delete(DBSession session, AssetType assetType)
         {
-            if (Execute(session, "DELETE FROM ASSETTYPE WHERE ASSETTYPEID = @id", new DBParameter("id", assetType.Id)) == 0)
-            {
-                throw new ObjectNotFoundException(nameof(AssetType), assetType.Id);
-            }
-            session.Detach(assetType);
-            MarkStale();
+            DeleteRow(session, assetType, assetType.Id, "DELETE FROM ASSETTYPE WHERE ASSETTYPEID = @id");
         }
 
         /// <summary>The types of that name (case ignored).</summary>
@@ -58,9 +53,7 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>Every type as an info, by id.</summary>
         public AssetTypeInfoCollection GetAllInfos(DBSession session)
         {
-            AssetTypeInfoCollection infos = new AssetTypeInfoCollection();
-            infos.AddRange(Query(session, "SELECT ASSETTYPEID, NAME, SYSTEMASSETTYPEID FROM ASSETTYPE ORDER BY ASSETTYPEID", MapInfo));
-            return infos;
+            return QueryInto(session, new AssetTypeInfoCollection(), "SELECT ASSETTYPEID, NAME, SYSTEMASSETTYPEID FROM ASSETTYPE ORDER BY ASSETTYPEID", MapInfo);
         }
 
         /// <summary>The types without a parent, by id.</summary>
@@ -129,24 +122,13 @@ namespace BrariVan.Core.DAO.Inventory
         public AssetType Retrieve(DBSession session, object id)
         {
             int typeId = System.Convert.ToInt32(id);
-            AssetType found = LoadTree(session).FirstOrDefault(type => type.Id == typeId);
-            if (found == null)
-            {
-                throw new ObjectNotFoundException(nameof(AssetType), id);
-            }
-            return Track(session, found);
+            return Track(session, Found(LoadTree(session).FirstOrDefault(type => type.Id == typeId), nameof(AssetType), id));
         }
 
         public AssetTypeInfo RetrieveInfo(DBSession session, object id)
         {
-            int typeId = System.Convert.ToInt32(id);
-            AssetTypeInfo found = Query(session, "SELECT ASSETTYPEID, NAME, SYSTEMASSETTYPEID FROM ASSETTYPE WHERE ASSETTYPEID = @id",
-                MapInfo, new DBParameter("id", typeId)).FirstOrDefault();
-            if (found == null)
-            {
-                throw new ObjectNotFoundException(nameof(AssetTypeInfo), id);
-            }
-            return found;
+            return Found(Query(session, "SELECT ASSETTYPEID, NAME, SYSTEMASSETTYPEID FROM ASSETTYPE WHERE ASSETTYPEID = @id",
+                MapInfo, new DBParameter("id", System.Convert.ToInt32(id))).FirstOrDefault(), nameof(AssetTypeInfo), id);
         }
 
         private static AssetTypeInfo MapInfo(IDataRecord record)

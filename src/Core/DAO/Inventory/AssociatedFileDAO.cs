@@ -25,8 +25,7 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>Software titles (SL_SoftwareTitle) joined to an association table, by title id.</summary>
         internal static SoftwareTitleCollection FindTitlesJoined(DBSession session, string join, int id)
         {
-            SoftwareTitleCollection titles = new SoftwareTitleCollection();
-            titles.AddRange(Query(session,
+            return QueryInto(session, new SoftwareTitleCollection(),
                 "SELECT t.TitleID, t.NAME, t.SoftwareTypeId, t.SoftwareStatusTypeId, t.LICENSEUSED, t.AUTHORIZEDCOUNT, t.AUTHORIZEDWITHLICENSE " +
                 "FROM SL_SoftwareTitle t JOIN " + join + " ORDER BY t.TitleID",
                 row => new SoftwareTitle
@@ -38,8 +37,7 @@ namespace BrariVan.Core.DAO.Inventory
                     LicenseUsed = row.GetInt32(4),
                     AuthorizedCount = row.GetInt32(5),
                     AuthorizedWithLicense = row.GetInt32(6)
-                }, new DBParameter("id", id)));
-            return titles;
+                }, new DBParameter("id", id));
         }
     }
 }

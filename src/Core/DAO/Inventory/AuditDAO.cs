@@ -22,15 +22,14 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>The number of audits of the asset.</summary>
         public int GetAuditCount(DBSession session, int assetId)
         {
-            return System.Convert.ToInt32(ExecuteScalar(session,
-                "SELECT COUNT(*) FROM WORKSTATION_AUDIT_HISTORY WHERE WS_NUM = @asset", new DBParameter("asset", assetId)));
+            return Count(session, "SELECT COUNT(*) FROM WORKSTATION_AUDIT_HISTORY WHERE WS_NUM = @asset", new DBParameter("asset", assetId));
         }
 
         /// <summary>The number of licensed audits (AUDIT_LICENSE = 1) of the asset.</summary>
         public int GetLicensedAuditCount(DBSession session, int assetId)
         {
-            return System.Convert.ToInt32(ExecuteScalar(session,
-                "SELECT COUNT(*) FROM WORKSTATION_AUDIT_HISTORY WHERE WS_NUM = @asset AND AUDIT_LICENSE = 1", new DBParameter("asset", assetId)));
+            return Count(session,
+                "SELECT COUNT(*) FROM WORKSTATION_AUDIT_HISTORY WHERE WS_NUM = @asset AND AUDIT_LICENSE = 1", new DBParameter("asset", assetId));
         }
 
         /// <summary>
@@ -89,11 +88,7 @@ namespace BrariVan.Core.DAO.Inventory
             object assetId = ExecuteScalar(session, "SELECT WS_NUM FROM WORKSTATION_AUDIT_HISTORY WHERE WorkstationAuditId = @id",
                 new DBParameter("id", auditId));
             Audit audit = assetId == null ? null : AssetDAO.Instance().Retrieve(session, assetId).Audits.Find(a => a.Id == auditId);
-            if (audit == null)
-            {
-                throw new ObjectNotFoundException(typeof(Audit).Name, id);
-            }
-            return audit;
+            return Found(audit, typeof(Audit).Name, id);
         }
 
         /// <summary>The audits of the asset, newest first.</summary>

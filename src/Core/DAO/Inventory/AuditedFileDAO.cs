@@ -19,22 +19,12 @@ namespace BrariVan.Core.DAO.Inventory
     {
         public override void Persist(DBSession session, AuditedFile auditedFile)
         {
-            DBParameter[] values =
-            {
-                new DBParameter("id", auditedFile.Id), new DBParameter("asset", auditedFile.AssetId),
-                new DBParameter("file", auditedFile.FileId), new DBParameter("authorized", auditedFile.Authorized ? "Y" : "N")
-            };
-            if (auditedFile.Id == 0)
-            {
-                auditedFile.Id = Convert.ToInt32(ExecuteScalar(session,
-                    "INSERT INTO WORKSTATION_SOFTWARE (WS_NUM, SoftwareId, Authorized) VALUES (@asset, @file, @authorized) RETURNING WSSOFTWARE_ID", values));
-            }
-            else if (Execute(session, "UPDATE WORKSTATION_SOFTWARE SET WS_NUM = @asset, SoftwareId = @file, Authorized = @authorized WHERE WSSOFTWARE_ID = @id", values) == 0)
-            {
-                throw new ObjectNotFoundException("AuditedFile", auditedFile.Id);
-            }
+            auditedFile.Id = InsertOrUpdate(session, auditedFile.Id,
+                "INSERT INTO WORKSTATION_SOFTWARE (WS_NUM, SoftwareId, Authorized) VALUES (@asset, @file, @authorized) RETURNING WSSOFTWARE_ID",
+                "UPDATE WORKSTATION_SOFTWARE SET WS_NUM = @asset, SoftwareId = @file, Authorized = @authorized WHERE WSSOFTWARE_ID = @id",
+                new DBParameter("asset", auditedFile.AssetId), new DBParameter("file", auditedFile.FileId),
+                new DBParameter("authorized", auditedFile.Authorized ? "Y" : "N"));
             Track(session, auditedFile);
-            MarkStale();
         }
 
         /// <summary>The asset's audited files in the categorization, by id.</summary>
@@ -49,15 +39,13 @@ namespace BrariVan.Core.DAO.Inventory
             {
                 sql += " AND Authorized <> 'Y'";
             }
-            AuditedFileCollection files = new AuditedFileCollection();
-            files.AddRange(Query(session, sql + " ORDER BY WSSOFTWARE_ID", row => Track(session, new AuditedFile
+            return QueryInto(session, new AuditedFileCollection(), sql + " ORDER BY WSSOFTWARE_ID", row => Track(session, new AuditedFile
             {
                 Id = row.GetInt32(0),
                 AssetId = row.GetInt32(1),
                 FileId = row.IsDBNull(2) ? 0 : row.GetInt32(2),
                 Authorized = row.GetString(3) == "Y"
-            }), new DBParameter("asset", assetId)));
-            return files;
+            }), new DBParameter("asset", assetId));
         }
     }
 }

@@ -25,40 +25,30 @@ namespace BrariVan.Core.DAO.Inventory
 
         public override void Persist(DBSession session, AuditedSoftware auditedSoftware)
         {
-            DBParameter[] values =
-            {
-                new DBParameter("id", auditedSoftware.Id), new DBParameter("asset", auditedSoftware.AssetId),
-                new DBParameter("program", auditedSoftware.ProgramId), new DBParameter("authorized", auditedSoftware.Authorized ? "Y" : "N")
-            };
-            if (auditedSoftware.Id == 0)
-            {
-                auditedSoftware.Id = Convert.ToInt32(ExecuteScalar(session,
-                    "INSERT INTO IN_WorkstationInstalledProgram (WorkstationID, InstalledProgramID, Authorized) VALUES (@asset, @program, @authorized) RETURNING ID", values));
-            }
-            else if (Execute(session, "UPDATE IN_WorkstationInstalledProgram SET WorkstationID = @asset, InstalledProgramID = @program, Authorized = @authorized WHERE ID = @id", values) == 0)
-            {
-                throw new ObjectNotFoundException("AuditedSoftware", auditedSoftware.Id);
-            }
+            auditedSoftware.Id = InsertOrUpdate(session, auditedSoftware.Id,
+                "INSERT INTO IN_WorkstationInstalledProgram (WorkstationID, InstalledProgramID, Authorized) VALUES (@asset, @program, @authorized) RETURNING ID",
+                "UPDATE IN_WorkstationInstalledProgram SET WorkstationID = @asset, InstalledProgramID = @program, Authorized = @authorized WHERE ID = @id",
+                new DBParameter("asset", auditedSoftware.AssetId), new DBParameter("program", auditedSoftware.ProgramId),
+                new DBParameter("authorized", auditedSoftware.Authorized ? "Y" : "N"));
             Track(session, auditedSoftware);
-            MarkStale();
         }
 
         /// <summary>The number of authorized installations of the program.</summary>
         public int GetLicensedProgramInstallationsCount(DBSession session, int programId)
         {
-            return Convert.ToInt32(ExecuteScalar(session, InstallationsSQL + " AND p.Authorized = 'Y'", new DBParameter("id", programId)));
+            return Count(session, InstallationsSQL + " AND p.Authorized = 'Y'", new DBParameter("id", programId));
         }
 
         /// <summary>The number of installations of the program that are not authorized.</summary>
         public int GetUnLicensedProgramInstallationsCount(DBSession session, int programId)
         {
-            return Convert.ToInt32(ExecuteScalar(session, InstallationsSQL + " AND p.Authorized <> 'Y'", new DBParameter("id", programId)));
+            return Count(session, InstallationsSQL + " AND p.Authorized <> 'Y'", new DBParameter("id", programId));
         }
 
         /// <summary>Installations of a program on existing assets.</summary>
         internal static int CountInstallations(DBSession session, int programId)
         {
-            return Convert.ToInt32(ExecuteScalar(session, InstallationsSQL, new DBParameter("id", programId)));
+            return Count(session, InstallationsSQL, new DBParameter("id", programId));
         }
     }
 }

@@ -26,52 +26,34 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>The files with these ids, by id; unknown ids are left out.</summary>
         public FileCollection Get(DBSession session, IdCollection ids)
         {
-            FileCollection files = new FileCollection();
-            files.AddRange(Query(session, SelectSQL + " WHERE SoftwareId = ANY(@ids) ORDER BY SoftwareId", Map,
-                new DBParameter("ids", ids.ToArray())).Select(file => Track(session, file)));
-            return files;
+            return QueryInto(session, new FileCollection(), SelectSQL + " WHERE SoftwareId = ANY(@ids) ORDER BY SoftwareId", row => Track(session, Map(row)),
+                new DBParameter("ids", ids.ToArray()));
         }
 
         /// <summary>The number of authorized installations of the file.</summary>
         public int GetLicensedFileInstallationsCount(DBSession session, int fileId)
         {
-            return Convert.ToInt32(ExecuteScalar(session, InstallationsSQL + " AND s.Authorized = 'Y'", new DBParameter("id", fileId)));
+            return Count(session, InstallationsSQL + " AND s.Authorized = 'Y'", new DBParameter("id", fileId));
         }
 
         /// <summary>The number of installations of the file that are not authorized.</summary>
         public int GetUnLicensedFileInstallationsCount(DBSession session, int fileId)
         {
-            return Convert.ToInt32(ExecuteScalar(session, InstallationsSQL + " AND s.Authorized <> 'Y'", new DBParameter("id", fileId)));
+            return Count(session, InstallationsSQL + " AND s.Authorized <> 'Y'", new DBParameter("id", fileId));
         }
 
         public override void Persist(DBSession session, File file)
         {
-            DBParameter[] values =
-            {
-                new DBParameter("id", file.Id), new DBParameter("name", file.Name),
-                new DBParameter("version", file.Version), new DBParameter("size", file.Size)
-            };
-            if (file.Id == 0)
-            {
-                file.Id = Convert.ToInt32(ExecuteScalar(session,
-                    "INSERT INTO SOFTWARE (FILENAME, VERSION, FILESIZE) VALUES (@name, @version, @size) RETURNING SoftwareId", values));
-            }
-            else if (Execute(session, "UPDATE SOFTWARE SET FILENAME = @name, VERSION = @version, FILESIZE = @size WHERE SoftwareId = @id", values) == 0)
-            {
-                throw new ObjectNotFoundException("File", file.Id);
-            }
+            file.Id = InsertOrUpdate(session, file.Id,
+                "INSERT INTO SOFTWARE (FILENAME, VERSION, FILESIZE) VALUES (@name, @version, @size) RETURNING SoftwareId",
+                "UPDATE SOFTWARE SET FILENAME = @name, VERSION = @version, FILESIZE = @size WHERE SoftwareId = @id",
+                new DBParameter("name", file.Name), new DBParameter("version", file.Version), new DBParameter("size", file.Size));
             Track(session, file);
-            MarkStale();
         }
 
         public File Retrieve(DBSession session, object id)
         {
-            File file = Query(session, SelectSQL + " WHERE SoftwareId = @id", Map, new DBParameter("id", Convert.ToInt32(id))).FirstOrDefault();
-            if (file == null)
-            {
-                throw new ObjectNotFoundException("File", id);
-            }
-            return Track(session, file);
+            return RetrieveOne(session, SelectSQL + " WHERE SoftwareId = @id", Map, id, new DBParameter("id", Convert.ToInt32(id)));
         }
 
         private static File Map(IDataRecord row)

@@ -20,15 +20,8 @@ namespace BrariVan.Core.DAO.Inventory
         public InstalledFileCount Retrieve(DBSession session, object id)
         {
             int fileId = Convert.ToInt32(id);
-            if (ExecuteScalar(session, "SELECT SoftwareId FROM SOFTWARE WHERE SoftwareId = @id", new DBParameter("id", fileId)) == null)
-            {
-                throw new ObjectNotFoundException("InstalledFileCount", id);
-            }
-            return new InstalledFileCount
-            {
-                Id = fileId,
-                Count = Convert.ToInt32(ExecuteScalar(session, FileDAO.InstallationsSQL, new DBParameter("id", fileId)))
-            };
+            Found(ExecuteScalar(session, "SELECT SoftwareId FROM SOFTWARE WHERE SoftwareId = @id", new DBParameter("id", fileId)), "InstalledFileCount", id);
+            return new InstalledFileCount { Id = fileId, Count = Count(session, FileDAO.InstallationsSQL, new DBParameter("id", fileId)) };
         }
     }
 }

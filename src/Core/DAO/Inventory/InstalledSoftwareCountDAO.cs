@@ -20,10 +20,7 @@ namespace BrariVan.Core.DAO.Inventory
         public InstalledSoftwareCount Retrieve(DBSession session, object id)
         {
             int programId = Convert.ToInt32(id);
-            if (ExecuteScalar(session, "SELECT ID FROM IN_InstalledProgram WHERE ID = @id", new DBParameter("id", programId)) == null)
-            {
-                throw new ObjectNotFoundException("InstalledSoftwareCount", id);
-            }
+            Found(ExecuteScalar(session, "SELECT ID FROM IN_InstalledProgram WHERE ID = @id", new DBParameter("id", programId)), "InstalledSoftwareCount", id);
             return new InstalledSoftwareCount { Id = programId, Count = AuditedSoftwareDAO.CountInstallations(session, programId) };
         }
     }

@@ -22,40 +22,22 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>The programs with these ids, by id; unknown ids are left out.</summary>
         public InstalledSoftwareCollection Get(DBSession session, IdCollection ids)
         {
-            InstalledSoftwareCollection programs = new InstalledSoftwareCollection();
-            programs.AddRange(Query(session, SelectSQL + " WHERE ID = ANY(@ids) ORDER BY ID", Map,
-                new DBParameter("ids", ids.ToArray())).Select(program => Track(session, program)));
-            return programs;
+            return QueryInto(session, new InstalledSoftwareCollection(), SelectSQL + " WHERE ID = ANY(@ids) ORDER BY ID", row => Track(session, Map(row)),
+                new DBParameter("ids", ids.ToArray()));
         }
 
         public override void Persist(DBSession session, InstalledSoftware program)
         {
-            DBParameter[] values =
-            {
-                new DBParameter("id", program.Id), new DBParameter("name", program.Name),
-                new DBParameter("version", program.Version), new DBParameter("publisher", program.Publisher)
-            };
-            if (program.Id == 0)
-            {
-                program.Id = Convert.ToInt32(ExecuteScalar(session,
-                    "INSERT INTO IN_InstalledProgram (NAME, VERSION, PUBLISHER) VALUES (@name, @version, @publisher) RETURNING ID", values));
-            }
-            else if (Execute(session, "UPDATE IN_InstalledProgram SET NAME = @name, VERSION = @version, PUBLISHER = @publisher WHERE ID = @id", values) == 0)
-            {
-                throw new ObjectNotFoundException("InstalledSoftware", program.Id);
-            }
+            program.Id = InsertOrUpdate(session, program.Id,
+                "INSERT INTO IN_InstalledProgram (NAME, VERSION, PUBLISHER) VALUES (@name, @version, @publisher) RETURNING ID",
+                "UPDATE IN_InstalledProgram SET NAME = @name, VERSION = @version, PUBLISHER = @publisher WHERE ID = @id",
+                new DBParameter("name", program.Name), new DBParameter("version", program.Version), new DBParameter("publisher", program.Publisher));
             Track(session, program);
-            MarkStale();
         }
 
         public InstalledSoftware Retrieve(DBSession session, object id)
         {
-            InstalledSoftware program = Query(session, SelectSQL + " WHERE ID = @id", Map, new DBParameter("id", Convert.ToInt32(id))).FirstOrDefault();
-            if (program == null)
-            {
-                throw new ObjectNotFoundException("InstalledSoftware", id);
-            }
-            return Track(session, program);
+            return RetrieveOne(session, SelectSQL + " WHERE ID = @id", Map, id, new DBParameter("id", Convert.ToInt32(id)));
         }
 
         private static InstalledSoftware Map(IDataRecord row)

@@ -95,12 +95,7 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>The item; ObjectNotFoundException when there is none.</summary>
         public Item Retrieve(DBSession session, object id)
         {
-            Item item = Items(session, "WHERE i.ITEM_ID = @id", new DBParameter("id", ProductTypeDAO.ToId(id))).FirstOrDefault();
-            if (item == null)
-            {
-                throw new ObjectNotFoundException(typeof(Item).Name, id);
-            }
-            return item;
+            return Found(Items(session, "WHERE i.ITEM_ID = @id", new DBParameter("id", ProductTypeDAO.ToId(id))).FirstOrDefault(), typeof(Item).Name, id);
         }
 
         /// <summary>Reads the items of the assets into their Items.</summary>

@@ -46,12 +46,7 @@ namespace BrariVan.Core.DAO.Inventory
         public void Delete(DBSession session, Product product)
         {
             ValueUtility.AssertNotNullObject("product", product);
-            if (Execute(session, "DELETE FROM PRODUCT WHERE PRODUCT_ID = @id", new DBParameter("id", product.Id)) == 0)
-            {
-                throw new ObjectNotFoundException(typeof(Product).Name, product.Id);
-            }
-            session.Detach(product);
-            MarkStale();
+            DeleteRow(session, product, product.Id, "DELETE FROM PRODUCT WHERE PRODUCT_ID = @id");
         }
 
         /// <summary>The products of exactly that name, of any type.</summary>
@@ -63,13 +58,8 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>The product of that name and type name (null: no type); ObjectNotFoundException when there is none.</summary>
         public Product Get(DBSession session, string name, string typeName)
         {
-            Product product = Products(session, "WHERE p.NAME = @name AND t.NAME IS NOT DISTINCT FROM @type",
-                new DBParameter("name", name), new DBParameter("type", typeName)).FirstOrDefault();
-            if (product == null)
-            {
-                throw new ObjectNotFoundException(typeof(Product).Name, name + " (" + typeName + ")");
-            }
-            return product;
+            return Found(Products(session, "WHERE p.NAME = @name AND t.NAME IS NOT DISTINCT FROM @type",
+                new DBParameter("name", name), new DBParameter("type", typeName)).FirstOrDefault(), typeof(Product).Name, name + " (" + typeName + ")");
         }
 
         public ProductCollection GetAll(DBSession session)
@@ -79,9 +69,7 @@ namespace BrariVan.Core.DAO.Inventory
 
         public ProductInfoCollection GetAllInfos(DBSession session)
         {
-            ProductInfoCollection infos = new ProductInfoCollection();
-            infos.AddRange(Query(session, SelectSQL + "ORDER BY p.NAME, p.PRODUCT_ID", row => ReadInfo(row, new ProductInfo())));
-            return infos;
+            return QueryInto(session, new ProductInfoCollection(), SelectSQL + "ORDER BY p.NAME, p.PRODUCT_ID", row => ReadInfo(row, new ProductInfo()));
         }
 
         /// <summary>Inserts a new product (Id 0); otherwise updates it when its values differ from the stored ones.</summary>
@@ -105,38 +93,23 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>The product; ObjectNotFoundException when there is none.</summary>
         public Product Retrieve(DBSession session, object id)
         {
-            Product product = Products(session, "WHERE p.PRODUCT_ID = @id", new DBParameter("id", ProductTypeDAO.ToId(id))).FirstOrDefault();
-            if (product == null)
-            {
-                throw new ObjectNotFoundException(typeof(Product).Name, id);
-            }
-            return product;
+            return Found(Products(session, "WHERE p.PRODUCT_ID = @id", new DBParameter("id", ProductTypeDAO.ToId(id))).FirstOrDefault(), typeof(Product).Name, id);
         }
 
         /// <summary>The product's info; ObjectNotFoundException when there is none.</summary>
         public ProductInfo RetrieveInfo(DBSession session, object id)
         {
-            ProductInfo info = Query(session, SelectSQL + "WHERE p.PRODUCT_ID = @id", row => ReadInfo(row, new ProductInfo()),
-                new DBParameter("id", ProductTypeDAO.ToId(id))).FirstOrDefault();
-            if (info == null)
-            {
-                throw new ObjectNotFoundException(typeof(Product).Name, id);
-            }
-            return info;
+            return Found(Query(session, SelectSQL + "WHERE p.PRODUCT_ID = @id", row => ReadInfo(row, new ProductInfo()),
+                new DBParameter("id", ProductTypeDAO.ToId(id))).FirstOrDefault(), typeof(Product).Name, id);
         }
 
         /// <summary>Updates the stored product; ObjectNotFoundException when it is not stored.</summary>
         public void Update(DBSession session, Product product)
         {
             ValueUtility.AssertNotNullObject("product", product);
-            List<DBParameter> parameters = Parameters(product).ToList();
-            parameters.Add(new DBParameter("id", product.Id));
-            if (Execute(session,
+            ExecuteById(session, typeof(Product).Name, product.Id,
                 "UPDATE PRODUCT SET NAME = @name, MANUFACTURER = @manufacturer, PARTNUMBER = @partNumber, PRODUCTTYPEID = @type, " +
-                "VENDOR = @vendor, MAINTENANCEVENDOR = @maintenanceVendor, PRICE = @price WHERE PRODUCT_ID = @id", parameters.ToArray()) == 0)
-            {
-                throw new ObjectNotFoundException(typeof(Product).Name, product.Id);
-            }
+                "VENDOR = @vendor, MAINTENANCEVENDOR = @maintenanceVendor, PRICE = @price WHERE PRODUCT_ID = @id", Parameters(product));
             Stored(session, product);
         }
 

@@ -48,20 +48,13 @@ namespace BrariVan.Core.DAO.Inventory
         public void Delete(DBSession session, ProductType productType)
         {
             ValueUtility.AssertNotNullObject("productType", productType);
-            if (Execute(session, "DELETE FROM PRODUCTTYPE WHERE PRODUCTTYPEID = @id", new DBParameter("id", productType.Id)) == 0)
-            {
-                throw new ObjectNotFoundException(typeof(ProductType).Name, productType.Id);
-            }
-            session.Detach(productType);
-            MarkStale();
+            DeleteRow(session, productType, productType.Id, "DELETE FROM PRODUCTTYPE WHERE PRODUCTTYPEID = @id");
         }
 
         /// <summary>The product types of exactly that name.</summary>
         public ProductTypeInfoCollection FindByName(DBSession session, string name)
         {
-            ProductTypeInfoCollection infos = new ProductTypeInfoCollection();
-            infos.AddRange(Query(session, SelectSQL + "WHERE NAME = @name ORDER BY PRODUCTTYPEID", ReadInfo, new DBParameter("name", name)));
-            return infos;
+            return QueryInto(session, new ProductTypeInfoCollection(), SelectSQL + "WHERE NAME = @name ORDER BY PRODUCTTYPEID", ReadInfo, new DBParameter("name", name));
         }
 
         /// <summary>The product type of that name; ObjectNotFoundException when there is none.</summary>
@@ -72,16 +65,12 @@ namespace BrariVan.Core.DAO.Inventory
 
         public ProductTypeCollection GetAll(DBSession session)
         {
-            ProductTypeCollection productTypes = new ProductTypeCollection();
-            productTypes.AddRange(Query(session, SelectSQL + "ORDER BY NAME", ReadProductType).Select(productType => Loaded(session, productType)));
-            return productTypes;
+            return QueryInto(session, new ProductTypeCollection(), SelectSQL + "ORDER BY NAME", row => Loaded(session, ReadProductType(row)));
         }
 
         public ProductTypeInfoCollection GetAllInfos(DBSession session)
         {
-            ProductTypeInfoCollection infos = new ProductTypeInfoCollection();
-            infos.AddRange(Query(session, SelectSQL + "ORDER BY NAME", ReadInfo));
-            return infos;
+            return QueryInto(session, new ProductTypeInfoCollection(), SelectSQL + "ORDER BY NAME", ReadInfo);
         }
 
         /// <summary>Inserts a new product type (Id 0); otherwise updates it when its name changed.</summary>
@@ -112,23 +101,16 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>The product type's info; ObjectNotFoundException when there is none.</summary>
         public ProductTypeInfo RetrieveInfo(DBSession session, object id)
         {
-            ProductTypeInfo info = Query(session, SelectSQL + "WHERE PRODUCTTYPEID = @id", ReadInfo, new DBParameter("id", ToId(id))).FirstOrDefault();
-            if (info == null)
-            {
-                throw new ObjectNotFoundException(typeof(ProductType).Name, id);
-            }
-            return info;
+            return Found(Query(session, SelectSQL + "WHERE PRODUCTTYPEID = @id", ReadInfo, new DBParameter("id", ToId(id))).FirstOrDefault(),
+                typeof(ProductType).Name, id);
         }
 
         /// <summary>Updates the stored product type; ObjectNotFoundException when it is not stored.</summary>
         public void Update(DBSession session, ProductType productType)
         {
             ValueUtility.AssertNotNullObject("productType", productType);
-            if (Execute(session, "UPDATE PRODUCTTYPE SET NAME = @name WHERE PRODUCTTYPEID = @id",
-                new DBParameter("name", productType.Name), new DBParameter("id", productType.Id)) == 0)
-            {
-                throw new ObjectNotFoundException(typeof(ProductType).Name, productType.Id);
-            }
+            ExecuteById(session, typeof(ProductType).Name, productType.Id, "UPDATE PRODUCTTYPE SET NAME = @name WHERE PRODUCTTYPEID = @id",
+                new DBParameter("name", productType.Name));
             Stored(session, productType);
         }
 
@@ -140,12 +122,7 @@ namespace BrariVan.Core.DAO.Inventory
 
         private ProductType Single(DBSession session, string where, object key, params DBParameter[] parameters)
         {
-            ProductType productType = Query(session, SelectSQL + where, ReadProductType, parameters).FirstOrDefault();
-            if (productType == null)
-            {
-                throw new ObjectNotFoundException(typeof(ProductType).Name, key);
-            }
-            return Loaded(session, productType);
+            return Loaded(session, Found(Query(session, SelectSQL + where, ReadProductType, parameters).FirstOrDefault(), typeof(ProductType).Name, key));
         }
 
         private ProductType Loaded(DBSession session, ProductType productType)

@@ -64,7 +64,7 @@ namespace BrariVan.Core.DAO.Inventory
         {
             int componentId = 0;
             int assetId = 0;
-            PropertyValue propertyValue = Query(session,
+            PropertyValue propertyValue = Found(Query(session,
                 "SELECT c.WorkstationComponentId, c.WorkstationAuditId, c.GroupId, c.ComponentValue, c.ComponentValueTypeID, " +
                 "c.IsCurrent, c.StatusCode, c.ComponentId, c.WS_NUM, s.WORKSTATIONCOMPONENTID FROM WORKSTATION_COMPONENTS c " +
                 "LEFT JOIN WORKSTATION_STICKY_COMPONENTS s ON s.WORKSTATIONCOMPONENTID = c.WorkstationComponentId " +
@@ -75,11 +75,7 @@ namespace BrariVan.Core.DAO.Inventory
                     assetId = row.GetInt32(8);
                     return Map(row);
                 },
-                new DBParameter("id", System.Convert.ToInt32(id))).FirstOrDefault();
-            if (propertyValue == null)
-            {
-                throw new ObjectNotFoundException(typeof(PropertyValue).Name, id);
-            }
+                new DBParameter("id", System.Convert.ToInt32(id))).FirstOrDefault(), typeof(PropertyValue).Name, id);
             propertyValue.Asset = AssetDAO.Instance().Retrieve(session, assetId);
             propertyValue.AssetPropertyDefinition = AssetPropertyDefinitionDAO.Instance().GetAll(session).Find(componentId);
             if (propertyValue.StickyProperties.Count > 0)

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using BrariVan.Core.BOM.Inventory;
 using BrariVan.Core.DataAccess;
 
@@ -30,20 +31,14 @@ namespace BrariVan.Core.DAO.Inventory
 
         public ScannedDevice Retrieve(DBSession session, object id)
         {
-            int deviceId = Convert.ToInt32(id);
-            foreach (ScannedDevice device in Query(session, SelectSql + " WHERE SCANNED_DEVICE_ID = @id", Map, new DBParameter("id", deviceId)))
-            {
-                return device;
-            }
-            throw new ObjectNotFoundException("ScannedDevice", id);
+            return Found(Query(session, SelectSql + " WHERE SCANNED_DEVICE_ID = @id", Map, new DBParameter("id", Convert.ToInt32(id))).FirstOrDefault(),
+                "ScannedDevice", id);
         }
 
         private static ScannedDeviceCollection GetByStates(DBSession session, int firstState, int lastState)
         {
-            ScannedDeviceCollection devices = new ScannedDeviceCollection();
-            devices.AddRange(Query(session, SelectSql + " WHERE DEVICE_STATE BETWEEN @first AND @last ORDER BY SCANNED_DEVICE_ID", Map,
-                new DBParameter("first", firstState), new DBParameter("last", lastState)));
-            return devices;
+            return QueryInto(session, new ScannedDeviceCollection(), SelectSql + " WHERE DEVICE_STATE BETWEEN @first AND @last ORDER BY SCANNED_DEVICE_ID", Map,
+                new DBParameter("first", firstState), new DBParameter("last", lastState));
         }
 
         private static ScannedDevice Map(IDataRecord record)

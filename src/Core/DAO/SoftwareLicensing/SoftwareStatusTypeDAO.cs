@@ -19,10 +19,8 @@ namespace BrariVan.Core.DAO.SoftwareLicensing
         /// <summary>Every software title status type (SL_SoftwareStatusType), by name.</summary>
         public SoftwareStatusTypeCollection GetAll(DBSession session)
         {
-            SoftwareStatusTypeCollection types = new SoftwareStatusTypeCollection();
-            types.AddRange(Query(session, "SELECT SoftwareStatusTypeId, NAME FROM SL_SoftwareStatusType ORDER BY NAME, SoftwareStatusTypeId",
-                row => new SoftwareStatusType { Id = row.GetInt32(0), Name = row.GetString(1) }));
-            return types;
+            return QueryInto(session, new SoftwareStatusTypeCollection(), "SELECT SoftwareStatusTypeId, NAME FROM SL_SoftwareStatusType ORDER BY NAME, SoftwareStatusTypeId",
+                row => new SoftwareStatusType { Id = row.GetInt32(0), Name = row.GetString(1) });
         }
     }
 }

@@ -19,10 +19,8 @@ namespace BrariVan.Core.DAO.SoftwareLicensing
         /// <summary>Every software title type (SL_SoftwareType), by name.</summary>
         public SoftwareTypeCollection GetAll(DBSession session)
         {
-            SoftwareTypeCollection types = new SoftwareTypeCollection();
-            types.AddRange(Query(session, "SELECT SoftwareTypeId, NAME FROM SL_SoftwareType ORDER BY NAME, SoftwareTypeId",
-                row => new SoftwareType { Id = row.GetInt32(0), Name = row.GetString(1) }));
-            return types;
+            return QueryInto(session, new SoftwareTypeCollection(), "SELECT SoftwareTypeId, NAME FROM SL_SoftwareType ORDER BY NAME, SoftwareTypeId",
+                row => new SoftwareType { Id = row.GetInt32(0), Name = row.GetString(1) });
         }
     }
 }

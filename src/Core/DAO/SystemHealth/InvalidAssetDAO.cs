@@ -1,4 +1,3 @@
-using System;
 using BrariVan.Core.DataAccess;
 
 namespace BrariVan.Core.DAO.SystemHealth
@@ -8,7 +7,7 @@ namespace BrariVan.Core.DAO.SystemHealth
         /// <summary>The number of invalid assets (view vInvalidAsset).</summary>
         public int GetCount(DBSession session)
         {
-            return Convert.ToInt32(ExecuteScalar(session, "SELECT COUNT(*) FROM vInvalidAsset"));
+            return Count(session, "SELECT COUNT(*) FROM vInvalidAsset");
         }
     }
 }
