@@ -179,7 +179,7 @@ namespace BrariVan.Core.DAO.Inventory
             return items;
         }
 
-        /// <summary>The item, with a stand-in Asset carrying the id when the asset exists.</summary>
+        /// <summary>The item, with an Asset holding only the id when the asset exists (the caller puts the real asset in).</summary>
         private static Item ReadItem(IDataRecord row)
         {
             Item item = new Item();
