@@ -1,7 +1,10 @@
 using System.Collections;
 using System.Data;
+using BrariVan.Core.BOM;
+using BrariVan.Core.BOM.Inventory;
 using BrariVan.Core.DataAccess;
 using Xunit;
+using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 
 namespace BrariVan.Business.Inventory.Tests
 {
@@ -37,6 +40,32 @@ namespace BrariVan.Business.Inventory.Tests
                 session.RollbackTransaction();
                 Assert.Null(session.CurrentTransaction);
                 Assert.Empty(dataAccess.ExecuteSQLQueryAsCollection(session, "SELECT WS_NUM FROM WORKSTAT WHERE COMPNAME = 'O''Brien''s PC'"));
+            }
+        }
+
+        [Fact]
+        public void BatchUpdatesAndDeletesSurviveStaleUnchangedCopies()
+        {
+            using (DBSession session = DatabaseFixture.Open(DatabaseFixture.Administrator))
+            using (Inventory inventory = InventoryFactory.GetInstance(DatabaseFixture.Administrator))
+            {
+                session.BeginTransaction();
+                File file = new File { Name = Unique("stale") };
+                inventory.PersistFile(session, file);
+                int asset = InsertAsset(session, Unique("STALE"));
+                inventory.PersistAuditedFile(session, new AuditedFile { AssetId = asset, FileId = file.Id });
+                AssetType leaf = new AssetType { Name = Unique("Leaf"), Parent = inventory.GetAssetType(session, 5) };
+                inventory.PersistAssetType(session, leaf);
+
+                AuditedFile copy = inventory.GetFiles(session, asset, SoftwareStatusCategorization.All)[0];
+                Assert.Equal(1, inventory.LicenseFilesForAsset(session, new IdCollection { copy.Id }, asset, true));
+                inventory.GetAllAssetTypes(session);
+                inventory.DeleteAssetType(session, inventory.GetAssetType(session, leaf.Id));
+                session.SaveChanges();
+
+                Assert.Equal(1, inventory.GetLicensedFileInstallationsCount(session, file.Id));
+                Assert.Equal(0, Scalar(session, "SELECT COUNT(*) FROM ASSETTYPE WHERE ASSETTYPEID = " + leaf.Id));
+                session.RollbackTransaction();
             }
         }
     }

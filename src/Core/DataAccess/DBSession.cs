@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using BrariVan.Core.Credential;
 using Npgsql;
 
@@ -10,8 +11,9 @@ namespace BrariVan.Core.DataAccess
 {
     /// <summary>
     /// A database session for one caller: an Npgsql connection, its open transaction, and the unit
-    /// of work. Entities that DAOs load or persist in the session are tracked; SaveChanges (and
-    /// CommitTransaction, before it commits) writes every tracked entity back through its DAO.
+    /// of work. Entities that DAOs load or persist in the session are tracked with a snapshot of
+    /// their state; SaveChanges (and CommitTransaction, before it commits) writes back through its
+    /// DAO each tracked entity that changed since, so a stale, unchanged copy is never written.
     /// A child session shares its parent's connection and transaction but tracks its own entities.
     /// </summary>
     public class DBSession : IDisposable
@@ -20,6 +22,7 @@ namespace BrariVan.Core.DataAccess
 
         private readonly DBSession _parent;
         private readonly List<KeyValuePair<object, IEntityPersister>> _tracked = new List<KeyValuePair<object, IEntityPersister>>();
+        private readonly Dictionary<object, object[]> _snapshots = new Dictionary<object, object[]>(ReferenceEqualityComparer.Instance);
         private NpgsqlConnection _connection;
         private NpgsqlTransaction _transaction;
 
@@ -115,16 +118,20 @@ namespace BrariVan.Core.DataAccess
             }
         }
 
-        /// <summary>Writes every tracked entity back through its DAO.</summary>
+        /// <summary>Writes each tracked entity that changed since it was tracked back through its DAO.</summary>
         public void SaveChanges()
         {
             foreach (KeyValuePair<object, IEntityPersister> entry in _tracked.ToList())
             {
-                entry.Value.Persist(this, entry.Key);
+                object[] snapshot;
+                if (!_snapshots.TryGetValue(entry.Key, out snapshot) || !snapshot.SequenceEqual(Snapshot(entry.Key)))
+                {
+                    entry.Value.Persist(this, entry.Key);
+                }
             }
         }
 
-        /// <summary>Starts tracking the entity, or each entity of a collection.</summary>
+        /// <summary>Starts tracking the entity, or each entity of a collection, unless it is tracked already.</summary>
         public void Attach(object entity)
         {
             foreach (object item in Entities(entity))
@@ -134,7 +141,10 @@ namespace BrariVan.Core.DataAccess
                 {
                     throw new InvalidOperationException("No DAO persists " + item.GetType().FullName);
                 }
-                Track(item, persister);
+                if (!_snapshots.ContainsKey(item))
+                {
+                    Track(item, persister);
+                }
             }
         }
 
@@ -144,6 +154,7 @@ namespace BrariVan.Core.DataAccess
             foreach (object item in Entities(entity))
             {
                 _tracked.RemoveAll(entry => ReferenceEquals(entry.Key, item));
+                _snapshots.Remove(item);
             }
         }
 
@@ -151,6 +162,7 @@ namespace BrariVan.Core.DataAccess
         public void Close()
         {
             _tracked.Clear();
+            _snapshots.Clear();
             if (_parent != null || _connection == null)
             {
                 return;
@@ -177,12 +189,14 @@ namespace BrariVan.Core.DataAccess
             _persisters[entityType] = persister;
         }
 
+        /// <summary>Tracks the entity, just read or written, with a snapshot of its state.</summary>
         internal void Track(object entity, IEntityPersister persister)
         {
-            if (!_tracked.Any(entry => ReferenceEquals(entry.Key, entity)))
+            if (!_snapshots.ContainsKey(entity))
             {
                 _tracked.Add(new KeyValuePair<object, IEntityPersister>(entity, persister));
             }
+            _snapshots[entity] = Snapshot(entity);
         }
 
         /// <summary>A command on this session's connection, in its transaction, with its timeout.</summary>
@@ -203,6 +217,49 @@ namespace BrariVan.Core.DataAccess
                     throw new InvalidOperationException("The session is not connected.");
                 }
                 return connection;
+            }
+        }
+
+        /// <summary>
+        /// The entity's state: the values of its fields, where another entity counts by reference and
+        /// any other object or collection by its content.
+        /// </summary>
+        private static object[] Snapshot(object entity)
+        {
+            List<object> values = new List<object>();
+            AddState(entity, values, new HashSet<object>(ReferenceEqualityComparer.Instance) { entity });
+            return values.ToArray();
+        }
+
+        private static void AddState(object value, List<object> values, HashSet<object> visited)
+        {
+            if (value is IEnumerable)
+            {
+                List<object> items = ((IEnumerable)value).Cast<object>().ToList();
+                values.Add(items.Count);
+                items.ForEach(item => AddValue(item, values, visited));
+                return;
+            }
+            for (Type type = value.GetType(); type != null; type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    AddValue(field.GetValue(value), values, visited);
+                }
+            }
+        }
+
+        private static void AddValue(object value, List<object> values, HashSet<object> visited)
+        {
+            Type type = value == null ? null : value.GetType();
+            if (type == null || (type.IsValueType && !type.IsGenericType) || value is string || value is Delegate
+                || FindPersister(type) != null || !visited.Add(value))
+            {
+                values.Add(value);
+            }
+            else
+            {
+                AddState(value, values, visited);
             }
         }
 
