@@ -678,7 +678,7 @@ $$;
 -- ===== J9, J31-J33: permissions, change log, preview, attachments, images, application services (issue 13) =====
 
 -- The asset change log: one row per WORKSTAT column an update changes. The technician is the
--- connection's brarivan.technician setting, else the holder of the asset's lock, else the database user.
+-- connection's brarivan.technician setting (its session's technician), else the database user.
 CREATE TABLE ASSET_AUTOLOG (
     ASSETAUTOLOGID serial PRIMARY KEY,
     WS_NUM integer NOT NULL,
@@ -693,8 +693,7 @@ CREATE FUNCTION log_asset_changes() RETURNS trigger AS $$
 BEGIN
     INSERT INTO ASSET_AUTOLOG (WS_NUM, LOGDATE, TECHNICIAN, FIELD, OLDVALUE, NEWVALUE)
     SELECT NEW.WS_NUM, localtimestamp,
-           COALESCE(NULLIF(current_setting('brarivan.technician', true), ''),
-                    (SELECT l.LOCKEDBY FROM ASSETLOCK l WHERE l.WS_NUM = NEW.WS_NUM), session_user),
+           COALESCE(NULLIF(current_setting('brarivan.technician', true), ''), session_user),
            upper(n.key), o.value #>> '{}', n.value #>> '{}'
     FROM jsonb_each(to_jsonb(NEW)) n
     JOIN jsonb_each(to_jsonb(OLD)) o ON o.key = n.key

@@ -70,13 +70,13 @@ namespace BrariVan.Business.Inventory.Tests
             {
                 int asset = CreateAsset(session, "log-a", location: "HQ");
                 int untouched = CreateAsset(session, "log-b");
-                Exec(session, "INSERT INTO ASSETLOCK VALUES (" + asset + ", 3, 'admin', now())");
+                Exec(session, "INSERT INTO ASSETLOCK VALUES (" + asset + ", 1, 'Inventory', now())");
                 Exec(session, "UPDATE WORKSTAT SET LOCATION = 'Branch', DESCRIPTION = 'moved', COMPNAME = COMPNAME WHERE WS_NUM = " + asset);
 
                 AutoLogEntryCollection entries = inventory.GetAllAssetAutoLogEntries(session, asset);
                 Assert.Equal(new[] { "DESCRIPTION", "LOCATION" }, entries.Select(e => e.Field).OrderBy(f => f));
                 AutoLogEntry moved = entries.Single(e => e.Field == "LOCATION");
-                Assert.Equal(("HQ", "Branch", "admin"), (moved.OldValue, moved.NewValue, moved.Technician));
+                Assert.Equal(("HQ", "Branch", "Administrator"), (moved.OldValue, moved.NewValue, moved.Technician));
                 Assert.Empty(inventory.GetAllAssetAutoLogEntries(session, untouched));
 
                 AssetAutoLogEntry logged = inventory.GetAllAutoLogEntries(session).Last(e => e.AssetId == asset);

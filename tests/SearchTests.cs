@@ -11,8 +11,10 @@ namespace BrariVan.Business.Inventory.Tests
     [Collection("Database")]
     public class SearchTests
     {
+        /// <summary>The ids of the result, whose table keeps its columns even when empty.</summary>
         private static int[] Ids(DataSet results, string table, string column)
         {
+            Assert.True(results.Tables[table].Columns.Contains(column));
             return results.Tables[table].Rows.Cast<DataRow>().Select(row => (int)row[column]).OrderBy(id => id).ToArray();
         }
 

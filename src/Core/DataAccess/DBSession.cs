@@ -56,13 +56,18 @@ namespace BrariVan.Core.DataAccess
             get { return _parent != null ? _parent.CurrentTransaction : _transaction; }
         }
 
-        /// <summary>Opens the connection and returns this session.</summary>
+        /// <summary>Opens the connection, naming its technician for the change log, and returns this session.</summary>
         public DBSession Connect()
         {
             if (_parent == null && _connection == null)
             {
                 _connection = new NpgsqlConnection(DataAccess.ConfigurationManager.NHibernate.ConnectionString);
                 _connection.Open();
+                using (NpgsqlCommand command = CreateCommand("SELECT set_config('brarivan.technician', @technician, false)"))
+                {
+                    command.Parameters.AddWithValue("technician", Credentials == null ? string.Empty : Credentials.FullName ?? Credentials.LoginName);
+                    command.ExecuteScalar();
+                }
             }
             return this;
         }

@@ -111,20 +111,19 @@ namespace BrariVan.Core.DataAccess
             dataSet.Tables.Add(table);
             Read(session, sql, reader =>
             {
-                if (table.Columns.Count == 0)
-                {
-                    for (int i = 0; i < reader.FieldCount; i++)
-                    {
-                        Type type = reader.GetFieldType(i);
-                        table.Columns.Add(reader.GetName(i), type == typeof(long) ? typeof(int) : type);
-                    }
-                }
                 object[] values = new object[reader.FieldCount];
                 for (int i = 0; i < values.Length; i++)
                 {
                     values[i] = Normalize(reader.GetValue(i)) ?? DBNull.Value;
                 }
                 table.Rows.Add(values);
+            }, reader =>
+            {
+                for (int i = 0; i < reader.FieldCount; i++)
+                {
+                    Type type = reader.GetFieldType(i);
+                    table.Columns.Add(reader.GetName(i), type == typeof(long) ? typeof(int) : type);
+                }
             });
             return dataSet;
         }
@@ -172,11 +171,16 @@ namespace BrariVan.Core.DataAccess
             return value;
         }
 
-        private static void Read(DBSession session, string sql, Action<NpgsqlDataReader> readRow)
+        /// <summary>Reads each row of the query; readShape, when given, first sees the columns, even of an empty result.</summary>
+        private static void Read(DBSession session, string sql, Action<NpgsqlDataReader> readRow, Action<NpgsqlDataReader> readShape = null)
         {
             using (NpgsqlCommand command = session.CreateCommand(DatabaseDialectHelper.Translate(sql)))
             using (NpgsqlDataReader reader = command.ExecuteReader())
             {
+                if (readShape != null)
+                {
+                    readShape(reader);
+                }
                 while (reader.Read())
                 {
                     readRow(reader);

@@ -38,15 +38,7 @@ namespace BrariVan.Framework.ErrorHandling
             string text = errorCode.MessageFormat;
             if (args != null && args.Length > 0)
             {
-                try
-                {
-                    text = string.Format(CultureInfo.InvariantCulture, errorCode.MessageFormat, args);
-                }
-                catch (FormatException)
-                {
-                    // A caller passed fewer arguments than the format names.
-                    text = errorCode.MessageFormat + " (" + string.Join(", ", args) + ")";
-                }
+                text = string.Format(CultureInfo.InvariantCulture, errorCode.MessageFormat, args);
             }
             return string.Format(CultureInfo.InvariantCulture, "[{0}] {1}", errorCode.Code, text);
         }

@@ -24,6 +24,11 @@ namespace BrariVan.Core.BOM.Inventory
     {
         public int Id { get; set; }
         public string Name { get; set; }
+
+        public override string ToString()
+        {
+            return Name;
+        }
     }
 
     public class ProductTypeInfoCollection : List<ProductTypeInfo>

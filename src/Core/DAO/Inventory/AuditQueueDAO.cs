@@ -9,7 +9,7 @@ namespace BrariVan.Core.DAO.Inventory
         {
             return Found(Query(session, "SELECT AUDIT_QUE_ID, WS_NUM, STATUS, QUEUEDATE FROM AUDIT_QUE WHERE AUDIT_QUE_ID = @id",
                 row => new AuditQueue { Id = row.GetInt32(0), AssetId = row.GetInt32(1), Status = row.GetInt32(2), QueuedDate = row.GetDateTime(3) },
-                new DBParameter("id", id)).Find(found => true), "AuditQueue", id);
+                new DBParameter("id", System.Convert.ToInt32(id))).Find(found => true), "AuditQueue", id);
         }
     }
 }
