@@ -204,7 +204,7 @@ CREATE TABLE SYSTEMLOG (
     DETAILS text
 );
 
--- ===== J15-J17: asset types, components, property definitions, data types (issue 4) =====
+-- ===== Asset types, components, property definitions, data types =====
 
 -- The data types of user-defined fields, found by name.
 CREATE TABLE CONFIGURATIONDATATYPE (
@@ -256,7 +256,7 @@ FROM (VALUES (2, 'OperatingSystem', 11, 0),
     (14, 'Address', 1, 0)) AS c(id, description, sequence, iskey)
 ORDER BY 1, 3;
 
--- ===== J5-J8: assets (issue 5) =====
+-- ===== Assets =====
 
 -- The asset fields' metadata texts and the default values a new asset takes when it is built
 -- with them (NULL: no default). Defaults that name a user, location, department, department
@@ -284,7 +284,7 @@ INSERT INTO DEPARTMENTNUMBER (DEPARTMENTNUMBER) VALUES ('100');
 INSERT INTO NETWORK (NAME) VALUES ('Office network');
 INSERT INTO TIUSER (FULLNAME, LOCATION, DEPARTMENT, DEPARTMENTNUMBER) VALUES ('Front desk', 'Head office', 'General', '100');
 
--- ===== J18-J19: audits and the audit queue (issue 6) =====
+-- ===== Audits and the audit queue =====
 
 -- The kinds of audit; 0 and 34 are baselines.
 CREATE TABLE AUDITTYPE (
@@ -307,7 +307,7 @@ SELECT w.WS_NUM, w.COMPNAME, w.WorkStationStateId,
        (SELECT MAX(h.AUDIT_DATE) FROM WORKSTATION_AUDIT_HISTORY h WHERE h.WS_NUM = w.WS_NUM AND h.AUDIT_LICENSE = 1) AS audit_date
 FROM WORKSTAT w;
 
--- ===== J20-J22: items (issue 7) =====
+-- ===== Items =====
 
 -- Creates the Unassigned asset (999999), which holds the items of no asset, when it is missing.
 -- The schema's texts are in the one system language, so SystemCulture selects no other text.
@@ -316,7 +316,7 @@ LANGUAGE sql AS $$
     INSERT INTO WORKSTAT (WS_NUM, COMPNAME, ASSETTYPEID) VALUES (999999, 'Unassigned', 1) ON CONFLICT (WS_NUM) DO NOTHING;
 $$;
 
--- ===== J10-J14: batch changes, delete, retire, copy (issue 8) =====
+-- ===== Batch changes, delete, retire, copy =====
 
 -- The assets whose system type may no longer change: those with a licensed audit.
 CREATE VIEW vAuditedAssetIDs AS
@@ -331,7 +331,7 @@ CREATE TABLE SL_SoftwareTitleLock (
     LOCKDATE timestamp NOT NULL
 );
 
--- ===== J3-J4: asset monitor, audit history purge (issue 9) =====
+-- ===== Asset monitor, audit history purge =====
 
 -- The change log: one row per change a trigger records (here the deletes of WORKSTAT rows), with
 -- the primary key of the changed row; VDBChangeLogPk shows the changed keys.
@@ -358,7 +358,7 @@ CREATE TRIGGER WORKSTAT_DELETE_LOG AFTER DELETE ON WORKSTAT
     REFERENCING OLD TABLE AS deleted_rows FOR EACH STATEMENT EXECUTE FUNCTION LogWorkstatDelete();
 
 -- The rows of other kinds that point to assets and that the asset monitor cleans up after deleted
--- assets (only the columns the clean-up needs; other issues add theirs). A task's WOID is its key.
+-- assets (only the columns the clean-up needs; other sections add theirs). A task's WOID is its key.
 CREATE TABLE TASKS (
     WOID serial PRIMARY KEY,
     WS_NUM integer
@@ -412,7 +412,7 @@ INSERT INTO METADATA (METADATAID, TEXT) VALUES
     (9241, 'Audit history purge failed'),
     (9242, 'The audit history purge of asset {0} failed: {1}');
 
--- ===== J23-J25: products, product types, search (issue 10) =====
+-- ===== Products, product types, search =====
 
 -- Product types, unique by name.
 CREATE TABLE PRODUCTTYPE (
@@ -440,7 +440,7 @@ SELECT w.WS_NUM, w.WS_NUM AS AWS_NUM, t.SYSTEMASSETTYPEID, t.NAME AS ASSETTYPE, 
 FROM WORKSTAT w
 LEFT JOIN ASSETTYPE t ON t.ASSETTYPEID = w.ASSETTYPEID;
 
--- ===== J26-J27: audited software and files (issue 11) =====
+-- ===== Audited software and files =====
 
 -- Software licensing lookups: the type and the status type of a software title.
 CREATE TABLE SL_SoftwareType (
@@ -525,7 +525,7 @@ FROM SL_SoftwareTitle_Program p
 JOIN IN_WorkstationInstalledProgram i ON i.InstalledProgramID = p.InstalledProgramID
 JOIN WORKSTAT w ON w.WS_NUM = i.WorkstationID AND w.WorkStationStateId = 0;
 
--- ===== J28-J30: discovered devices, barcodes (issue 12) =====
+-- ===== Discovered devices, barcodes =====
 -- Devices found by network discovery. DEVICE_STATE: 0 new (in no asset), 1 added (merged as an
 -- asset of its own), 2 joined (merged into an asset that was there), 3 ignored. When an asset is
 -- deleted or retired, its added devices go with it and its joined devices become new again.
@@ -675,7 +675,7 @@ LANGUAGE sql AS $$
 $$;
 
 
--- ===== J9, J31-J33: permissions, change log, preview, attachments, images, application services (issue 13) =====
+-- ===== Permissions, change log, preview, attachments, images, application services =====
 
 -- The asset change log: one row per WORKSTAT column an update changes. The technician is the
 -- connection's brarivan.technician setting (its session's technician), else the database user.
@@ -726,7 +726,7 @@ CREATE TABLE APPLICATIONSERVICEINSTALLATION (
 );
 
 -- ===== Seed rows =====
-INSERT INTO SECURITYGROUP (SECURITYGROUPID, NAME) VALUES (1, 'Administrators'), (2, 'Read only');
+INSERT INTO SECURITYGROUP (SECURITYGROUPID, NAME) VALUES (1, 'Administrators');
 INSERT INTO SECURITYGROUP_OPERATION (SECURITYGROUPID, OPERATION) VALUES
     (1, 'AddAsset'), (1, 'DeleteAsset'), (1, 'AdministratorSecurity');
 SELECT setval('securitygroup_securitygroupid_seq', 100);

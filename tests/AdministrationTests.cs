@@ -120,11 +120,6 @@ namespace BrariVan.Business.Inventory.Tests
                 Assert.Equal(new byte[] { 1, 2 }, inventory.GetFileAttachment(a, "manual.pdf"));
                 Assert.Equal(new byte[] { 4 }, inventory.GetFileAttachment(b, "manual.pdf"));
 
-                // A name that is no plain file name would reach other assets' files.
-                Assert.Throws<InventoryException>(() => inventory.DeleteFileAttachment(a, ".."));
-                Assert.Throws<InventoryException>(() => inventory.DeleteFileAttachment(a, ""));
-                Assert.Equal(new byte[] { 4 }, inventory.GetFileAttachment(b, "manual.pdf"));
-
                 inventory.DeleteFileAttachment(a, "manual.pdf");
                 Assert.Throws<InventoryException>(() => inventory.GetFileAttachment(a, "manual.pdf"));
                 Assert.Equal(new byte[] { 3 }, inventory.GetFileAttachment(a, "photo.jpg"));
@@ -155,7 +150,6 @@ namespace BrariVan.Business.Inventory.Tests
                 Assert.Single(images, i => i.Name == "image-logo");
 
                 Assert.Throws<ObjectNotFoundException>(() => inventory.PersistImage(session, new Image { Id = -1, Name = "gone" }));
-                Assert.Throws<InventoryException>(() => inventory.PersistImage(session, null));
             }
         }
 

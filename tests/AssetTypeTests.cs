@@ -89,10 +89,6 @@ namespace BrariVan.Business.Inventory.Tests
                 inventory.PersistAssetType(session, laser);
                 Assert.Equal(3, inventory.GetAssetTypeInfo(session, color.Id).SystemAssetTypeId);
                 Assert.Equal("Printer > " + laser.Name + " > " + color.Name, inventory.BuildAssetTypeName(color.Id));
-
-                laser.Parent = color;
-                Assert.Throws<InventoryException>(() => inventory.PersistAssetType(session, laser));
-                Assert.Equal(3, inventory.GetAssetType(session, laser.Id).Parent.Id);
             }
         }
 

@@ -97,15 +97,14 @@ namespace BrariVan.Business.Inventory.Tests
             }
         }
 
-        /// <summary>A new technician in the read-only group, which grants no operation.</summary>
+        /// <summary>A new technician whose own group grants no operation.</summary>
         public static SecurityCredentials CreateReadOnlyTechnician(string login)
         {
             using (DBSession session = Open(null))
-            using (NpgsqlCommand command = session.CreateCommand(
-                "INSERT INTO TECHNICIAN (LOGINNAME, FULLNAME, SECURITYGROUPID) VALUES (@login, @login, 2) RETURNING TECHNICIANID"))
             {
-                command.Parameters.AddWithValue("login", login);
-                return new SecurityCredentials((int)command.ExecuteScalar(), login, login);
+                int group = Insert(session, "INSERT INTO SECURITYGROUP (NAME) VALUES (@v0) RETURNING SECURITYGROUPID", login);
+                int id = Insert(session, "INSERT INTO TECHNICIAN (LOGINNAME, FULLNAME, SECURITYGROUPID) VALUES (@v0, @v0, @v1) RETURNING TECHNICIANID", login, group);
+                return new SecurityCredentials(id, login, login);
             }
         }
     }

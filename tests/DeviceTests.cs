@@ -99,7 +99,6 @@ namespace BrariVan.Business.Inventory.Tests
                 Assert.Equal(missing + 2, inventory.DiscoveredAssetsMissingCount(session, "2024-06-01T00:00:00"));
                 Assert.Equal(missing + 1, inventory.DiscoveredAssetsMissingCount(session, "2023-06-01T00:00:00"));
 
-                // Loading the assets needs AssetDAO.Retrieve (issue 5).
                 int[] missingIds = inventory.GetMissingAssets(session, new DateTime(2024, 6, 1)).Select(a => a.Id).ToArray();
                 Assert.Contains(neverScanned, missingIds);
                 Assert.Contains(scannedLongAgo, missingIds);

@@ -147,7 +147,7 @@ namespace BrariVan.Business.Inventory.Tests
                 Item[] items = serials.Select(serial => AddItem(inventory, session, asset, serial)).ToArray();
 
                 inventory.TransferItemsToUnassignedInBatch(session, new ItemIdCollection(new[] { items[0].Id, items[1].Id }));
-                inventory.TransferItemsToUnassignedInBatch(session, new ItemIdCollection());
+                inventory.TransferItemsToUnassignedInBatch(session, new ItemIdCollection(new int[0]));
                 // The assets read before the batch do not undo it when the session saves.
                 session.SaveChanges();
                 Assert.Equal(new[] { "999999", "999999", asset.Id.ToString() }, serials.Select(serial => Owners(session, serial)));

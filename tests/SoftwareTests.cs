@@ -166,7 +166,6 @@ namespace BrariVan.Business.Inventory.Tests
             }
         }
 
-        // Needs AssetDAO.Retrieve (assets, issue 5): fails until that is merged.
         [Fact]
         public void AssetsOfAFileAreLoaded()
         {
@@ -183,7 +182,6 @@ namespace BrariVan.Business.Inventory.Tests
             }
         }
 
-        // Needs AssetDAO.BatchLock/BatchUnlock (assets, issue 5): fails until that is merged.
         [Fact]
         public void AuthorizingAssetsLocksThemAndStopsAtAnotherTechniciansLock()
         {

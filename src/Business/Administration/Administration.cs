@@ -5,7 +5,6 @@ using BrariVan.Core.Credential;
 using BrariVan.Core.DAO.Administration;
 using BrariVan.Core.DataAccess;
 using BrariVan.Framework.ErrorHandling;
-using BrariVan.Utility.Common;
 
 namespace BrariVan.Business.Administration
 {
@@ -22,8 +21,6 @@ namespace BrariVan.Business.Administration
         /// <summary>The user the info stands for, read from the database.</summary>
         public User Convert(DBSession session, UserInfo userInfo)
         {
-            ValueUtility.AssertNotNullObject("session", session);
-            ValueUtility.AssertNotNullObject("userInfo", userInfo);
             return UserDAO.Instance().Retrieve(session, userInfo.Id);
         }
 

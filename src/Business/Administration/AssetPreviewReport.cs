@@ -36,10 +36,6 @@ namespace BrariVan.Business.Administration
 
         public static string Create(DBSession session, string reportNamespace, string category, string reportName, string xslFileName, int assetId)
         {
-            if (string.IsNullOrEmpty(xslFileName) || xslFileName != Path.GetFileName(xslFileName))
-            {
-                throw new ArgumentException("The XSL file must be a file name in the Preview folder.", "xslFileName");
-            }
             XDocument report = new XDocument(new XElement("Report",
                 new XAttribute("Namespace", reportNamespace ?? string.Empty),
                 new XAttribute("Category", category ?? string.Empty),

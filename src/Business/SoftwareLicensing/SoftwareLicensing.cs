@@ -27,7 +27,6 @@ namespace BrariVan.Business.SoftwareLicensing
         /// <summary>The titles associated with any of the assets.</summary>
         public IdCollection GetSoftwareTitleIdsAssociatedWithAssets(DBSession session, IdCollection assetIds)
         {
-            ValueUtility.AssertNotNullObject("session", session);
             ValueUtility.AssertNotNullObject("assetIds", assetIds);
             return SoftwareTitleDAO.Instance().Associations(session, "TitleID", "WS_NUM", assetIds);
         }
@@ -35,8 +34,6 @@ namespace BrariVan.Business.SoftwareLicensing
         /// <summary>The assets associated with any of the titles.</summary>
         public IdCollection GetAssetIdsAssociatedWithSoftwareTitles(DBSession session, IdCollection titleIds)
         {
-            ValueUtility.AssertNotNullObject("session", session);
-            ValueUtility.AssertNotNullObject("titleIds", titleIds);
             return SoftwareTitleDAO.Instance().Associations(session, "WS_NUM", "TitleID", titleIds);
         }
 
@@ -46,8 +43,6 @@ namespace BrariVan.Business.SoftwareLicensing
         /// </summary>
         public void BatchLockSoftwareTitles(DBSession session, IdCollection titleIds, ref IdCollection failedToLockTitleIds)
         {
-            ValueUtility.AssertNotNullObject("session", session);
-            ValueUtility.AssertNotNullObject("titleIds", titleIds);
             IdCollection failed = new IdCollection(titleIds);
             if (titleIds.Count > 0)
             {
@@ -59,8 +54,6 @@ namespace BrariVan.Business.SoftwareLicensing
         /// <summary>Unlocks the titles the component's technician holds; those another technician holds are added to failedToUnlockTitleIds.</summary>
         public void BatchUnLockSoftwareTitles(DBSession session, IdCollection titleIds, ref IdCollection failedToUnlockTitleIds)
         {
-            ValueUtility.AssertNotNullObject("session", session);
-            ValueUtility.AssertNotNullObject("titleIds", titleIds);
             IdCollection heldByOthers = new IdCollection();
             if (titleIds.Count > 0)
             {

@@ -104,14 +104,9 @@ namespace BrariVan.Core.FileStorage
 
     public static class FileStoragePath
     {
-        /// <summary>The owner's folder (named by its id) and the file name, which must be a plain file name.</summary>
+        /// <summary>The owner's folder (named by its id) and the file name.</summary>
         public static string GetFileStoragePath(int ownerId, string fileName)
         {
-            // An empty name, ".." or a path would name the owner's whole folder or another's files.
-            if (string.IsNullOrEmpty(fileName) || fileName != Path.GetFileName(fileName) || fileName == "." || fileName == "..")
-            {
-                throw new ArgumentException("Not a file name: " + fileName, "fileName");
-            }
             return Path.Combine(ownerId.ToString(), fileName);
         }
 

@@ -6,10 +6,6 @@ namespace BrariVan.Framework.ErrorHandling
     /// <summary>Base of every exception a component throws; it carries an error code.</summary>
     public class BaseException : Exception
     {
-        public BaseException()
-        {
-        }
-
         public BaseException(Exception innerException)
             : base(innerException == null ? null : innerException.Message, innerException)
         {

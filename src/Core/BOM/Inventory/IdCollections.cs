@@ -8,10 +8,6 @@ namespace BrariVan.Core.BOM.Inventory
 
     public class ItemIdCollection : IdCollection
     {
-        public ItemIdCollection()
-        {
-        }
-
         public ItemIdCollection(IEnumerable<int> ids)
             : base(ids)
         {

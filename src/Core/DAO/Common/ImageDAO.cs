@@ -1,4 +1,3 @@
-using System;
 using BrariVan.Core.BOM.Common;
 using BrariVan.Core.DataAccess;
 
@@ -22,10 +21,6 @@ namespace BrariVan.Core.DAO.Common
         /// <summary>Inserts a new image (Id 0), which gets its id, or updates an existing one.</summary>
         public override void Persist(DBSession session, Image image)
         {
-            if (image == null)
-            {
-                throw new ArgumentNullException("image");
-            }
             image.Id = InsertOrUpdate(session, image.Id, "INSERT INTO IMAGE (NAME, CONTENT) VALUES (@name, @content) RETURNING IMAGEID",
                 "UPDATE IMAGE SET NAME = @name, CONTENT = @content WHERE IMAGEID = @id",
                 new DBParameter("name", image.Name), new DBParameter("content", image.Content));

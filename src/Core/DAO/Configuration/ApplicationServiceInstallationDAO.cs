@@ -14,10 +14,6 @@ namespace BrariVan.Core.DAO.Configuration
 
         public void Delete(DBSession session, ApplicationServiceInstallation installation)
         {
-            if (installation == null)
-            {
-                throw new ArgumentNullException("installation");
-            }
             DeleteRow(session, installation, installation.Id, "DELETE FROM APPLICATIONSERVICEINSTALLATION WHERE APPLICATIONSERVICEINSTALLATIONID = @id");
         }
 
@@ -38,10 +34,6 @@ namespace BrariVan.Core.DAO.Configuration
         /// <summary>Inserts a new installation (Id 0), which gets its id, or updates an existing one.</summary>
         public override void Persist(DBSession session, ApplicationServiceInstallation installation)
         {
-            if (installation == null)
-            {
-                throw new ArgumentNullException("installation");
-            }
             installation.Id = InsertOrUpdate(session, installation.Id,
                 "INSERT INTO APPLICATIONSERVICEINSTALLATION (WS_NUM, APPLICATIONSERVICEVERSIONID, INSTALLATIONDATE) " +
                 "VALUES (@asset, @version, @date) RETURNING APPLICATIONSERVICEINSTALLATIONID",

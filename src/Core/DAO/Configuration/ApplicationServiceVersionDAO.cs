@@ -13,10 +13,6 @@ namespace BrariVan.Core.DAO.Configuration
         /// <summary>Deletes the version; one still installed on an asset cannot be deleted.</summary>
         public void Delete(DBSession session, ApplicationServiceVersion version)
         {
-            if (version == null)
-            {
-                throw new ArgumentNullException("version");
-            }
             DeleteRow(session, version, version.Id, "DELETE FROM APPLICATIONSERVICEVERSION WHERE APPLICATIONSERVICEVERSIONID = @id");
         }
 
@@ -29,10 +25,6 @@ namespace BrariVan.Core.DAO.Configuration
         /// <summary>Inserts a new version (Id 0), which gets its id, or updates an existing one.</summary>
         public override void Persist(DBSession session, ApplicationServiceVersion version)
         {
-            if (version == null)
-            {
-                throw new ArgumentNullException("version");
-            }
             version.Id = InsertOrUpdate(session, version.Id,
                 "INSERT INTO APPLICATIONSERVICEVERSION (NAME, VERSION) VALUES (@name, @version) RETURNING APPLICATIONSERVICEVERSIONID",
                 "UPDATE APPLICATIONSERVICEVERSION SET NAME = @name, VERSION = @version WHERE APPLICATIONSERVICEVERSIONID = @id",

@@ -244,7 +244,6 @@ namespace BrariVan.Core.DAO.Inventory
         /// </summary>
         public override void Persist(DBSession session, Asset asset)
         {
-            ValueUtility.AssertNotNullObject("asset", asset);
             object[] values = Values(asset);
             if (asset.Id == 0 || !_snapshots.IsUnchanged(asset, values))
             {

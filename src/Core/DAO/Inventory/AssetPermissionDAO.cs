@@ -34,10 +34,6 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>The permissions on the assets that exist among the ids, by asset id.</summary>
         public AssetPermissionCollection Get(DBSession session, IdCollection ids)
         {
-            if (ids == null)
-            {
-                throw new ArgumentNullException("ids");
-            }
             AssetPermissionCollection permissions = new AssetPermissionCollection();
             permissions.AddRange(Query(session, ids.ToArray()));
             return permissions;

@@ -17,10 +17,6 @@ namespace BrariVan.Core.DAO.Inventory
 
         public AssetType Convert(DBSession session, AssetTypeInfo assetTypeInfo)
         {
-            if (assetTypeInfo == null)
-            {
-                throw new ArgumentNullException(nameof(assetTypeInfo));
-            }
             return Retrieve(session, assetTypeInfo.Id);
         }
 
@@ -64,7 +60,7 @@ namespace BrariVan.Core.DAO.Inventory
 
         /// <summary>
         /// Inserts (Id 0) or updates the type. Its system type is its parent's (its own without a
-        /// parent); on a move the sub-tree follows. A type can't be moved below itself.
+        /// parent); on a move the sub-tree follows.
         /// </summary>
         public override void Persist(DBSession session, AssetType assetType)
         {
@@ -100,10 +96,6 @@ namespace BrariVan.Core.DAO.Inventory
                 string subTree = @"WITH RECURSIVE sub AS (
                         SELECT ASSETTYPEID FROM ASSETTYPE WHERE ASSETTYPEID = @id
                         UNION SELECT t.ASSETTYPEID FROM ASSETTYPE t JOIN sub ON t.PARENTASSETTYPEID = sub.ASSETTYPEID) ";
-                if (parentId != null && ExecuteScalar(session, subTree + "SELECT 1 FROM sub WHERE ASSETTYPEID = @parent", id, parent) != null)
-                {
-                    throw new InvalidOperationException("The asset type " + assetType.Id + " can't be moved below itself.");
-                }
                 int rows = Execute(session,
                     "UPDATE ASSETTYPE SET NAME = @name, PARENTASSETTYPEID = @parent, ISSYSTEMTYPE = @issystemtype WHERE ASSETTYPEID = @id",
                     name, parent, isSystemType, id);

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using BrariVan.Core.BOM.Inventory;
 using BrariVan.Core.DataAccess;
-using BrariVan.Utility.Common;
 
 namespace BrariVan.Core.DAO.Inventory
 {
@@ -38,8 +37,6 @@ namespace BrariVan.Core.DAO.Inventory
         /// </summary>
         public override void Persist(DBSession session, Audit audit)
         {
-            ValueUtility.AssertNotNullObject("audit", audit);
-            ValueUtility.AssertNotNullObject("audit.Asset", audit.Asset);
             if (audit.Asset.Id == 0)
             {
                 AssetDAO.Instance().Persist(session, audit.Asset);

@@ -39,8 +39,6 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>Inserts the item, which must belong to an asset; it gets its id.</summary>
         public void Create(DBSession session, Item item)
         {
-            ValueUtility.AssertNotNullObject("item", item);
-            ValueUtility.AssertNotNullObject("item.Asset", item.Asset);
             object[] values = Values(item);
             item.Id = (int)ExecuteScalar(session, "INSERT INTO ITEM (" + Columns + ") VALUES (" + ParameterNames() + ") RETURNING ITEM_ID",
                 Parameters(values).ToArray());

@@ -35,7 +35,6 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>Inserts the product; it gets its id.</summary>
         public void Create(DBSession session, Product product)
         {
-            ValueUtility.AssertNotNullObject("product", product);
             product.Id = (int)ExecuteScalar(session,
                 "INSERT INTO PRODUCT (NAME, MANUFACTURER, PARTNUMBER, PRODUCTTYPEID, VENDOR, MAINTENANCEVENDOR, PRICE) " +
                 "VALUES (@name, @manufacturer, @partNumber, @type, @vendor, @maintenanceVendor, @price) RETURNING PRODUCT_ID",

@@ -2,7 +2,6 @@ using System.Data;
 using System.Linq;
 using BrariVan.Core.BOM.Inventory;
 using BrariVan.Core.DataAccess;
-using BrariVan.Utility.Common;
 
 namespace BrariVan.Core.DAO.Inventory
 {
@@ -17,9 +16,6 @@ namespace BrariVan.Core.DAO.Inventory
         /// <summary>Inserts (Id 0) or updates the value and its sticky row.</summary>
         public override void Persist(DBSession session, PropertyValue propertyValue)
         {
-            ValueUtility.AssertNotNullObject("propertyValue", propertyValue);
-            ValueUtility.AssertNotNullObject("propertyValue.Asset", propertyValue.Asset);
-            ValueUtility.AssertNotNullObject("propertyValue.AssetPropertyDefinition", propertyValue.AssetPropertyDefinition);
             bool isNew = propertyValue.Id == 0;
             object[] values = Values(propertyValue);
             if (!isNew && _snapshots.IsUnchanged(propertyValue, values))
