@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Data;
+using System.Linq;
 using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Inventory;
 using BrariVan.Core.DataAccess;
@@ -44,7 +45,7 @@ namespace BrariVan.Business.Inventory.Tests
         }
 
         [Fact]
-        public void BatchUpdatesAndDeletesSurviveStaleUnchangedCopies()
+        public void CommitWritesWhatChangedAndNoStaleUnchangedCopy()
         {
             using (DBSession session = DatabaseFixture.Open(DatabaseFixture.Administrator))
             using (Inventory inventory = InventoryFactory.GetInstance(DatabaseFixture.Administrator))
@@ -57,12 +58,21 @@ namespace BrariVan.Business.Inventory.Tests
                 AssetType leaf = new AssetType { Name = Unique("Leaf"), Parent = inventory.GetAssetType(session, 5) };
                 inventory.PersistAssetType(session, leaf);
 
+                Asset audited = inventory.BuildAsset(session, inventory.GetAssetTypeInfo(session, 2));
+                audited.Identifier = Unique("LAZY");
+                inventory.PersistAsset(session, audited);
+
+                // A property value loaded into an audit later and changed in place is written.
+                Audit audit = inventory.GetAsset(session, audited.Id).Audits[0];
+                inventory.GetPropertySnapShot(session, audit)["Computer"].Single()[Properties.Hostname].Value = "lazy-host";
+
                 AuditedFile copy = inventory.GetFiles(session, asset, SoftwareStatusCategorization.All)[0];
                 Assert.Equal(1, inventory.LicenseFilesForAsset(session, new IdCollection { copy.Id }, asset, true));
                 inventory.GetAllAssetTypes(session);
                 inventory.DeleteAssetType(session, inventory.GetAssetType(session, leaf.Id));
                 session.SaveChanges();
 
+                Assert.Equal(1, Scalar(session, "SELECT COUNT(*) FROM WORKSTATION_COMPONENTS WHERE ComponentValue = 'lazy-host' AND WS_NUM = " + audited.Id));
                 Assert.Equal(1, inventory.GetLicensedFileInstallationsCount(session, file.Id));
                 Assert.Equal(0, Scalar(session, "SELECT COUNT(*) FROM ASSETTYPE WHERE ASSETTYPEID = " + leaf.Id));
                 session.RollbackTransaction();

@@ -88,7 +88,7 @@ namespace BrariVan.Core.DAO.Inventory
             return Found(audit, typeof(Audit).Name, id);
         }
 
-        /// <summary>The audits of the asset, newest first.</summary>
+        /// <summary>The audits of the asset, newest first, tracked (so property values loaded into one later are written on commit).</summary>
         internal List<Audit> FindByAsset(DBSession session, Asset asset)
         {
             List<Audit> audits = Query(session, SelectSQL + "WHERE WS_NUM = @asset ORDER BY AUDIT_DATE DESC, WorkstationAuditId DESC",
@@ -96,6 +96,7 @@ namespace BrariVan.Core.DAO.Inventory
             foreach (Audit audit in audits)
             {
                 _snapshots.Remember(audit, new object[] { asset.Id, audit.AuditDate, audit.License, (int)audit.AuditDataType });
+                Track(session, audit);
             }
             return audits;
         }
