@@ -1,5 +1,4 @@
 using System;
-using BrariVan.Business.Inventory;
 using BrariVan.Core.BOM.Administration;
 using BrariVan.Core.Credential;
 using BrariVan.Core.DAO.Administration;

@@ -1,11 +1,3 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.ComponentModel;
-using BrariVan.Core.BOM;
-using BrariVan.Core.BOM.Administration;
-using BrariVan.Core.BOM.Inventory;
-
 namespace BrariVan.Core.BOM.Inventory
 {
     /// <summary>The product details of an item, text copies (ITEM.PRODUCT, PRODUCTTYPE, MANUFACTURER, PARTNUMBER).</summary>
