@@ -46,7 +46,7 @@ namespace BrariVan.Business.SoftwareLicensing
             IdCollection failed = new IdCollection(titleIds);
             if (titleIds.Count > 0)
             {
-                failed.Subtract(SoftwareTitleDAO.Instance().Lock(session, TechnicianId(), TechnicianName(), titleIds));
+                failed.Subtract(SoftwareTitleDAO.Instance().Lock(session, TechnicianId(), SecurityCredentials.TechnicianName(_credentials), titleIds));
             }
             Add(ref failedToLockTitleIds, failed);
         }
@@ -78,11 +78,6 @@ namespace BrariVan.Business.SoftwareLicensing
         private int TechnicianId()
         {
             return _credentials == null ? 0 : _credentials.TechnicianId;
-        }
-
-        private string TechnicianName()
-        {
-            return _credentials == null ? string.Empty : _credentials.FullName ?? _credentials.LoginName;
         }
 
         private class SoftwareTitleDAO : BaseDAO<SoftwareTitleDAO>

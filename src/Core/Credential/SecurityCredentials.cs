@@ -16,6 +16,12 @@ namespace BrariVan.Core.Credential
 
         public string FullName { get; private set; }
 
+        /// <summary>The name that locks and the change log show for the technician ('' for none).</summary>
+        internal static string TechnicianName(SecurityCredentials credentials)
+        {
+            return credentials == null ? string.Empty : credentials.FullName ?? credentials.LoginName;
+        }
+
         public override string ToString()
         {
             return LoginName;

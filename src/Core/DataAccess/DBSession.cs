@@ -65,7 +65,7 @@ namespace BrariVan.Core.DataAccess
                 _connection.Open();
                 using (NpgsqlCommand command = CreateCommand("SELECT set_config('brarivan.technician', @technician, false)"))
                 {
-                    command.Parameters.AddWithValue("technician", Credentials == null ? string.Empty : Credentials.FullName ?? Credentials.LoginName);
+                    command.Parameters.AddWithValue("technician", SecurityCredentials.TechnicianName(Credentials));
                     command.ExecuteScalar();
                 }
             }

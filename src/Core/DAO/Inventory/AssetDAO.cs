@@ -6,6 +6,7 @@ using System.Linq;
 using BrariVan.Core.BOM;
 using BrariVan.Core.BOM.Administration;
 using BrariVan.Core.BOM.Inventory;
+using BrariVan.Core.Credential;
 using BrariVan.Core.DAO.Administration;
 using BrariVan.Core.DataAccess;
 using BrariVan.Core.Security;
@@ -78,7 +79,7 @@ namespace BrariVan.Core.DAO.Inventory
             {
                 failed.Subtract(Query(lockSession, LockSQL, row => row.GetInt32(0),
                     new DBParameter("technician", TechnicianId(session)),
-                    new DBParameter("lockedBy", TechnicianName(session)),
+                    new DBParameter("lockedBy", SecurityCredentials.TechnicianName(session.Credentials)),
                     new DBParameter("ids", existing)));
             }
             return failed;
@@ -427,11 +428,6 @@ namespace BrariVan.Core.DAO.Inventory
         private static int TechnicianId(DBSession session)
         {
             return session.Credentials == null ? 0 : session.Credentials.TechnicianId;
-        }
-
-        private static string TechnicianName(DBSession session)
-        {
-            return session.Credentials == null ? string.Empty : session.Credentials.FullName ?? session.Credentials.LoginName;
         }
     }
 }
