@@ -122,16 +122,11 @@ namespace BrariVan.Core.DAO.Inventory
                 row => row.GetInt32(0), new DBParameter("ids", ids.ToArray()), new DBParameter("systemType", systemTypeId));
         }
 
+        /// <summary>The assets on which the file was audited, by id.</summary>
         public AssetCollection GetAllByFileId(DBSession session, int fileId)
         {
-            // The assets on which the file was audited, by id.
-            AssetCollection assets = new AssetCollection();
-            foreach (int id in Query(session, "SELECT DISTINCT s.WS_NUM FROM WORKSTATION_SOFTWARE s JOIN WORKSTAT w ON w.WS_NUM = s.WS_NUM WHERE s.SoftwareId = @id ORDER BY s.WS_NUM",
-                row => row.GetInt32(0), new DBParameter("id", fileId)))
-            {
-                assets.Add(Retrieve(session, id));
-            }
-            return assets;
+            return Assets(session, "WHERE w.WS_NUM IN (SELECT s.WS_NUM FROM WORKSTATION_SOFTWARE s WHERE s.SoftwareId = @id) ORDER BY w.WS_NUM",
+                new DBParameter("id", fileId));
         }
 
         /// <summary>The ids of the assets whose type belongs to the Computer system type.</summary>
@@ -152,9 +147,7 @@ namespace BrariVan.Core.DAO.Inventory
         public AssetCollection GetAssociatedAssets(DBSession session, User user)
         {
             ValueUtility.AssertNotNullObject("user", user);
-            AssetCollection assets = new AssetCollection();
-            assets.AddRange(QueryAssets(session, "WHERE w.USERID = @user ORDER BY w.WS_NUM", new DBParameter("user", user.Id)));
-            return assets;
+            return Assets(session, "WHERE w.USERID = @user ORDER BY w.WS_NUM", new DBParameter("user", user.Id));
         }
 
         public AuditedFileCollection GetFiles(DBSession session, int assetId, SoftwareStatusCategorization softwareStatusCategorization)
@@ -164,12 +157,7 @@ namespace BrariVan.Core.DAO.Inventory
         public AssetCollection GetIgnored(DBSession session)
         {
             // The assets network discovery ignores: AssetScanProcessingTypeId 1, as retiring sets it.
-            AssetCollection assets = new AssetCollection();
-            foreach (int id in Query(session, "SELECT WS_NUM FROM WORKSTAT WHERE AssetScanProcessingTypeId = 1 ORDER BY WS_NUM", r => r.GetInt32(0)))
-            {
-                assets.Add(Retrieve(session, id));
-            }
-            return assets;
+            return Assets(session, "WHERE w.AssetScanProcessingTypeId = 1 ORDER BY w.WS_NUM");
         }
 
         /// <summary>The infos of the assets with those ids; unknown ids are left out.</summary>
@@ -189,14 +177,8 @@ namespace BrariVan.Core.DAO.Inventory
         public AssetCollection GetMissing(DBSession session, DateTime datetimeValue)
         {
             // The assets discovery watches that no scan found since the date, or ever.
-            AssetCollection assets = new AssetCollection();
-            foreach (int id in Query(session,
-                "SELECT WS_NUM FROM vScannedDevice$MissingAsset WHERE DeviceAssetId IS NULL OR DeviceLastScanDate < @date ORDER BY WS_NUM",
-                r => r.GetInt32(0), new DBParameter("date", datetimeValue)))
-            {
-                assets.Add(Retrieve(session, id));
-            }
-            return assets;
+            return Assets(session, "WHERE w.WS_NUM IN (SELECT WS_NUM FROM vScannedDevice$MissingAsset " +
+                "WHERE DeviceAssetId IS NULL OR DeviceLastScanDate < @date) ORDER BY w.WS_NUM", new DBParameter("date", datetimeValue));
         }
         public int GetRemoteControlLicensedCount(DBSession session)
         {
@@ -331,6 +313,13 @@ namespace BrariVan.Core.DAO.Inventory
         private static bool MayWrite(DBSession session, SecureDataField field, string value)
         {
             return UserSecurity.IsAuthorized(session.Credentials, new SecurableData(field, value ?? string.Empty), SecurableDataPermission.Write);
+        }
+
+        private AssetCollection Assets(DBSession session, string where, params DBParameter[] parameters)
+        {
+            AssetCollection assets = new AssetCollection();
+            assets.AddRange(QueryAssets(session, where, parameters));
+            return assets;
         }
 
         private List<Asset> QueryAssets(DBSession session, string where, params DBParameter[] parameters)
