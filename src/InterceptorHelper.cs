@@ -16,7 +16,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         {
             InventoryInterceptor retval = null;
 
-            // The flag is set before resolution is attempted. If resolution throws, later calls
+            // The flag is set once resolution has been attempted. If resolution throws, later calls
             // skip it and fall back to the plain InventoryInterceptor instead of retrying.
             if (!_interceptorClassInitialized)
             {
@@ -24,8 +24,6 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 {
                     if (!_interceptorClassInitialized)
                     {
-                        _interceptorClassInitialized = true;
-
                         try
                         {
                             string interceptorClassName = null;
@@ -53,6 +51,10 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                         catch (Exception ex)
                         {
                             throw new InventoryException(ex, ErrorCode.ComponentInitializationError, "Service Interceptor");
+                        }
+                        finally
+                        {
+                            _interceptorClassInitialized = true;
                         }
                     }
                 }

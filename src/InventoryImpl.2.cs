@@ -54,16 +54,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             IdCollection successfullyLockedIds = new IdCollection();
             successfullyLockedIds.AddRange(lockedIds);
 
-            // Assets whose system type would change cannot take the plain batch update. They are
-            // split off here and handled individually, so their audit details can be carried over.
-            IdCollection assetsWithSystemTypeChange = FindAssetsWithSystemTypeToChangeForAssetList(session, lockedIds, newAssetType.SystemAssetType.Id );
-            lockedIds.Subtract(assetsWithSystemTypeChange);
-
             // This keeps the original failure so the finally block can chain it if unlocking also
             // fails.
             Exception criticalException = null;
             try
             {
+                // Assets whose system type would change cannot take the plain batch update. They are
+                // split off here and handled individually, so their audit details can be carried over.
+                IdCollection assetsWithSystemTypeChange = FindAssetsWithSystemTypeToChangeForAssetList(session, lockedIds, newAssetType.SystemAssetType.Id );
+                lockedIds.Subtract(assetsWithSystemTypeChange);
+
                 //update in batch the assets with same system type
                 if (lockedIds.Count > 0)
                 {
@@ -778,7 +778,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                     if (acquireLockFirst)
                     {
                         IdCollection failedToUnlock = new IdCollection();
-                        AssetDAO.Instance().BatchUnlock(session, failedIds, ref failedToUnlock);
+                        AssetDAO.Instance().BatchUnlock(session, new IdCollection(assetIds.Where(id => !failedIds.Contains(id))), ref failedToUnlock);
                         if (failedToUnlock.Count > 0)
                         {
                             throw new InventoryException(DataAccessErrorCode.MultipleEntityUnlockError, string.Format("Assets ids: {0}", failedToUnlock));
@@ -800,14 +800,15 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             {
                 criticalException = ex;
                 IdCollection failedToUnlock = new IdCollection();
-                // The assets queued for deletion are unlocked. A failure to unlock is raised as
-                // MultipleEntityUnlockError with the original error chained.
+                // The assets queued for deletion are unlocked and the error is rethrown. A failure
+                // to unlock is raised as MultipleEntityUnlockError with the original error chained.
                 AssetDAO.Instance().BatchUnlock(session, idsToDelete, ref failedToUnlock);
                 if (failedToUnlock.Count > 0)
                 {
                     criticalException = new InventoryException(ex, DataAccessErrorCode.MultipleEntityUnlockError, string.Format("Assets ids: {0}", failedToUnlock));
                     throw criticalException;
                 }
+                throw;
             }
             finally
             {

@@ -94,8 +94,8 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 {
                     var failedToUnLockIds = new IdCollection();
 
-                    //nobody's work should be affected if the lock fails (ids that failed to lock are unlocked with this clase)
-                    AssetDAO.Instance().BatchUnlock(session, failedIds, ref failedToUnLockIds);
+                    //nobody's work should be affected if the lock fails (the ids this call did lock are unlocked with this clase)
+                    AssetDAO.Instance().BatchUnlock(session, new IdCollection(assetIds.Where(id => !failedIds.Contains(id))), ref failedToUnLockIds);
 
                     if (failedToUnLockIds.Count > 0)
                     {
@@ -128,8 +128,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 //an exception occuring at this point will likely leave our on-os in a non-recovereable state. so we will blindly try to unlock
                 var failedToUnlockIds = new IdCollection();
-                // If unlocking succeeds, the original exception is not rethrown, so the caller
-                // only learns of the failure through the logging done elsewhere.
+                // Once unlocking succeeds, the original exception is rethrown.
                 AssetDAO.Instance().BatchUnlock(session, idsSuccessfulLocked, ref failedToUnlockIds);
 
                 if (failedToUnlockIds.Count > 0)
@@ -138,6 +137,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                     originalException = new InventoryException(exception, DataAccessErrorCode.MultipleEntityUnlockError, $"Assets ids: {failedToUnlockIds}");
                     throw originalException;
                 }
+                throw;
             }
             finally
             {
@@ -455,9 +455,18 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 throw new InventoryException(DataAccessErrorCode.EntityLockError, nameof(Asset), asset.Id, asset.LockedBy);
             }
 
-            var result = CopyAsset(session, asset, numberOfCopies, copyItems);
+            IdCollection result;
+            try
+            {
+                result = CopyAsset(session, asset, numberOfCopies, copyItems);
+            }
+            catch
+            {
+                // An exception thrown while copying unlocks the asset before it goes on.
+                AssetDAO.Instance().Unlock(session, asset);
+                throw;
+            }
 
-            // An exception thrown while copying skips this unlock and leaves the asset locked.
             if (!AssetDAO.Instance().Unlock(session, asset))
             {
                 throw new InventoryException(DataAccessErrorCode.EntityUnlockError, nameof(Asset), asset.Id);

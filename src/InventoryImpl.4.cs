@@ -328,6 +328,10 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                     throw new InvalidPropertyValueException(InventoryErrorCode.GroupIdIsNull, keyValue.Value);
                 }
             }
+            catch (InvalidPropertyValueException)
+            {
+                throw;
+            }
             catch (Exception exc)
             {
                 throw new PropertyValueNotFoundException(exc, InventoryErrorCode.PropertyValueNotFound, value);
@@ -699,12 +703,12 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             ValidateProductParameters(session, product);
 
             Product testProduct = null;
-            // Any failure of the lookup is treated as "no such product", and creation goes ahead.
+            // Only a missing product lets creation go ahead; any other failure of the lookup is thrown.
             try
             {
                 testProduct = ProductDAO.Instance().Get(session, product.SummaryInfo.Name, product.SummaryInfo.Type.Name);
             }
-            catch
+            catch (ObjectNotFoundException)
             {
                 //
                 // Catch and move on.

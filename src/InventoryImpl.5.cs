@@ -80,6 +80,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             {
                 // The session is closed even when a procedure throws.
                 session.Close();
+                dataAccess.Dispose();
             }
         }
         /// <summary>
@@ -335,6 +336,8 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             }
             catch (Exception e)
             {
+                // The assets locked for the update are unlocked before the error goes on.
+                AssetDAO.Instance().BatchUnlock(session, lockableIds);
                 throw new InventoryException(e, InventoryErrorCode.LicenseAssetsForFile);
             }
         }
@@ -365,6 +368,8 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             }
             catch (Exception e)
             {
+                // The assets locked for the update are unlocked before the error goes on.
+                AssetDAO.Instance().BatchUnlock(dbSession, assetIds);
                 throw new InventoryException(e, InventoryErrorCode.LicenseAssetsForFile);
             }
         }
@@ -447,6 +452,8 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             }
             catch (Exception e)
             {
+                // The assets locked for the update are unlocked before the error goes on.
+                AssetDAO.Instance().BatchUnlock(session, lockableIds);
                 throw new InventoryException(e, InventoryErrorCode.LicenseAssetsForProgram);
             }
         }
@@ -477,6 +484,8 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             }
             catch (Exception e)
             {
+                // The assets locked for the update are unlocked before the error goes on.
+                AssetDAO.Instance().BatchUnlock(dbSession, assetIds);
                 throw new InventoryException(e, InventoryErrorCode.LicenseAssetsForProgram);
             }
         }

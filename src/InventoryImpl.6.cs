@@ -368,14 +368,17 @@ ORDER BY w.GroupId, apd.DisplayOrderSequence", audit.Asset.Id, audit.Id);
 
             // The stored procedure creates the unassigned asset when it does not already exist, so
             // the read that follows always finds one.
-            DataAccessFactory.GetInstance().ExecuteProcedure
-                (
-                   session,
-                   "CreateUnassignedEquipment",
-                   string.Empty,
-                   parameters,
-                   true
-                );
+            using (DataAccess dataAccess = DataAccessFactory.GetInstance())
+            {
+                dataAccess.ExecuteProcedure
+                    (
+                       session,
+                       "CreateUnassignedEquipment",
+                       string.Empty,
+                       parameters,
+                       true
+                    );
+            }
 
             return AssetDAO.Instance().GetUnassigned(session);
         }
@@ -449,6 +452,7 @@ ORDER BY w.GroupId, apd.DisplayOrderSequence", audit.Asset.Id, audit.Id);
             finally
             {
                 session.Close();
+                dataAccess.Dispose();
             }
         }
 

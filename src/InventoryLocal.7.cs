@@ -342,7 +342,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                         throw new InventoryException(ErrorCode.ComponentInitializationError, "Inventory Strategy");
                     }
 
-                    if (CreationStrategy is SingletonInstanceCreationStrategy)
+                    if (!IsCreationStrategyInitialized && CreationStrategy is SingletonInstanceCreationStrategy)
                     {
                         retval = (InventoryImpl)CreationStrategy.GetInstance(ImplementationClassName);
                         retval.OnInit(_credentials);

@@ -7,6 +7,7 @@ using BrariVan.Core.BOM.Inventory;
 using BrariVan.Core.Credential;
 using BrariVan.Core.DataAccess;
 using BrariVan.Core.FileStorage;
+using BrariVan.Core.Security;
 using Xunit;
 using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 
@@ -193,6 +194,7 @@ namespace BrariVan.Business.Inventory.Tests
                 IdCollection failed, failedTitles;
                 inventory.DeleteAssetsInBatch(session, new IdCollection { held, free }, true, out failed, out failedTitles);
                 Assert.Equal(new[] { held }, failed);
+                Assert.Equal(0, Locks(session, free));
                 inventory.DeleteAssetsInBatch(session, new IdCollection { held, other, Unknown }, false, out failed, out failedTitles);
                 Assert.Equal(new[] { held, Unknown }, failed);
                 Assert.Equal(held + free, Scalar(session, "SELECT SUM(WS_NUM) FROM WORKSTAT WHERE WS_NUM IN (" + held + "," + free + "," + other + ")"));
@@ -222,6 +224,15 @@ namespace BrariVan.Business.Inventory.Tests
                 Assert.Equal(0, Scalar(session, "SELECT WorkStationStateId FROM WORKSTAT WHERE WS_NUM = 999999"));
                 Assert.Null(inventory.GetAsset(session, a).User);
                 Assert.True(inventory.CanChangeSystemAssetType(session, loaded));
+
+                // With acquireLockFirst, one lock held by another technician retires nothing and keeps no lock of this call.
+                int held = NewAsset(session), free = NewAsset(session);
+                LockedByOther(session, held);
+                IdCollection failed, failedTitles;
+                inventory.RetireAssetsInBatch(session, new IdCollection { held, free }, retired, true, out failed, out failedTitles);
+                Assert.Equal(new[] { held }, failed);
+                Assert.Equal(1, Locks(session, held, free));
+                Assert.Equal(0, Scalar(session, "SELECT COUNT(*) FROM WORKSTAT WHERE WorkStationStateId = 1 AND WS_NUM IN (" + held + "," + free + ")"));
             }
         }
 
@@ -238,10 +249,10 @@ namespace BrariVan.Business.Inventory.Tests
                 Assert.Equal(ids, inventory.RetireAssetsAndHandleAllTrackedItemsInBatch(session, new IdCollection(ids), DateTime.Now, true).NotAllowedAssetIds);
                 session.RollbackTransaction();
 
-                // The plain batch jobs check the DeleteAsset operation: they change nothing and unlock.
+                // The plain batch jobs check the DeleteAsset operation: they fail, change nothing and unlock.
                 IdCollection failed, failedTitles;
-                inventory.DeleteAssetsInBatch(session, new IdCollection(ids), false, out failed, out failedTitles);
-                inventory.RetireAssetsInBatch(session, new IdCollection(ids), DateTime.Now, false, out failed, out failedTitles);
+                Assert.Throws<SecurityException>(() => inventory.DeleteAssetsInBatch(session, new IdCollection(ids), false, out failed, out failedTitles));
+                Assert.Throws<SecurityException>(() => inventory.RetireAssetsInBatch(session, new IdCollection(ids), DateTime.Now, false, out failed, out failedTitles));
                 Assert.Equal(2, Scalar(session, "SELECT COUNT(*) FROM WORKSTAT WHERE WorkStationStateId = 0 AND WS_NUM IN (" + ids + ")"));
                 Assert.Equal(0, Locks(session, ids.ToArray()));
             }
@@ -284,7 +295,7 @@ namespace BrariVan.Business.Inventory.Tests
                 Exec(session, "UPDATE WORKSTATION_AUDIT_HISTORY SET AUDIT_LICENSE = 1 WHERE WS_NUM = " + source.Id);
                 Assert.False(inventory.CanAssetBeCopied(session, inventory.GetAsset(session, source.Id)));
                 Assert.Throws<InvalidAssetException>(() => inventory.CopyAsset(session, source.Id, 1, false));
-                inventory.UnlockAsset(session, inventory.GetAsset(session, source.Id));
+                Assert.Equal(0, Locks(session, source.Id));
             }
         }
     }

@@ -219,6 +219,19 @@ namespace BrariVan.Business.Inventory.Tests
                 {
                     other.CreateCommand("DELETE FROM ASSETLOCK WHERE WS_NUM = " + assets[1]).ExecuteNonQuery();
                 }
+
+                // An update that fails in the database (it waits past lock_timeout for a row another
+                // connection holds) leaves none of the call's locks behind.
+                assets = Installations(inventory, session, out one, out two);
+                using (DBSession other = DatabaseFixture.Open(null))
+                {
+                    other.BeginTransaction();
+                    other.CreateCommand("SELECT 1 FROM WORKSTATION_SOFTWARE WHERE WS_NUM = " + assets[0] + " FOR UPDATE").ExecuteNonQuery();
+                    session.CreateCommand("SET lock_timeout = '100ms'").ExecuteNonQuery();
+                    Assert.Throws<InventoryException>(() => inventory.LicenseAssetsForFile(session, new IdCollection(assets), one.Id, true, false, out failed));
+                    Assert.Equal(0, Scalar(session, "SELECT COUNT(*)::int FROM ASSETLOCK WHERE WS_NUM IN (" + new IdCollection(assets) + ")"));
+                    other.RollbackTransaction();
+                }
             }
         }
     }
