@@ -11,7 +11,7 @@ using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 
 namespace BrariVan.Business.Inventory.Tests
 {
-    /// <summary>Asset permissions, change log and preview (J9), attachments (J31), images (J32), application services (J33).</summary>
+    /// <summary>Asset permissions, change log and preview, attachments, images and application services.</summary>
     [Collection("Database")]
     public class AdministrationTests
     {

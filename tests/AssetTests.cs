@@ -53,11 +53,11 @@ namespace BrariVan.Business.Inventory.Tests
                 Assert.Equal(0, audit.License);
                 Assert.Contains(audit.PropertyValues, value => value.AssetPropertyDefinition.Description == "Uplink" && value.Value == string.Empty);
 
-                asset.Identifier = "HUB-J5";
+                asset.Identifier = "HUB-PERSIST";
                 asset.Location = new LocationInfo("Lab");
                 asset.Department = new DepartmentInfo("Engineering");
                 asset.DepartmentNumber = new DepartmentNumberInfo("300");
-                asset.User = new User { Id = NewUser(session, "J5 user", null, null, null) };
+                asset.User = new User { Id = NewUser(session, "Hub user", null, null, null) };
                 asset.UserDefinedFields[UserDefinedFieldType.AssetProperty][5].Value = "sixth";
                 asset.CompanyAssetUniqueId = "CU-1";
                 inventory.PersistAsset(session, asset);
@@ -67,12 +67,12 @@ namespace BrariVan.Business.Inventory.Tests
 
                 Asset read = inventory.Convert(session, new AssetInfo { Id = asset.Id });
                 Assert.NotSame(asset, read);
-                Assert.Equal("HUB-J5", read.Identifier);
+                Assert.Equal("HUB-PERSIST", read.Identifier);
                 Assert.Equal(6, read.Type.SystemAssetTypeId);
                 Assert.Equal("Lab", read.Location.Name);
                 Assert.Equal("Engineering", read.Department.Name);
                 Assert.Equal("300", read.DepartmentNumber.Number);
-                Assert.Equal("J5 user", read.User.FullName);
+                Assert.Equal("Hub user", read.User.FullName);
                 Assert.Equal("sixth", read.UserDefinedFields[UserDefinedFieldType.AssetProperty][5].Value);
                 Assert.Equal("CU-1", read.CompanyAssetUniqueId);
                 Assert.Equal(audit.Id, Assert.Single(read.Audits).Id);
@@ -163,17 +163,17 @@ namespace BrariVan.Business.Inventory.Tests
             using (Inventory inventory = InventoryFactory.GetInstance(Admin))
             {
                 session.BeginTransaction();
-                int userId = NewUser(session, "J6 user", null, null, null);
+                int userId = NewUser(session, "Browsing user", null, null, null);
                 User user = new User { Id = userId };
-                Asset other = NewAsset(inventory, session, 1, "0-J6-other", userId);
-                Asset pcB = NewAsset(inventory, session, 2, "b-J6-pc", userId);
-                Asset pcA = NewAsset(inventory, session, 2, "a-J6-pc", userId);
-                Asset foreign = NewAsset(inventory, session, 2, "J6-foreign", 0);
+                Asset other = NewAsset(inventory, session, 1, "0-browsed-other", userId);
+                Asset pcB = NewAsset(inventory, session, 2, "b-browsed-pc", userId);
+                Asset pcA = NewAsset(inventory, session, 2, "a-browsed-pc", userId);
+                Asset foreign = NewAsset(inventory, session, 2, "browsed-foreign", 0);
 
                 Assert.Equal(new[] { other.Id, pcA.Id, pcB.Id }, inventory.GetAssetInfos(session, user).Select(info => info.Id));
                 Assert.Equal(new[] { other.Id, pcB.Id, pcA.Id }, inventory.GetAssociatedAssets(session, user).Select(a => a.Id).OrderBy(id => id));
                 AssetInfoIdCollection ids = new AssetInfoIdCollection { foreign.Id, 987654321 };
-                Assert.Equal("J6-foreign", Assert.Single(inventory.GetAssetInfos(session, ids)).Identifier);
+                Assert.Equal("browsed-foreign", Assert.Single(inventory.GetAssetInfos(session, ids)).Identifier);
                 AssetInfo info = inventory.GetAssetInfo(session, pcA.Id);
                 Assert.True(info.Type.IsComputer);
                 Assert.Contains(inventory.GetAllAssetInfos(session), i => i.Id == foreign.Id);
@@ -182,11 +182,11 @@ namespace BrariVan.Business.Inventory.Tests
                 Assert.Contains(pcA.Id, inventory.GetAllComputerAssetIds(session).Cast<int>());
                 Assert.DoesNotContain(other.Id, inventory.GetAllComputerAssetIds(session).Cast<int>());
 
-                // A computer comes first, the first by identifier; "0-J6-other" sorts before it.
+                // A computer comes first, the first by identifier; "0-browsed-other" sorts before it.
                 Asset primary;
                 Assert.True(inventory.TryGetPrimaryAsset(session, user, out primary));
                 Assert.Equal(pcA.Id, primary.Id);
-                Assert.False(inventory.TryGetPrimaryAsset(session, new User { Id = NewUser(session, "J6 none", null, null, null) }, out primary));
+                Assert.False(inventory.TryGetPrimaryAsset(session, new User { Id = NewUser(session, "Browsing none", null, null, null) }, out primary));
                 Assert.Null(primary);
                 session.RollbackTransaction();
             }
@@ -200,9 +200,9 @@ namespace BrariVan.Business.Inventory.Tests
             using (DBSession session = DatabaseFixture.Open(Admin))
             using (Inventory inventory = InventoryFactory.GetInstance(Admin))
             {
-                first = NewAsset(inventory, session, 1, "J7-1", 0).Id;
-                second = NewAsset(inventory, session, 1, "J7-2", 0).Id;
-                third = NewAsset(inventory, session, 1, "J7-3", 0).Id;
+                first = NewAsset(inventory, session, 1, "Lock-1", 0).Id;
+                second = NewAsset(inventory, session, 1, "Lock-2", 0).Id;
+                third = NewAsset(inventory, session, 1, "Lock-3", 0).Id;
                 Asset asset = inventory.GetAsset(session, first);
                 Assert.True(inventory.LockAsset(session, asset));
                 Assert.True(inventory.LockAsset(session, asset));
@@ -254,15 +254,15 @@ namespace BrariVan.Business.Inventory.Tests
             using (Inventory inventory = InventoryFactory.GetInstance(Admin))
             {
                 session.BeginTransaction();
-                Scalar(session, "INSERT INTO DEPARTMENT (NAME, DEPARTMENTNUMBER) VALUES ('J8 Sales', '800')");
-                User user = inventory.GetAsset(session, NewAsset(inventory, session, 1, "J8-user",
-                    NewUser(session, "J8 user", "J8 Floor", "J8 Sales", "800")).Id).User;
+                Scalar(session, "INSERT INTO DEPARTMENT (NAME, DEPARTMENTNUMBER) VALUES ('Defaults Sales', '800')");
+                User user = inventory.GetAsset(session, NewAsset(inventory, session, 1, "defaults-user",
+                    NewUser(session, "Defaults user", "Defaults Floor", "Defaults Sales", "800")).Id).User;
 
                 Asset asset = new Asset();
                 inventory.HandleUserChanged(session, asset, null);
                 Assert.Null(asset.Location);
                 inventory.HandleUserChanged(session, asset, user);
-                Assert.Equal(new object[] { "J8 Floor", "J8 Sales", "800" }, new object[] { asset.Location.Name, asset.Department.Name, asset.DepartmentNumber.Number });
+                Assert.Equal(new object[] { "Defaults Floor", "Defaults Sales", "800" }, new object[] { asset.Location.Name, asset.Department.Name, asset.DepartmentNumber.Number });
                 asset = new Asset { Location = new LocationInfo("Kept") };
                 inventory.HandleUserChanged(session, asset, user);
                 Assert.Null(asset.Department);
@@ -274,8 +274,8 @@ namespace BrariVan.Business.Inventory.Tests
                 asset = new Asset { DepartmentNumber = new DepartmentNumberInfo("1") };
                 inventory.UpdateAssetAssociatedUser(session, asset, new UserInfo(user.Id, user.FullName), locations, departments, numbers);
                 Assert.Equal(user.Id, asset.User.Id);
-                Assert.Equal("J8 Floor", asset.Location.Name);
-                Assert.Equal("J8 Sales", asset.Department.Name);
+                Assert.Equal("Defaults Floor", asset.Location.Name);
+                Assert.Equal("Defaults Sales", asset.Department.Name);
                 Assert.Equal("800", asset.DepartmentNumber.Number);
                 Assert.Contains(new DepartmentNumberInfo("800"), numbers);
                 Assert.Throws<ObjectNotFoundException>(() => inventory.UpdateAssetAssociatedUser(session, asset, new UserInfo(987654321, "x"), locations, departments, numbers));

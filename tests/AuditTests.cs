@@ -74,7 +74,7 @@ namespace BrariVan.Business.Inventory.Tests
                 Asset asset = inventory.BuildAsset(session, inventory.GetAssetTypeInfo(session, 2));
                 Assert.Equal(1, inventory.GetAuditCount(session, asset));
                 Assert.Equal(0, inventory.GetLicensedAuditCount(session, asset));
-                asset.Identifier = "J18-PC";
+                asset.Identifier = "AUDITED-PC";
                 asset.Audits[0].PropertyValues.First(value => value.AssetPropertyDefinition.Description == "Hostname").Value = "j18-host";
                 inventory.PersistAsset(session, asset);
                 int auditId = asset.Audits[0].Id;

@@ -14,9 +14,9 @@ using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 namespace BrariVan.Business.Inventory.Tests
 {
     /// <summary>
-    /// Batch changes (J10), type changes (J11), delete (J12), retire (J13) and copy (J14) of assets. The tests
+    /// Batch changes, type changes, delete, retire and copy of assets. The tests
     /// run without a transaction of their own: locks and audit snapshots are read on other
-    /// connections, and the delete and retire jobs open their own transaction.
+    /// connections, and the delete and retire calls open their own transaction.
     /// </summary>
     [Collection("Database")]
     public class BatchTests
@@ -244,12 +244,12 @@ namespace BrariVan.Business.Inventory.Tests
             using (DBSession session = Open(reader))
             {
                 IdCollection ids = new IdCollection { NewAsset(session), NewAsset(session) };
-                // With nothing to do these jobs return with their transaction open; the session goes on in it.
+                // With nothing to do these calls return with their transaction open; the session goes on in it.
                 Assert.Equal(ids, inventory.DeleteAssetsAndHandleAllTrackedItemsInBatch(session, new IdCollection(ids), true).NotAllowedAssetIds);
                 Assert.Equal(ids, inventory.RetireAssetsAndHandleAllTrackedItemsInBatch(session, new IdCollection(ids), DateTime.Now, true).NotAllowedAssetIds);
                 session.RollbackTransaction();
 
-                // The plain batch jobs check the DeleteAsset operation: they fail, change nothing and unlock.
+                // The plain batch calls check the DeleteAsset operation: they fail, change nothing and unlock.
                 IdCollection failed, failedTitles;
                 Assert.Throws<SecurityException>(() => inventory.DeleteAssetsInBatch(session, new IdCollection(ids), false, out failed, out failedTitles));
                 Assert.Throws<SecurityException>(() => inventory.RetireAssetsInBatch(session, new IdCollection(ids), DateTime.Now, false, out failed, out failedTitles));

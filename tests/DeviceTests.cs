@@ -8,7 +8,7 @@ using static BrariVan.Business.Inventory.Tests.DatabaseFixture;
 
 namespace BrariVan.Business.Inventory.Tests
 {
-    /// <summary>Discovered devices (J28), barcode scans (J29) and the licence-bound counts (J30).</summary>
+    /// <summary>Discovered devices, barcode scans and the licence-bound counts.</summary>
     [Collection("Database")]
     public class DeviceTests
     {
