@@ -829,7 +829,7 @@ ORDER BY w.GroupId, apd.DisplayOrderSequence", audit.Asset.Id, audit.Id);
                 DataSet dataSet = dataAccess.ExecuteSQLQueryAsDataSet(dbSession, DiscoveredAssetsNewCountSql, "vScannedDevice$NewDevice", false);
                 // The query is expected to return a single row whose first column is an int count,
                 // and the cast throws if it has another type.
-                return (int)((BrariVanDataRow)dataSet.Tables[0].Rows[0])[0];
+                return (int)dataSet.Tables[0].Rows[0][0];
             }
         }
         #endregion

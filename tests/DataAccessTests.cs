@@ -19,7 +19,7 @@ namespace BrariVan.Business.Inventory.Tests
             {
                 DataAccess dataAccess = DataAccessFactory.GetInstance();
                 DataSet dataSet = dataAccess.ExecuteSQLQueryAsDataSet(session, "SELECT COUNT(*) AS Total FROM ASSETTYPE", "ASSETTYPE", false);
-                Assert.Equal(6, (int)((BrariVanDataRow)dataSet.Tables[0].Rows[0])[0]);
+                Assert.Equal(6, (int)dataSet.Tables[0].Rows[0][0]);
                 Assert.Equal(6, (int)dataSet.Tables[0].Rows[0]["TOTAL"]);
 
                 IList rows = dataAccess.ExecuteSQLQueryAsCollectionWithAliases(session, "SELECT MAX(ASSETTYPEID) AS MaxTypeId, COUNT(*) AS Total FROM ASSETTYPE");

@@ -107,7 +107,7 @@ namespace BrariVan.Core.DataAccess
         public DataSet ExecuteSQLQueryAsDataSet(DBSession session, string sql, string tableName, bool caseSensitive)
         {
             DataSet dataSet = new DataSet { CaseSensitive = caseSensitive };
-            ResultTable table = new ResultTable(tableName);
+            DataTable table = new DataTable(tableName);
             dataSet.Tables.Add(table);
             Read(session, sql, reader =>
             {
@@ -185,24 +185,6 @@ namespace BrariVan.Core.DataAccess
                 {
                     readRow(reader);
                 }
-            }
-        }
-
-        private class ResultTable : DataTable
-        {
-            public ResultTable(string tableName)
-                : base(tableName)
-            {
-            }
-
-            protected override Type GetRowType()
-            {
-                return typeof(BrariVanDataRow);
-            }
-
-            protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
-            {
-                return new BrariVanDataRow(builder);
             }
         }
     }
