@@ -52,7 +52,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl {
       lock(ContextMapLock){
         int tid = SystemUtility.CurrentThreadId;
         if(ThreadingContextMap.ContainsKey(tid)){
-          return (SecurityCredentials) ThreadingContextMap[tid];
+          return ThreadingContextMap[tid];
         }
         else {
           // A thread that never called SetClientCredentialsInContext, or already called

@@ -33,17 +33,15 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 // hooks as well as the inner call.
                 Stopwatch w = Log.TraceIn(ServiceLoggingCategory);
 
-                // Observer is optional, and a null value skips the hook. A non-null Observer must
-                // be an AbstractInventoryObserver, because any other type fails this cast and
-                // comes out as an InventoryException before the inner call runs.
+                // Observer is optional, and a null value skips the hook.
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetProductType(session, id);
+                    Observer.PreGetProductType(session, id);
                 }
 
-                // The real work is done by _interceptor, cast to Inventory. Passing this same
+                // The real work is done by _interceptor. Passing this same
                 // object instead would make every call re-enter this wrapper without end.
-                ProductType r = ((Inventory)_interceptor).GetProductType(session, id);
+                ProductType r = _interceptor.GetProductType(session, id);
 
                 // Observer is read again rather than held in a local, so a change between the pre
                 // and post checks can leave a pre hook with no post hook, or the reverse. The post
@@ -51,7 +49,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 // arguments as the pre hook, not the loaded result.
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetProductType(session, id);
+                    Observer.PostGetProductType(session, id);
                 }
 
                 // TraceOut runs only on the success path. When the inner call or a hook throws,
@@ -73,8 +71,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             {
                 // Any failure that is not already a BaseException is wrapped here, so callers of
                 // this layer see InventoryException or a BaseException and no raw framework
-                // exception. That includes an InvalidCastException from an Observer that is not an
-                // AbstractInventoryObserver, and any exception thrown by the pre or post hooks
+                // exception. That includes any exception thrown by the pre or post hooks
                 // themselves.
                 throw new InventoryException(e);
             }
@@ -97,17 +94,17 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetProductTypeInfo(session, id);
+                    Observer.PreGetProductTypeInfo(session, id);
                 }
 
                 // The info overload follows the same pattern as the data access lookup above, and
                 // its pre and post hooks are separate, so observers can tell the two lookups
                 // apart.
-                ProductTypeInfo r = ((Inventory)_interceptor).GetProductTypeInfo(session, id);
+                ProductTypeInfo r = _interceptor.GetProductTypeInfo(session, id);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetProductTypeInfo(session, id);
+                    Observer.PostGetProductTypeInfo(session, id);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -140,16 +137,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 // null is checked at this level.
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetProductType(session, name);
+                    Observer.PreGetProductType(session, name);
                 }
 
                 // The string overload is chosen at compile time. An id held in a variable typed as
                 // object goes to the id lookup even if it holds a string.
-                ProductType r = ((Inventory)_interceptor).GetProductType(session, name);
+                ProductType r = _interceptor.GetProductType(session, name);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetProductType(session, name);
+                    Observer.PostGetProductType(session, name);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -179,16 +176,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetAllProductTypes(session);
+                    Observer.PreGetAllProductTypes(session);
                 }
 
                 // The collection is returned as the inner layer builds it. An empty result is not
                 // turned into null here, and null is not turned into an empty collection.
-                ProductTypeCollection r = ((Inventory)_interceptor).GetAllProductTypes(session);
+                ProductTypeCollection r = _interceptor.GetAllProductTypes(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetAllProductTypes(session);
+                    Observer.PostGetAllProductTypes(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -220,16 +217,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreFindProductTypesByName(session, productName);
+                    Observer.PreFindProductTypesByName(session, productName);
                 }
 
                 // The name is passed through unchanged. Any matching rules for partial or empty
                 // names belong to the inner layer.
-                ProductTypeInfoCollection r = ((Inventory)_interceptor).FindProductTypesByName(session, productName);
+                ProductTypeInfoCollection r = _interceptor.FindProductTypesByName(session, productName);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostFindProductTypesByName(session, productName);
+                    Observer.PostFindProductTypesByName(session, productName);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -260,16 +257,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreFindPropertyDefinitions(session, id, description);
+                    Observer.PreFindPropertyDefinitions(session, id, description);
                 }
 
                 // The description is passed through together with the parent id, and neither is
                 // checked here. Whatever a null description means is decided by the inner layer.
-                AssetPropertyDefinitionCollection r = ((Inventory)_interceptor).FindPropertyDefinitions(session, id, description);
+                AssetPropertyDefinitionCollection r = _interceptor.FindPropertyDefinitions(session, id, description);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostFindPropertyDefinitions(session, id, description);
+                    Observer.PostFindPropertyDefinitions(session, id, description);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -299,16 +296,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreFindComponentsByAssetType(session, systemAssetTypeId);
+                    Observer.PreFindComponentsByAssetType(session, systemAssetTypeId);
                 }
 
                 // The system asset type id is passed through as given. A zero or negative id is
                 // not rejected at this level.
-                AssetComponentDefinitionCollection r = ((Inventory)_interceptor).FindComponentsByAssetType(session, systemAssetTypeId);
+                AssetComponentDefinitionCollection r = _interceptor.FindComponentsByAssetType(session, systemAssetTypeId);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostFindComponentsByAssetType(session, systemAssetTypeId);
+                    Observer.PostFindComponentsByAssetType(session, systemAssetTypeId);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -338,16 +335,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetAllAuditTypes(session);
+                    Observer.PreGetAllAuditTypes(session);
                 }
 
                 // The list is read through the inner layer on each call, and this wrapper holds no
                 // cache of its own.
-                AuditTypeCollection r = ((Inventory)_interceptor).GetAllAuditTypes(session);
+                AuditTypeCollection r = _interceptor.GetAllAuditTypes(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetAllAuditTypes(session);
+                    Observer.PostGetAllAuditTypes(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -377,16 +374,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetAllSoftwareTypes(session);
+                    Observer.PreGetAllSoftwareTypes(session);
                 }
 
                 // The list is read through the inner layer on each call, and this wrapper holds no
                 // cache of its own.
-                SoftwareTypeCollection r = ((Inventory)_interceptor).GetAllSoftwareTypes(session);
+                SoftwareTypeCollection r = _interceptor.GetAllSoftwareTypes(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetAllSoftwareTypes(session);
+                    Observer.PostGetAllSoftwareTypes(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -416,16 +413,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetAllSoftwareStatusTypes(session);
+                    Observer.PreGetAllSoftwareStatusTypes(session);
                 }
 
                 // The list is read through the inner layer on each call, and this wrapper holds no
                 // cache of its own.
-                SoftwareStatusTypeCollection r = ((Inventory)_interceptor).GetAllSoftwareStatusTypes(session);
+                SoftwareStatusTypeCollection r = _interceptor.GetAllSoftwareStatusTypes(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetAllSoftwareStatusTypes(session);
+                    Observer.PostGetAllSoftwareStatusTypes(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -455,16 +452,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetNewScannedDevice(session);
+                    Observer.PreGetNewScannedDevice(session);
                 }
 
                 // Each of the new, matched and ignored device lookups has its own pair of observer
                 // hooks, so an observer sees which group was asked for.
-                ScannedDeviceCollection r = ((Inventory)_interceptor).GetNewScannedDevice(session);
+                ScannedDeviceCollection r = _interceptor.GetNewScannedDevice(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetNewScannedDevice(session);
+                    Observer.PostGetNewScannedDevice(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -494,16 +491,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetMatchedScannedDevice(session);
+                    Observer.PreGetMatchedScannedDevice(session);
                 }
 
                 // The matched devices go through the same pattern as the new device lookup, but
                 // with separate hooks.
-                ScannedDeviceCollection r = ((Inventory)_interceptor).GetMatchedScannedDevice(session);
+                ScannedDeviceCollection r = _interceptor.GetMatchedScannedDevice(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetMatchedScannedDevice(session);
+                    Observer.PostGetMatchedScannedDevice(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -533,16 +530,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetIgnoredScannedDevice(session);
+                    Observer.PreGetIgnoredScannedDevice(session);
                 }
 
                 // The ignored devices go through the same pattern as the new device lookup, but
                 // with separate hooks.
-                ScannedDeviceCollection r = ((Inventory)_interceptor).GetIgnoredScannedDevice(session);
+                ScannedDeviceCollection r = _interceptor.GetIgnoredScannedDevice(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetIgnoredScannedDevice(session);
+                    Observer.PostGetIgnoredScannedDevice(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -575,16 +572,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetScannedDevice(session, id);
+                    Observer.PreGetScannedDevice(session, id);
                 }
 
                 // A missing device comes back as whatever the inner layer returns. No not-found
                 // exception is raised here.
-                ScannedDevice r = ((Inventory)_interceptor).GetScannedDevice(session, id);
+                ScannedDevice r = _interceptor.GetScannedDevice(session, id);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetScannedDevice(session, id);
+                    Observer.PostGetScannedDevice(session, id);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -614,16 +611,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetAllImages(session);
+                    Observer.PreGetAllImages(session);
                 }
 
                 // The full image collection is passed back unchanged, and no paging or filtering
                 // is applied at this level.
-                ImageCollection r = ((Inventory)_interceptor).GetAllImages(session);
+                ImageCollection r = _interceptor.GetAllImages(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetAllImages(session);
+                    Observer.PostGetAllImages(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -655,17 +652,17 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 // before persisting.
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PrePersistImage(session, o);
+                    Observer.PrePersistImage(session, o);
                 }
 
-                ((Inventory)_interceptor).PersistImage(session, o);
+                _interceptor.PersistImage(session, o);
 
                 // The post hook runs only after the inner persist returned without throwing, so it
                 // can take the save as done within this session. Commit depends on how the session
                 // is handled outside this method.
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostPersistImage(session, o);
+                    Observer.PostPersistImage(session, o);
                 }
 
                 // A void operation has nothing to return, so tracing ends the method on success.
@@ -698,16 +695,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetAssetTagLink(session, id);
+                    Observer.PreGetAssetTagLink(session, id);
                 }
 
                 // The tag link lookup by id follows the same hook order as the other single-object
                 // reads.
-                AssetTagLink r = ((Inventory)_interceptor).GetAssetTagLink(session, id);
+                AssetTagLink r = _interceptor.GetAssetTagLink(session, id);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetAssetTagLink(session, id);
+                    Observer.PostGetAssetTagLink(session, id);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -738,16 +735,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetByCaptureLogId(session, captureLogId);
+                    Observer.PreGetByCaptureLogId(session, captureLogId);
                 }
 
                 // The capture log id is an int and is passed through unchecked. What a missing
                 // link returns is decided by the inner layer.
-                AssetTagLink r = ((Inventory)_interceptor).GetByCaptureLogId(session, captureLogId);
+                AssetTagLink r = _interceptor.GetByCaptureLogId(session, captureLogId);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetByCaptureLogId(session, captureLogId);
+                    Observer.PostGetByCaptureLogId(session, captureLogId);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -778,16 +775,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreFindTitlesForFile(session, fileId);
+                    Observer.PreFindTitlesForFile(session, fileId);
                 }
 
                 // The file id is passed through unchecked, and an empty title collection is passed
                 // back as it is.
-                SoftwareTitleCollection r = ((Inventory)_interceptor).FindTitlesForFile(session, fileId);
+                SoftwareTitleCollection r = _interceptor.FindTitlesForFile(session, fileId);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostFindTitlesForFile(session, fileId);
+                    Observer.PostFindTitlesForFile(session, fileId);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -818,16 +815,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreFindTitlesForProgram(session, programId);
+                    Observer.PreFindTitlesForProgram(session, programId);
                 }
 
                 // The program id is passed through unchecked, and the result is passed back as it
                 // is.
-                SoftwareTitleCollection r = ((Inventory)_interceptor).FindTitlesForProgram(session, programId);
+                SoftwareTitleCollection r = _interceptor.FindTitlesForProgram(session, programId);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostFindTitlesForProgram(session, programId);
+                    Observer.PostFindTitlesForProgram(session, programId);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -857,16 +854,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetVarCharDataType(session);
+                    Observer.PreGetVarCharDataType(session);
                 }
 
                 // Each data type getter has its own observer hooks even though all return
                 // ConfigurationDataType, so observers can tell which type was asked for.
-                ConfigurationDataType r = ((Inventory)_interceptor).GetVarCharDataType(session);
+                ConfigurationDataType r = _interceptor.GetVarCharDataType(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetVarCharDataType(session);
+                    Observer.PostGetVarCharDataType(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -896,15 +893,15 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetIntDataType(session);
+                    Observer.PreGetIntDataType(session);
                 }
 
                 // The int data type getter follows the same pattern as the var char getter.
-                ConfigurationDataType r = ((Inventory)_interceptor).GetIntDataType(session);
+                ConfigurationDataType r = _interceptor.GetIntDataType(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetIntDataType(session);
+                    Observer.PostGetIntDataType(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -934,15 +931,15 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetFloatDataType(session);
+                    Observer.PreGetFloatDataType(session);
                 }
 
                 // The float data type getter follows the same pattern as the var char getter.
-                ConfigurationDataType r = ((Inventory)_interceptor).GetFloatDataType(session);
+                ConfigurationDataType r = _interceptor.GetFloatDataType(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetFloatDataType(session);
+                    Observer.PostGetFloatDataType(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -972,16 +969,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetDateDataType(session);
+                    Observer.PreGetDateDataType(session);
                 }
 
                 // The date data type getter is kept apart from the date time getter below, and
                 // each has its own hooks.
-                ConfigurationDataType r = ((Inventory)_interceptor).GetDateDataType(session);
+                ConfigurationDataType r = _interceptor.GetDateDataType(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetDateDataType(session);
+                    Observer.PostGetDateDataType(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -1011,16 +1008,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetDateTimeDataType(session);
+                    Observer.PreGetDateTimeDataType(session);
                 }
 
                 // The date time data type getter is kept apart from the date getter above, and
                 // each has its own hooks.
-                ConfigurationDataType r = ((Inventory)_interceptor).GetDateTimeDataType(session);
+                ConfigurationDataType r = _interceptor.GetDateTimeDataType(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetDateTimeDataType(session);
+                    Observer.PostGetDateTimeDataType(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -1050,15 +1047,15 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetTextDataType(session);
+                    Observer.PreGetTextDataType(session);
                 }
 
                 // The text data type getter follows the same pattern as the var char getter.
-                ConfigurationDataType r = ((Inventory)_interceptor).GetTextDataType(session);
+                ConfigurationDataType r = _interceptor.GetTextDataType(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetTextDataType(session);
+                    Observer.PostGetTextDataType(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -1090,14 +1087,14 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 // persist never happens.
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PrePersistApplicationServiceVersion(session, o);
+                    Observer.PrePersistApplicationServiceVersion(session, o);
                 }
 
-                ((Inventory)_interceptor).PersistApplicationServiceVersion(session, o);
+                _interceptor.PersistApplicationServiceVersion(session, o);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostPersistApplicationServiceVersion(session, o);
+                    Observer.PostPersistApplicationServiceVersion(session, o);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -1128,16 +1125,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 // in its persistent state. If the hook throws, nothing is deleted.
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreDeleteApplicationServiceVersion(session, o);
+                    Observer.PreDeleteApplicationServiceVersion(session, o);
                 }
 
-                ((Inventory)_interceptor).DeleteApplicationServiceVersion(session, o);
+                _interceptor.DeleteApplicationServiceVersion(session, o);
 
                 // The post hook runs only after the delete returned without throwing. It gets the
                 // same instance reference that was passed in.
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostDeleteApplicationServiceVersion(session, o);
+                    Observer.PostDeleteApplicationServiceVersion(session, o);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -1169,15 +1166,15 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetApplicationServiceVersion(session, id);
+                    Observer.PreGetApplicationServiceVersion(session, id);
                 }
 
                 // Null is passed back when no version matches the id.
-                ApplicationServiceVersion r = ((Inventory)_interceptor).GetApplicationServiceVersion(session, id);
+                ApplicationServiceVersion r = _interceptor.GetApplicationServiceVersion(session, id);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetApplicationServiceVersion(session, id);
+                    Observer.PostGetApplicationServiceVersion(session, id);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -1207,15 +1204,15 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetAllApplicationServiceVersions(session);
+                    Observer.PreGetAllApplicationServiceVersions(session);
                 }
 
                 // The collection is passed back as the inner layer returns it.
-                ApplicationServiceVersionCollection r = ((Inventory)_interceptor).GetAllApplicationServiceVersions(session);
+                ApplicationServiceVersionCollection r = _interceptor.GetAllApplicationServiceVersions(session);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetAllApplicationServiceVersions(session);
+                    Observer.PostGetAllApplicationServiceVersions(session);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -1247,14 +1244,14 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 // persist never happens.
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PrePersistApplicationServiceInstallation(session, o);
+                    Observer.PrePersistApplicationServiceInstallation(session, o);
                 }
 
-                ((Inventory)_interceptor).PersistApplicationServiceInstallation(session, o);
+                _interceptor.PersistApplicationServiceInstallation(session, o);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostPersistApplicationServiceInstallation(session, o);
+                    Observer.PostPersistApplicationServiceInstallation(session, o);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -1284,15 +1281,15 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 // The pre hook runs before the delete. If it throws, nothing is deleted.
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreDeleteApplicationServiceInstallation(session, o);
+                    Observer.PreDeleteApplicationServiceInstallation(session, o);
                 }
 
-                ((Inventory)_interceptor).DeleteApplicationServiceInstallation(session, o);
+                _interceptor.DeleteApplicationServiceInstallation(session, o);
 
                 // The post hook runs only after the delete returned without throwing.
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostDeleteApplicationServiceInstallation(session, o);
+                    Observer.PostDeleteApplicationServiceInstallation(session, o);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
@@ -1324,15 +1321,15 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PreGetApplicationServiceInstallation(session, id);
+                    Observer.PreGetApplicationServiceInstallation(session, id);
                 }
 
                 // Null is passed back when no installation matches the id.
-                ApplicationServiceInstallation r = ((Inventory)_interceptor).GetApplicationServiceInstallation(session, id);
+                ApplicationServiceInstallation r = _interceptor.GetApplicationServiceInstallation(session, id);
 
                 if (Observer != null)
                 {
-                    ((AbstractInventoryObserver)Observer).PostGetApplicationServiceInstallation(session, id);
+                    Observer.PostGetApplicationServiceInstallation(session, id);
                 }
 
                 Log.TraceOut(ServiceLoggingCategory, w);
