@@ -111,15 +111,15 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                     // throws.
                     using (dbSession = dbSession.Connect())
                     {
-                        var doCheck = true;
+                        var cleanupNeeded = true;
                         if (withCheck)
                         {
                             Log.Debug(ServiceLoggingCategory, "Check if cleanup needed...");
-                            doCheck = inventory.CheckIfAssetsDeleted(dbSession, _lastCheckedVersion, out lastCheckedVersion);
-                            Log.Debug(ServiceLoggingCategory, "Cleanup needed: {0}, Last checked version: {1}", doCheck, lastCheckedVersion);
+                            cleanupNeeded = inventory.CheckIfAssetsDeleted(dbSession, _lastCheckedVersion, out lastCheckedVersion);
+                            Log.Debug(ServiceLoggingCategory, "Cleanup needed: {0}, Last checked version: {1}", cleanupNeeded, lastCheckedVersion);
                         }
 
-                        if (doCheck)
+                        if (cleanupNeeded)
                         {
                             Log.Debug(ServiceLoggingCategory, "Begin cleaning up deleted assets...");
 

@@ -26,9 +26,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                     {
                         try
                         {
-                            string interceptorClassName = null;
-
-                            interceptorClassName = Inventory.ConfigurationManager.DeploymentSpec.InterceptorClass;
+                            string interceptorClassName = Inventory.ConfigurationManager.DeploymentSpec.InterceptorClass;
 
                             // An empty or null configured name leaves the reflected type null,
                             // which selects the default interceptor below.

@@ -42,9 +42,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 			HealthStatus healthStatus;
 			
 			int invalidAssetTolerance = GetProperty<int>(AllowableNumberOfInvalidAssetsKey, AllowableNumberOfInvalidAssetsDefault);
-			int invalidAssetsCount = 0;
-			                         
-			invalidAssetsCount = InvalidAssetDAO.Instance().GetCount(dbSession);
+			int invalidAssetsCount = InvalidAssetDAO.Instance().GetCount(dbSession);
 
 			// The substitution order is count, item name, then the configured properties.
 			LocalizedString statusDetails = new LocalizedString(StatusDetailsMetadataId,

@@ -657,13 +657,13 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             ValueUtility.AssertNotNullObject("asset", asset);
             // The full type tree is returned only when the asset's system type may be changed;
             // otherwise only the asset's own subtree is returned.
-            bool includeRoot = ((asset != null) && (CanChangeSystemAssetType(dbSession, asset))) ? true : false;
+            bool includeRoot = (asset != null) && CanChangeSystemAssetType(dbSession, asset);
             AssetTypeInfoCollection ati = (includeRoot) ? GetAllAssetTypeInfoTree() : GetAssetTypeInfoTree(asset);
             return ati;
         }
         public override AssetTypeInfoCollection GetComputerHierarchicalAssetTypeInfos(DBSession dbSession)
         {
-            AssetType computer = CachedAssetTypes.FindAssetTypeById(2);
+            AssetType computer = CachedAssetTypes.FindAssetTypeById(ComputerAssetTypeId);
             return GetAssetTypeInfoTree(computer);
         }
         public override AssetTypeInfoCollection GetAllHierarchicalAssetTypeInfos(DBSession dbSession)

@@ -191,11 +191,11 @@ ORDER BY w.GroupId, apd.DisplayOrderSequence", audit.Asset.Id, audit.Id);
         {
             if (boolValue == false)
             {
-                return "N";
+                return NoString;
             }
             else
             {
-                return "Y";
+                return YesString;
             }
         }
 

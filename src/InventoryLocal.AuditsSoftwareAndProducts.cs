@@ -748,21 +748,19 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         #endregion
         #region ProductType
 		/// <summary>
-		/// Returns whatever object _interceptor.CreateProductType produces, unchanged. Here w holds
-		/// that result and x holds the stopwatch, which is the reverse of the naming used elsewhere
-		/// in this class.
+		/// Returns whatever object _interceptor.CreateProductType produces, unchanged.
 		/// </summary>
 		public override object CreateProductType(DBSession session, ProductType o)
 		{
-		    object w;
+		    object result;
 			try
 			{
-				Stopwatch x = Log.TraceIn(Inventory.ServiceLoggingCategory);
+				Stopwatch w = Log.TraceIn(Inventory.ServiceLoggingCategory);
                 if (Observer != null) Observer.PreCreateProductType(session, o);
-				w = _interceptor.CreateProductType(session, o);
+				result = _interceptor.CreateProductType(session, o);
 				// PostCreateProductType gets the product type but not the returned object.
 				if (Observer != null) Observer.PostCreateProductType(session, o);
-				Log.TraceOut(Inventory.ServiceLoggingCategory, x);
+				Log.TraceOut(Inventory.ServiceLoggingCategory, w);
 			}
 			catch (BaseException)
 			{
@@ -772,7 +770,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 			{
 				throw new InventoryException(e);
 			}
-			return w;
+			return result;
 		}
 		public override void PersistProductType(DBSession session, ProductType o)
 		{

@@ -260,7 +260,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         /// </summary>
         public override void OnReinit(object initData)
         {
-            InventoryImpl retval;            
+            InventoryImpl impl;            
             bool lockTaken = false;
             if (IsCreationStrategyInitialized && CreationStrategy is SingletonInstanceCreationStrategy)
             {
@@ -269,8 +269,8 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                     // The lockTaken overload lets the finally block exit the monitor only if it
                     // was actually acquired.
                     Monitor.Enter(ObjectLock, ref lockTaken);
-                    retval = (InventoryImpl)CreationStrategy.GetInstance(ImplementationClassName);
-                    retval.OnReinit(_credentials);
+                    impl = (InventoryImpl)CreationStrategy.GetInstance(ImplementationClassName);
+                    impl.OnReinit(_credentials);
                 }
                 finally
                 {
