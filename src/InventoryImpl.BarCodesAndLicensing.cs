@@ -257,7 +257,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
             //assetDAO.BatchLock will attempt to fetch all lockableIds in a single atomic operation
             // It is therefore more 'correct' than the default impl, but might be more expensive
-            // In addition, it let's us figure out exactly which ids were locked, making the implmenetation much easier.
+            // In addition, it lets us figure out exactly which ids were locked, making the implementation much easier.
             IdCollection failedIds = new IdCollection();
 
             //Obtain lockable Ids
@@ -384,7 +384,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
             //assetDAO.BatchLock will attempt to fetch all lockableIds in a single atomic operation
             // It is therefore more 'correct' than the default impl, but might be more expensive
-            // In addition, it let's us figure out exactly which ids were locked, and therefore easier to figure out which ones were locked, so we can pass it to BatchUnlock.
+            // In addition, it lets us figure out exactly which ids were locked, and therefore easier to figure out which ones were locked, so we can pass it to BatchUnlock.
             IdCollection failedIds = new IdCollection();
 
             //Obtain lockable Ids
@@ -622,7 +622,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             currentCheckedVersion = previousCheckedVersion;
 
             // NOTE: MaxTableDbVersion is null if there is no record of VDbChangeLogPr (when no Asset table is deleted).
-            // The queries intentionally get MaxDbVersion even if MaxTableDbVersion is null, to update CurrentCheckedDbVeersion to a current version, since changelog after that version is irrelevant.
+            // The queries intentionally get MaxDbVersion even if MaxTableDbVersion is null, to update CurrentCheckedDbVersion to a current version, since changelog after that version is irrelevant.
             // Field aliasing (AS X) is necessary for Oracle as Hibernate always tries to convert column names to upper-case which Oracle is one of the DBs:
             // http://stackoverflow.com/questions/1516392/preventing-the-generation-of-upper-case-column-values-in-hibernate
             string sqlString = string.Format(

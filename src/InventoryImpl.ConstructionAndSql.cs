@@ -168,16 +168,16 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         private static readonly string PurgeAuditQueueBatchSQL =
                 @"DELETE FROM AUDIT_QUE WHERE STATUS >= 5";
 
-        // CHNAGE_TYPE 0 = FILE_WORKSTATION
+        // CHANGE_TYPE 0 = FILE_WORKSTATION
         private static readonly string LicenseFilesForAssetSQL =
                 @"UPDATE WORKSTATION_SOFTWARE SET Authorized='{0}' WHERE WS_NUM={1} AND WSSOFTWARE_ID IN ({2})";
-        // CHNAGE_TYPE 1 = PROGRAM_WORKSTATION
+        // CHANGE_TYPE 1 = PROGRAM_WORKSTATION
         private static readonly string LicenseProgramsForAssetSQL =
                 @"UPDATE IN_WorkstationInstalledProgram SET Authorized='{0}'  WHERE WorkstationID={1} AND IN_WorkstationInstalledProgram.ID IN ({2})";
-        // CHNAGE_TYPE 2 = FILE_SOFTWARE
+        // CHANGE_TYPE 2 = FILE_SOFTWARE
         private static readonly string LicenseAssetsForFileSQL =
                 @"UPDATE WORKSTATION_SOFTWARE SET Authorized='{0}' WHERE SoftwareId={1} AND WS_NUM IN ({2})";
-        // CHNAGE_TYPE 3 = PROGRAM_INSTALLED_PROGRAM
+        // CHANGE_TYPE 3 = PROGRAM_INSTALLED_PROGRAM
         private static readonly string LicenseAssetsForProgramSQL =
                 @"UPDATE IN_WorkstationInstalledProgram SET Authorized='{0}'  WHERE IN_WorkstationInstalledProgram.InstalledProgramID={1} AND WorkstationID IN ({2})";
         /// <summary>

@@ -96,7 +96,7 @@ ORDER BY w.GroupId, apd.DisplayOrderSequence", audit.Asset.Id, audit.Id);
             // order, so the collection keeps it.
             PropertyValueCollection propertyValues = new PropertyValueCollection();
 
-            // need need definitions. we cannot retrieve through the join in this query because it can exist in both the ASSETPROPERTYDEFINITION and the SYS_ASSETPROPERTYDEFINITION tables
+            // need definitions. we cannot retrieve through the join in this query because it can exist in both the ASSETPROPERTYDEFINITION and the SYS_ASSETPROPERTYDEFINITION tables
             Core.BOM.Inventory.AssetPropertyDefinitionCollection assetPropertyDefinitions = AssetPropertyDefinitionDAO.Instance().GetAll(dbSession);
             using (DataAccess dataAccess = DataAccessFactory.GetInstance())
             {
@@ -358,7 +358,7 @@ ORDER BY w.GroupId, apd.DisplayOrderSequence", audit.Asset.Id, audit.Id);
         /// </returns>
         internal static Asset CreateUnassignedAsset(DBSession session)
         {
-            // LUC-12265 Normalize the datase system language parameter for this database type.
+            // LUC-12265 Normalize the database system language parameter for this database type.
             string normalizedSystemLanguageParameter = DatabaseDialectHelper.NormalizeStoredProcedureParameter("SystemCulture");
             string systemCultureName = BrariVan.Core.Localization.Localization.ConfigurationManager.SystemLanguageConfiguration.SystemLanguage.CultureName;
 

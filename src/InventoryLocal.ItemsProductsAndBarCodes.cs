@@ -326,8 +326,6 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 {
                     Observer.PostTransferItemsToUnassignedInBatch(session, itemIds);
                 }
-                // The blank line before this TraceOut differs from the other methods, but the
-                // sequence is the same: trace out only after Post succeeds.
                 Log.TraceOut(Inventory.ServiceLoggingCategory, w);
             }
             catch (BaseException)

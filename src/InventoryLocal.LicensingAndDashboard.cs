@@ -26,7 +26,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
     /// </para>
     /// 
     /// <para>
-    /// This class overrides the base class by adding logging (trace in/out) as well as overriden
+    /// This class overrides the base class by adding logging (trace in/out) as well as overridden
     /// methods with exception handling.
     /// </para>
     /// </summary>

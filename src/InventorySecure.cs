@@ -1424,10 +1424,6 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             }
         }
 
-        /// <summary>
-        /// This calls impl without the this. prefix. That makes no difference to behaviour; it is
-        /// the same field.
-        /// </summary>
         [System.Diagnostics.DebuggerNonUserCode()]
         public PropertyValue GetPropertyValueForEdit(SecurityCredentials credentials, DBSession dbSession, Audit audit, int propertyValueId)
         {
@@ -1751,7 +1747,6 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         [System.Diagnostics.DebuggerNonUserCode()]
         public int GetAvailableRemoteControlLicenseCount(SecurityCredentials credentials, DBSession session)
         {
-            // This calls impl without the this. prefix, which is the same field.
             try
             {
                 impl.SetClientCredentialsInContext(credentials);
@@ -2017,7 +2012,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         [System.Diagnostics.DebuggerNonUserCode()]
         public Asset Convert(SecurityCredentials credentials, DBSession session, AssetInfo info)
         {
-            // One of three Convert overloads. The argument type alone selects which impl member
+            // One of four Convert overloads. The argument type alone selects which impl member
             // runs.
             try
             {
@@ -2375,7 +2370,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         /// </summary>
         /// <param name="credentials">The <see cref="SecurityCredentials">credentials</see> of the technician making the request.</param>
         /// <param name="session">The <see cref="DBSession"/> to be used to retrieve data in this connection from persistent storage.</param>
-        /// <param name="id">The ID of the audit resuold.</param>
+        /// <param name="id">The ID of the audit queue.</param>
         [System.Diagnostics.DebuggerNonUserCode()]
         public AuditQueue GetAuditQueue(SecurityCredentials credentials, DBSession session, object id)
         {
@@ -3170,7 +3165,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         /// Finds product types with a given name.
         /// </summary>
         /// <remarks>
-        /// All product types whose suffix matches the specified name will be returned.
+        /// All product types whose prefix matches the specified name will be returned.
         /// e.g. <tt>key*</tt> would find <tt>keyboard</tt> and <tt>Keyboard Layout</tt>.
         /// </remarks>
         /// <param name="credentials">The <see cref="SecurityCredentials">credentials</see> of the technician making the request.</param>
@@ -3616,7 +3611,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         #region ApplicationServiceVersion
 
         /// <summary>
-        /// Persists a <see cref="ApplicationServiceVersion" /> to persistant storage.
+        /// Persists a <see cref="ApplicationServiceVersion" /> to persistent storage.
         /// </summary>
         /// <param name="credentials">The <see cref="SecurityCredentials">credentials</see> of the technician making the request.</param>
         /// <param name="session">The <see cref="DBSession"/> to be used to persist data in this connection to persistent storage.</param>
@@ -3637,7 +3632,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         }
 
         /// <summary>
-        /// Deletes an <see cref="ApplicationServiceVersion" /> from persistant storage.
+        /// Deletes an <see cref="ApplicationServiceVersion" /> from persistent storage.
         /// </summary>
         /// <param name="credentials">The <see cref="SecurityCredentials">credentials</see> of the technician making the request.</param>
         /// <param name="session">The <see cref="DBSession"/> to be used to persist data in this connection to persistent storage.</param>
@@ -3658,7 +3653,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         }
 
         /// <summary>
-        /// Gets the specified <see cref="ApplicationServiceVersion"/> from persistant storage.
+        /// Gets the specified <see cref="ApplicationServiceVersion"/> from persistent storage.
         /// </summary>
         /// <param name="credentials">The <see cref="SecurityCredentials"/> for the session.</param>
         /// <param name="session">The <see cref="DBSession"/> to be used to retrieve data in this connection from persistent storage.</param>
@@ -3679,7 +3674,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         }
 
         /// <summary>
-        /// Gets all the <see cref="ApplicationServiceVersion"/>s from persistant storage.
+        /// Gets all the <see cref="ApplicationServiceVersion"/>s from persistent storage.
         /// </summary>
         /// <param name="credentials">The <see cref="SecurityCredentials"/> for the session.</param>
         /// <param name="session">The <see cref="DBSession"/> to be used to retrieve data in this connection from persistent storage.</param>
@@ -3704,7 +3699,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         #region ApplicationServiceInstallation
 
         /// <summary>
-        /// Persists a <see cref="ApplicationServiceInstallation" /> to persistant storage.
+        /// Persists a <see cref="ApplicationServiceInstallation" /> to persistent storage.
         /// </summary>
         /// <param name="credentials">The <see cref="SecurityCredentials">credentials</see> of the technician making the request.</param>
         /// <param name="session">The <see cref="DBSession"/> to be used to persist data in this connection to persistent storage.</param>
@@ -3725,7 +3720,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         }
 
         /// <summary>
-        /// Deletes an <see cref="ApplicationServiceInstallation" /> from persistant storage.
+        /// Deletes an <see cref="ApplicationServiceInstallation" /> from persistent storage.
         /// </summary>
         /// <param name="credentials">The <see cref="SecurityCredentials">credentials</see> of the technician making the request.</param>
         /// <param name="session">The <see cref="DBSession"/> to be used to persist data in this connection to persistent storage.</param>
@@ -3746,7 +3741,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         }
 
         /// <summary>
-        /// Gets the specified <see cref="ApplicationServiceInstallation"/> from persistant storage.
+        /// Gets the specified <see cref="ApplicationServiceInstallation"/> from persistent storage.
         /// </summary>
         /// <param name="credentials">The <see cref="SecurityCredentials"/> for the session.</param>
         /// <param name="session">The <see cref="DBSession"/> to be used to retrieve data in this connection from persistent storage.</param>
@@ -3767,7 +3762,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         }
 
         /// <summary>
-        /// Gets all the <see cref="ApplicationServiceInstallation"/>s from persistant storage.
+        /// Gets all the <see cref="ApplicationServiceInstallation"/>s from persistent storage.
         /// </summary>
         /// <param name="credentials">The <see cref="SecurityCredentials"/> for the session.</param>
         /// <param name="session">The <see cref="DBSession"/> to be used to retrieve data in this connection from persistent storage.</param>
