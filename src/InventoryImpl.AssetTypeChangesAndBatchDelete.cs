@@ -200,13 +200,13 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 // An empty input returns an empty collection without querying.
                 if (assetIds.Count > 0)
                 {
-                    string hql = String.Format(FindNotSystemTypeChangeableAssetsForAssetListSQL, assetIds);
+                    string sql = String.Format(FindNotSystemTypeChangeableAssetsForAssetListSQL, assetIds);
                     using (DataAccess dataAccess = DataAccessFactory.GetInstance())
                     {
-                        IList assetTypes = dataAccess.ExecuteSQLQueryAsCollection(session, hql);
+                        IList assetIdRows = dataAccess.ExecuteSQLQueryAsCollection(session, sql);
                         // Each row's single value is converted through DialectIndependentObject to
                         // an Int32 asset id.
-                        idCollection.AddRange( from item in assetTypes.Cast<object>() select (Int32)new DialectIndependentObject(item) );
+                        idCollection.AddRange( from item in assetIdRows.Cast<object>() select (Int32)new DialectIndependentObject(item) );
                     }
                 }
             }
@@ -666,21 +666,19 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         {
             AssetPermissionCollection assetPermissions = GetAssetPermissions(dbSession, assetIds);
 
-            IdCollection assets1 = new IdCollection();
-            IdCollection assets2 = new IdCollection();
+            assetsAllowedToDelete = new IdCollection();
+            assetsNotAllowedToDelete = new IdCollection();
             foreach (AssetPermission perm in assetPermissions)
             {
                 if (perm.CanBeDeleted)
                 {
-                    assets1.Add(perm.Id);
+                    assetsAllowedToDelete.Add(perm.Id);
                 }
                 else
                 {
-                    assets2.Add(perm.Id);
+                    assetsNotAllowedToDelete.Add(perm.Id);
                 }
             }
-            assetsAllowedToDelete = assets1;
-            assetsNotAllowedToDelete = assets2;
         }
 
         /// <summary>
@@ -690,21 +688,19 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         {
             AssetPermissionCollection assetPermissions = GetAssetPermissions(dbSession, assetIds);
 
-            IdCollection assets1 = new IdCollection();
-            IdCollection assets2 = new IdCollection();
+            assetsAllowedToModify = new IdCollection();
+            assetsNotAllowedToModify = new IdCollection();
             foreach (AssetPermission perm in assetPermissions)
             {
                 if (perm.CanBeModified)
                 {
-                    assets1.Add(perm.Id);
+                    assetsAllowedToModify.Add(perm.Id);
                 }
                 else
                 {
-                    assets2.Add(perm.Id);
+                    assetsNotAllowedToModify.Add(perm.Id);
                 }
             }
-            assetsAllowedToModify = assets1;
-            assetsNotAllowedToModify = assets2;
 
         }
 

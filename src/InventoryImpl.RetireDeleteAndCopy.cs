@@ -479,7 +479,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             ValueUtility.AssertNotNullObject(nameof(session), session);
             ValueUtility.AssertNotNullObject(nameof(lockedAsset), lockedAsset);
             // numberOfCopies must be between 1 and AssetCopyRangeMax, inclusive.
-            ValueUtility.AssertValueIsInRange(numberOfCopies, 1, AssetCopyRangeMax);
+            ValueUtility.AssertValueIsInRange(numberOfCopies, AssetCopyRangeMin, AssetCopyRangeMax);
 
             UserSecurity.AssertSecurableOperation(session.Credentials, InventorySecurableOperations.AddAsset);
 
