@@ -732,7 +732,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         /// <param name="product">Product to persist.  Cannot be null.</param>
         /// <param name="cascadeToAllItems">
         /// True if the Product information is stored in the Item information should
-        /// be updated to refect the Product.</param>
+        /// be updated to reflect the Product.</param>
         public override void PersistProduct(DBSession session, Product product, bool cascadeToAllItems)
         {
             ValueUtility.AssertNotNullObject("product", product);

@@ -126,7 +126,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 // unlocking the software titles also fails.
                 originalException = exception;
 
-                //an exception occuring at this point will likely leave our on-os in a non-recovereable state. so we will blindly try to unlock
+                //an exception occurring at this point will likely leave our on-os in a non-recoverable state. so we will blindly try to unlock
                 var failedToUnlockIds = new IdCollection();
                 // Once unlocking succeeds, the original exception is rethrown.
                 AssetDAO.Instance().BatchUnlock(session, idsSuccessfulLocked, ref failedToUnlockIds);

@@ -163,7 +163,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
 				if (localizer.HasDefaultValue(DepartmentMetadataId, out localizedMetadata))
 				{
-					// Find Departmnets that match the name
+					// Find Departments that match the name
 					DepartmentCollection departments = DepartmentDAO.Instance().GetDepartmentsByName(session, localizedMetadata.Metadata.DefaultValue);
 					if (departments.Count > 0)
 					{
@@ -275,7 +275,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
 			int totalAuditCount = 0;
 
-			// first check if the asset has Id which means it is persited
+			// first check if the asset has Id which means it is persisted
 			if (asset.Id == 0)
 			{
 				// If asset is being Created
@@ -296,7 +296,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 
 			int totalAuditCount = 0;
 
-			// first check if the asset has Id which means it is persited
+			// first check if the asset has Id which means it is persisted
 			if (asset.Id != 0)
 			{
 				totalAuditCount = AuditDAO.Instance().GetLicensedAuditCount(session, asset.Id);
@@ -396,7 +396,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
 			unauthorizedDepartment = null;
 			unauthorizedLocation = null;
 
-			// Check to see if they user has a permission (restriction really) on the inventory field based
+			// Check to see if the user has a permission (restriction really) on the inventory field based
 			// on its value.  
 			bool isWritableDepartment = UserSecurity.IsAuthorized(
 				credentials,
