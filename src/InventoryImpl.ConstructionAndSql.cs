@@ -244,7 +244,7 @@ namespace BrariVan.Business.Inventory.InventoryImpl
         /// <summary>
         /// Oldest first, by CreateDate.
         /// </summary>
-        private static readonly string devicesInUseSQL =
+        private static readonly string DevicesInUseSQL =
     @"Select DeviceID from V_AssetTag$CurrentDevicesUsed order by CreateDate asc";
         #endregion
     }

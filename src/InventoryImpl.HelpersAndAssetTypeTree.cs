@@ -446,7 +446,7 @@ ORDER BY w.GroupId, apd.DisplayOrderSequence", audit.Asset.Id, audit.Id);
                 {
                     // The list is returned from inside the using block, so it is fully read before
                     // the session is disposed.
-                    return dataAccess.ExecuteSQLQueryAsCollection<string>(session, devicesInUseSQL);
+                    return dataAccess.ExecuteSQLQueryAsCollection<string>(session, DevicesInUseSQL);
                 }
             }
             finally
