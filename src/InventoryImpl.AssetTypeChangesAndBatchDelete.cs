@@ -325,17 +325,17 @@ namespace BrariVan.Business.Inventory.InventoryImpl
                 // Writing follows the same fallback order as reading. Try the new system type's
                 // category first. For Hostname and CurrentUser, try the category named after the
                 // property. Otherwise use any category that holds the property.
-                bool SetAuditPropertySuccess = SetAuditProperty(lockedAsset, newSystemType.Name, pair.Key, pair.Value);
-                if (!SetAuditPropertySuccess)
+                bool isSet = SetAuditProperty(lockedAsset, newSystemType.Name, pair.Key, pair.Value);
+                if (!isSet)
                 {
-                    bool ret = false;
+                    bool isSetInOwnCategory = false;
                     if (pair.Key == Properties.Hostname || pair.Key == Properties.CurrentUser)
                     {
                         //property is not audited
-                        ret = SetAuditProperty(lockedAsset, pair.Key.ToString(), 0, pair.Value);
+                        isSetInOwnCategory = SetAuditProperty(lockedAsset, pair.Key.ToString(), 0, pair.Value);
                     }
 
-                    if (!ret)
+                    if (!isSetInOwnCategory)
                     {
                         // The result of this last attempt is ignored. A value with no matching
                         // item is dropped.

@@ -637,20 +637,18 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             {
                Stopwatch watch = Log.TraceIn(ServiceLoggingCategory);
 
-               // The local has the same name as its type. Because it is declared as a local, uses
-               // of that name in this method refer to the variable.
-               PropertySnapShot PropertySnapShot;
+               PropertySnapShot propertySnapShot;
 
                if (Observer != null) { Observer.PreGetPropertySnapShot(dbSession, audit); }
 
                // Per the summary, the snapshot holds only enabled property options. For example,
                // if 2 of 10 options are enabled, the snapshot carries 2 entries.
-               PropertySnapShot = _interceptor.GetPropertySnapShot(dbSession, audit);
+               propertySnapShot = _interceptor.GetPropertySnapShot(dbSession, audit);
 
                if (Observer != null) { Observer.PostGetPropertySnapShot(dbSession, audit); }
 
                Log.TraceOut(ServiceLoggingCategory, watch);
-               return PropertySnapShot;
+               return propertySnapShot;
             }
             catch (BaseException)
             {
@@ -675,18 +673,18 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             {
                Stopwatch watch = Log.TraceIn(ServiceLoggingCategory);
 
-               PropertyValue PropertyValue;
+               PropertyValue propertyValue;
 
                if (Observer != null) { Observer.PreGetPropertyValueForEdit(dbSession, audit, propertyValueId); }
 
                // The property value id is passed through unchanged. The edit-ready value from the
                // interceptor is returned after the Post hook.
-               PropertyValue = _interceptor.GetPropertyValueForEdit(dbSession, audit, propertyValueId);
+               propertyValue = _interceptor.GetPropertyValueForEdit(dbSession, audit, propertyValueId);
 
                if (Observer != null) { Observer.PostGetPropertyValueForEdit(dbSession, audit, propertyValueId); }
 
                Log.TraceOut(ServiceLoggingCategory, watch);
-               return PropertyValue;
+               return propertyValue;
             }
             catch (BaseException)
             {
