@@ -706,7 +706,8 @@ namespace BrariVan.Business.Inventory.InventoryImpl
             // Only a missing product lets creation go ahead; any other failure of the lookup is thrown.
             try
             {
-                testProduct = ProductDAO.Instance().Get(session, product.SummaryInfo.Name, product.SummaryInfo.Type.Name);
+                testProduct = ProductDAO.Instance().Get(session, product.SummaryInfo.Name,
+                    (product.SummaryInfo.Type != null) ? product.SummaryInfo.Type.Name : null);
             }
             catch (ObjectNotFoundException)
             {

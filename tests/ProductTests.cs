@@ -113,6 +113,12 @@ namespace BrariVan.Business.Inventory.Tests
                 moved.SummaryInfo.Type = first;
                 Assert.Throws<InventoryException>(() => inventory.PersistProduct(session, moved));
                 Assert.Equal(second.Name, inventory.GetProduct(session, moved.Id).SummaryInfo.Type.Name);
+
+                // A product with no type is created, and is unique by name among the untyped ones.
+                inventory.CreateProduct(session, NewProduct(name, null));
+                Assert.Null(inventory.GetProduct(session, name, null).SummaryInfo.Type);
+                refused = Assert.Throws<InventoryException>(() => inventory.CreateProduct(session, NewProduct(name, null)));
+                Assert.Equal(InventoryErrorCode.ProductAlreadyExists, refused.ErrorCode);
             }
         }
 
